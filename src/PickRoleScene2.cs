@@ -1,0 +1,102 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+/// <summary>
+/// Scene controller for choosing the player's name, college and speciality. The shared global
+/// object and the dropdown contents are each set up only once per run.
+/// </summary>
+public class PickRoleScene2 : MonoBehaviour
+{
+    public static bool isInit = false;
+
+    public GameObject Global_prefab;
+    public Dropdown collegeList;
+    public Dropdown specialityList;
+    public InputField nameInput;
+    public GameObject head;
+    public Text txtName;
+
+    private void Awake()
+    {
+        // The global prefab is created only on first load and kept across scenes, so coming back
+        // to this scene does not make a second copy.
+        if (!GameGlobal.IsLoadGlobal)
+        {
+            var global_player = GameObject.Instantiate(Global_prefab, transform.position, transform.rotation);
+            GameGlobal.IsLoadGlobal = true;
+            GameObject.DontDestroyOnLoad(global_player.transform.gameObject);
+        }
+
+        // isInit is static, so the dropdowns and GameManager are initialised only the first time
+        // this scene loads in a session.
+        if (!isInit)
+        {
+            Init();
+            isInit = true;
+        }
+    }
+
+    public void RadomName()
+    {
+        // Random.Range with float bounds can return the max itself, so i can equal the length when
+        // Random.Range returns exactly that value.
+        float length = TPlayerName.Instance.output.Length;
+        int i = (int)UnityEngine.Random.Range(0f, length);
+        nameInput.text = TPlayerName.Instance.output[i].Name;
+    }
+
+    void SaveColleageData(int id)
+    {
+        GameData.CollegeId = id;
+    }
+
+    void SaveSpecialityData(int id)
+    {
+        GameData.SpecialityId = id;
+    }
+
+    void Init()
+    {
+        SingletonUnity<GameManager>.Instance.Init();
+        //初始化学院和专业
+        InitCollege();
+        InitSpeciality();
+    }
+
+    private void Start()
+    {
+        SingletonUnity<SoundManager>.Instance.DoPlayBgMusic();
+    }
+
+    void InitCollege()
+    {
+        collegeList.options.Clear();
+        for (int i = 0, len = TCollege.Instance.output.Length; i < len; i++)
+        {
+            Dropdown.OptionData item = new Dropdown.OptionData();
+            item.text = TCollege.Instance.output[i].Name;
+            collegeList.options.Add(item);
+        }
+    }
+
+    void InitSpeciality()
+    {
+        specialityList.options.Clear();
+        for (int i = 0, len = TSpeciality.Instance.output.Length; i < len; i++)
+        {
+            Dropdown.OptionData item = new Dropdown.OptionData();
+            item.text = TSpeciality.Instance.output[i].Name;
+            specialityList.options.Add(item);
+        }
+    }
+
+    public void Play()
+    {
+        GameData.PlayerName = nameInput.text;
+        // The dropdown index is mapped back to the table ID, so the dropdown order must match the
+        // order of TCollege.output.
+        GameData.CollegeId = TCollege.Instance.output[collegeList.value].ID;
+        GameData.SpecialityId = TSpeciality.Instance.output[specialityList.value].ID;
+    }
+}
