@@ -55,7 +55,7 @@ public class BasePage : MonoBehaviour
             // ActivePageNum and FrontPageActionNum have to stay paired with Close. A popup only
             // decrements ActivePageNum here on the non-popup path, not on the popup hide path.
             GameGlobal.ActivePageNum = GameGlobal.ActivePageNum + 1;
-            if (PageLayer == EPageLayer.LAYER_FRONT)
+            if (PageLayer == EPageLayer.front)
                 SingletonUnity<UIManager>.Instance.FrontPageActionNum = SingletonUnity<UIManager>.Instance.FrontPageActionNum + 1;
         }
     }
@@ -82,7 +82,7 @@ public class BasePage : MonoBehaviour
                     Callback_close = null;
                 }
             }
-            if (PageLayer == EPageLayer.LAYER_FRONT)
+            if (PageLayer == EPageLayer.front)
                 SingletonUnity<UIManager>.Instance.FrontPageActionNum = SingletonUnity<UIManager>.Instance.FrontPageActionNum - 1;
         }
     }

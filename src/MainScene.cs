@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using TableData;
 
 public class MainScene : MonoBehaviour
 {

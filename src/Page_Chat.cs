@@ -211,7 +211,7 @@ public class Page_Chat : BasePage
     {
         yield return new WaitForSeconds(duratiion);
         CaidaiNode.SetActive(true);
-        CaidaiNode.GetComponent<FlyEffectEx>().Play();
+        CaidaiNode.GetComponent<FlyEffectEx>().Play(null, null);
     }
 
     IEnumerator Finish(float duratiion)

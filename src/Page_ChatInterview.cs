@@ -414,7 +414,7 @@ public class Page_ChatInterview : BasePage
 
         CaidaiNode.SetActive(true);
 
-        CaidaiNode.GetComponent<FlyEffectEx>().Play();
+        CaidaiNode.GetComponent<FlyEffectEx>().Play(null, null);
     }
 
     /// <summary>
@@ -425,7 +425,7 @@ public class Page_ChatInterview : BasePage
     {
         Close();
 
-        if (playerOperationType == (int)PlayerOperationType.Career)
+        if (playerOperationType == (int)PlayerOperationType.StartCareer)
         {
             if (addPoint > 0)
             {

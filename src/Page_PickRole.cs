@@ -70,6 +70,6 @@ public class Page_PickRole : BasePage
         GameData.PlayerName = nameInput.text;
         GameData.CollegeId = TCollege.Instance.output[collegeList.value].ID;
         GameData.SpecialityId = TSpeciality.Instance.output[specialityList.value].ID;
-        SingletonUnity<UIManager>.Instance.SwitchPage(UIPageKind.Page_Main.ToString());
+        SingletonUnity<UIManager>.Instance.SwitchPage(PageConfig.PAGE_MAIN);
     }
 }

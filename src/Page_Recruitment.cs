@@ -1,4 +1,3 @@
-using Coffee.UIExtensions;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using System.Collections;

@@ -32,7 +32,7 @@ public class Page_Result : BasePage
 
     public void Continue()
     {
-        SingletonUnity<UIManager>.Instance.SwitchPage(UIPageKind.Page_Chat.ToString(), 2);
+        SingletonUnity<UIManager>.Instance.SwitchPage(PageConfig.PAGE_CHAT, 2);
         Close();
     }
 

@@ -54,9 +54,9 @@ public class Page_Transition : BasePage
         Debug.Log("====Page_Transition_Open====");
         // An OPTIONID_CHANGED notification rebuilds the whole list through Init, destroying rows
         // already shown.
-        SingletonUnity<NotificationManager>.Instance.AddListener(NotificationName.OPTIONID_CHANGED, Init);
-        SingletonUnity<NotificationManager>.Instance.AddListener(NotificationName.START_CAREER, StartCareer);
-        SingletonUnity<NotificationManager>.Instance.AddListener(NotificationName.START_CAREER_FAILED, StartCareerFailed);
+        SingletonUnity<NotificationManager>.Instance.AddListener(NotifyConfig.OPTIONID_CHANGED, Init);
+        SingletonUnity<NotificationManager>.Instance.AddListener(NotifyConfig.START_CAREER, StartCareer);
+        SingletonUnity<NotificationManager>.Instance.AddListener(NotifyConfig.START_CAREER_FAILED, StartCareerFailed);
 
         Init();
         GameManager.TrackEvent("PageTransitionOpen");
@@ -588,7 +588,7 @@ public class Page_Transition : BasePage
         if (GameData.EventContentProgress == 7)
         {
             EventContentInfo ecInfo = TEventContent.Instance.DicCache[GameData.EventContentProgress];
-            SingletonUnity<UIManager>.Instance.SwitchPage(UIName.Page_Chat_Interview, PlayerOperationType.StartCareer, ecInfo.ID, GameData.CompanyId, "");
+            SingletonUnity<UIManager>.Instance.SwitchPage(PageConfig.PAGE_CHAT_INTERVIEW, PlayerOperationType.StartCareer, ecInfo.ID, GameData.CompanyId, "");
             return;
         }
 
@@ -654,9 +654,9 @@ public class Page_Transition : BasePage
         // Any exception while removing the listeners is ignored, so OnDestroy always completes.
         try
         {
-            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotificationName.OPTIONID_CHANGED, Init);
-            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotificationName.START_CAREER, StartCareer);
-            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotificationName.START_CAREER_FAILED, StartCareerFailed);
+            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotifyConfig.OPTIONID_CHANGED, Init);
+            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotifyConfig.START_CAREER, StartCareer);
+            SingletonUnity<NotificationManager>.Instance.RemoveListener(NotifyConfig.START_CAREER_FAILED, StartCareerFailed);
         }
         catch
         {

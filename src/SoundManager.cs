@@ -151,7 +151,7 @@ public class SoundManager : SingletonUnity<SoundManager>
             return;
         if (isPauseSound)
             return;
-        if (fx == EnFx.None)
+        if (fx == EnFx.none)
             return;
         // Effect clips are loaded from Resources/Sound using the enum name, so each EnFx member
         // needs a clip with that exact name. A missing clip is skipped without error.
@@ -171,7 +171,7 @@ public class SoundManager : SingletonUnity<SoundManager>
             return null;
         if (isPauseSound)
             return null;
-        if (fx == EnFx.None)
+        if (fx == EnFx.none)
             return null;
         AudioClip clip = Resources.Load<AudioClip>("Sound/" + fx.ToString());
         if (clip == null)

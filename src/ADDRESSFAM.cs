@@ -1,0 +1,8 @@
+/// <summary>
+/// Address family asked of GameGlobal.GetIPAddress.
+/// </summary>
+public enum ADDRESSFAM
+{
+    IPv4,
+    IPv6,
+}

@@ -1,0 +1,229 @@
+// Stand-in for Unity's UnityEngine.UI controls: Selectable, Button, Toggle, ToggleGroup, Slider,
+// Dropdown and InputField. Each holds its state and fires its event when the value changes, as
+// Unity does; runtime listeners are not copied by Instantiate.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        /// <summary>A tap: runs onClick when the button is active and interactable.</summary>
+        public void Press()
+        {
+            if (interactable && IsActive())
+                onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField]
+        bool on;
+        ToggleGroup toggleGroup;
+
+        public bool isOn
+        {
+            get { return on; }
+            set { Set(value); }
+        }
+
+        public ToggleGroup group
+        {
+            get { return toggleGroup; }
+            set
+            {
+                toggleGroup?.Unregister(this);
+                toggleGroup = value;
+                if (value != null && isActiveAndEnabled)
+                    value.Register(this);
+            }
+        }
+
+        void Set(bool value)
+        {
+            if (on == value)
+                return;
+            // A group that does not allow all off keeps its last toggle on.
+            if (!value && toggleGroup != null && !toggleGroup.allowSwitchOff && isActiveAndEnabled && !toggleGroup.OthersOn(this))
+                return;
+            on = value;
+            if (value && toggleGroup != null && isActiveAndEnabled)
+                toggleGroup.TurnOthersOff(this);
+            onValueChanged.Invoke(value);
+        }
+
+        /// <summary>Turned off by its group, whatever allowSwitchOff says.</summary>
+        internal void ForceOff(bool notify)
+        {
+            if (!on)
+                return;
+            on = false;
+            if (notify)
+                onValueChanged.Invoke(false);
+        }
+
+        void OnEnable()
+        {
+            toggleGroup?.Register(this);
+        }
+
+        void OnDisable()
+        {
+            toggleGroup?.Unregister(this);
+        }
+    }
+
+    public class ToggleGroup : MonoBehaviour
+    {
+        public bool allowSwitchOff;
+        [NonSerialized]
+        readonly List<Toggle> toggles = new List<Toggle>();
+
+        internal void Register(Toggle t)
+        {
+            if (!toggles.Contains(t))
+                toggles.Add(t);
+        }
+
+        internal void Unregister(Toggle t)
+        {
+            toggles.Remove(t);
+        }
+
+        internal bool OthersOn(Toggle t)
+        {
+            return toggles.Any(o => o != t && o.isOn);
+        }
+
+        internal void TurnOthersOff(Toggle keep)
+        {
+            foreach (Toggle t in toggles.ToArray())
+                if (t != keep)
+                    t.ForceOff(true);
+        }
+
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            foreach (Toggle t in toggles.ToArray())
+                t.ForceOff(sendCallback);
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue;
+        public float maxValue = 1f;
+        [SerializeField]
+        float current;
+
+        /// <summary>Kept within minValue..maxValue; a change fires onValueChanged.</summary>
+        public float value
+        {
+            get { return current; }
+            set
+            {
+                float v = Math.Max(minValue, Math.Min(maxValue, value));
+                if (v == current)
+                    return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        /// <summary>The label that shows the chosen entry.</summary>
+        public Text captionText;
+        public List<OptionData> options = new List<OptionData>();
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        [SerializeField]
+        int current;
+
+        /// <summary>The chosen entry's index, kept within the options; a change shows it and fires onValueChanged.</summary>
+        public int value
+        {
+            get { return current; }
+            set
+            {
+                int v = Math.Max(0, Math.Min(options.Count - 1, value));
+                if (v == current)
+                    return;
+                current = v;
+                ShowValue();
+                onValueChanged.Invoke(v);
+            }
+        }
+
+        void ShowValue()
+        {
+            if (captionText != null)
+                captionText.text = current < options.Count ? options[current].text : "";
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        [SerializeField]
+        string current = "";
+
+        /// <summary>The typed text; a change fires onValueChanged.</summary>
+        public string text
+        {
+            get { return current; }
+            set
+            {
+                string v = value ?? "";
+                if (v == current)
+                    return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+}
