@@ -108,9 +108,6 @@ public static class Screens
                 case InputField f:
                     yield return n + ": input \"" + f.text + "\"";
                     break;
-                case TMP_InputField f:
-                    yield return n + ": input \"" + f.text + "\"";
-                    break;
                 case Dropdown d:
                     yield return n + ": dropdown " + d.value + " of [" + string.Join(", ", d.options.Select(o => o.text)) + "]";
                     break;

@@ -90,7 +90,7 @@ public class GameData : MonoBehaviour
         nextInteractiveProgress = SaveDataLocal.LoadData_int("GAME_NextInteractiveProgress", 1);
         collegeId = SaveDataLocal.LoadData_int("GAME_COLLEGEID", 1);
         specialityId = SaveDataLocal.LoadData_int("GAME_SPECIALITYID", 1);
-        companyId = SaveDataLocal.LoadData_int("GAME_CompanyId", 1);
+        companyId = SaveDataLocal.LoadData_int("GAME_CompanyId", 0);
         jobId = SaveDataLocal.LoadData_int("GAME_JobId", 1);
         salary = SaveDataLocal.LoadData_int("GAME_Salary");
         money = SaveDataLocal.LoadData_int("GAME_Money");

@@ -182,13 +182,13 @@ public class Page_Recruitment : BasePage
                     }
 
                     OpenWindow(true);
-                    // The keys here are indices, while the branch below passes the stored entries
-                    // themselves.
+                    // The keys here are indices into the level's events; each row gets the event
+                    // at its index, as the branch below does.
                     foreach (int key in dicRan.Keys)
                     {
                         GameObject item = Instantiate(ListEventPrefab, Content.transform);
                         Debug.LogWarning("event operation spawned ");
-                        item.GetComponent<ListEventOperation>().Init(key);
+                        item.GetComponent<ListEventOperation>().Init(GameData.DicEventContent[GameData.Level][key]);
                         ListItems.Add(item);
                     }
                 }

@@ -1,8 +1,6 @@
 // Stand-in for TextMeshPro's TMPro namespace: TMP_Text (a text graphic holding what the game sets)
 // and TMP_InputField (typed text that fires onValueChanged when it changes).
-using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -12,29 +10,8 @@ namespace TMPro
         public string text = "";
     }
 
-    public class TMP_InputField : Selectable
+    /// <summary>Typed text, as the UI input field holds it.</summary>
+    public class TMP_InputField : InputField
     {
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        [SerializeField]
-        string current = "";
-
-        /// <summary>The typed text; a change fires onValueChanged.</summary>
-        public string text
-        {
-            get { return current; }
-            set
-            {
-                string v = value ?? "";
-                if (v == current)
-                    return;
-                current = v;
-                onValueChanged.Invoke(v);
-            }
-        }
     }
 }
