@@ -115,6 +115,7 @@ public static class Scenes
                 break;
             case "PickRoleScene":
                 root.AddComponent<PickRoleScene>().Global_prefab = global;
+                root.GetComponent<PickRoleScene>().Item_prefab = Resources.Load<GameObject>("Prefab/UI/Item/CollegeItem");
                 break;
             case "PickRoleScene2":
                 root.AddComponent<PickRoleScene2>().Global_prefab = global;

@@ -36,27 +36,25 @@ public static class Screens
 
     public static void Show()
     {
-        var numbers = new Dictionary<Component, int>();
         var counts = new Dictionary<Type, int>();
         var output = new List<string>();
         foreach (GameObject root in EngineLoop.Roots())
         {
             int start = output.Count;
-            Print(root, 0, output, numbers, counts, null);
-            if (output.Count == start + 1)
+            Print(root, 0, output, counts);
+            if (output.Count == start + 1 && root.GetComponent<UIManager>() == null)
                 output.RemoveAt(start);
         }
         Console.WriteLine(string.Join(Environment.NewLine, output));
     }
 
-    static void Print(GameObject go, int depth, List<string> output, Dictionary<Component, int> numbers, Dictionary<Type, int> counts, BasePage page)
+    static void Print(GameObject go, int depth, List<string> output, Dictionary<Type, int> counts)
     {
-        if (!go.activeSelf)
+        if (!go.activeSelf || go.transform.localScale.x == 0)
             return;
         BasePage here = go.GetComponent<BasePage>();
         if (here != null)
         {
-            page = here;
             depth = 1;
             output.Add("== " + here.PageName + (here.IsPopup ? " (popup)" : "") + " ==");
         }
@@ -69,7 +67,7 @@ public static class Screens
             if (mb is BasePage || t.Assembly == typeof(Text).Assembly)
                 continue;
             counts[t] = counts.TryGetValue(t, out int n) ? n + 1 : 1;
-            if (page != null && go.name.EndsWith("(Clone)"))
+            if (go.transform.parent != null && go.name.EndsWith("(Clone)") && !(mb is PageWrap))
                 rows.Add(t.Name + "#" + counts[t]);
         }
         if (rows.Count > 0)
@@ -77,10 +75,11 @@ public static class Screens
             output.Add(new string(' ', depth * 2) + string.Join(" ", rows));
             depth++;
         }
-        foreach (string line in page == null && go.transform.parent != null && go.transform.root.GetComponent<UIManager>() != null ? new string[0] : Describe(go))
+        bool wrapBackground = go.transform.parent != null && go.transform.parent.GetComponent<PageWrap>() != null && here == null;
+        foreach (string line in wrapBackground ? new string[0] : Describe(go))
             output.Add(new string(' ', depth * 2) + line);
         foreach (Transform child in go.transform)
-            Print(child.gameObject, depth, output, numbers, counts, page);
+            Print(child.gameObject, depth, output, counts);
     }
 
     static IEnumerable<string> Describe(GameObject go)
