@@ -38,9 +38,11 @@ public static class PlayerRun
 /// <summary>A row of a shipped table, read from its file, for what the screen should show.</summary>
 public static class Table
 {
+    /// <summary>The row at index; a negative index counts from the end.</summary>
     public static Newtonsoft.Json.Linq.JToken Row(string table, int index)
     {
         string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json");
-        return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["output"][index];
+        var rows = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["output"];
+        return rows[index < 0 ? rows.Count + index : index];
     }
 }
