@@ -46,6 +46,7 @@ public static class Program
         UnityEngine.Random.InitState(seed);
         EngineLoop.ExceptionReporter = e => Console.WriteLine("Exception: " + e);
         SceneManager.Builder = Scenes.Build;
+        EngineLoop.Enter();
 
         Scenes.Build("LoadingScene");
         Start();
@@ -116,6 +117,12 @@ public static class Scenes
             case "PickRoleScene":
                 root.AddComponent<PickRoleScene>().Global_prefab = global;
                 root.GetComponent<PickRoleScene>().Item_prefab = Resources.Load<GameObject>("Prefab/UI/Item/CollegeItem");
+                // Each list sits in the panel that its show/hide buttons open and close.
+                PickRoleScene pick = root.GetComponent<PickRoleScene>();
+                pick.CollegeNode = NewChild(root, "CollegeNode");
+                pick.CollegeContentNode = NewChild(pick.CollegeNode, "CollegeContentNode");
+                pick.SpecialityNode = NewChild(root, "SpecialityNode");
+                pick.SpecialityContentNode = NewChild(pick.SpecialityNode, "SpecialityContentNode");
                 break;
             case "PickRoleScene2":
                 root.AddComponent<PickRoleScene2>().Global_prefab = global;

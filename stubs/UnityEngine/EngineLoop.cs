@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -330,9 +331,50 @@ namespace UnityEngine
 
         // ---- frames ----
 
+        /// <summary>
+        /// The loop thread's context, as Unity's: what async code posts to it (continuations, and the
+        /// exception of an async void method) runs on the next frame; an exception is reported.
+        /// </summary>
+        class LoopContext : SynchronizationContext
+        {
+            public readonly Queue<KeyValuePair<SendOrPostCallback, object>> posted = new Queue<KeyValuePair<SendOrPostCallback, object>>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                posted.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
+            }
+
+            public void RunPosted()
+            {
+                for (int n = posted.Count; n > 0; n--)
+                {
+                    var item = posted.Dequeue();
+                    try
+                    {
+                        item.Key(item.Value);
+                    }
+                    catch (Exception e)
+                    {
+                        Report(e);
+                    }
+                }
+            }
+        }
+
+        static readonly LoopContext context = new LoopContext();
+
+        /// <summary>Makes the calling thread the loop thread; Step does it too.</summary>
+        public static void Enter()
+        {
+            if (SynchronizationContext.Current != context)
+                SynchronizationContext.SetSynchronizationContext(context);
+        }
+
         /// <summary>Runs one frame of dt seconds of unscaled time.</summary>
         public static void Step(float dt = FrameTime)
         {
+            Enter();
+            context.RunPosted();
             Time.Advance(dt);
             List<MonoBehaviour> live = LiveObjects().Where(o => o.activeInHierarchy)
                 .SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
