@@ -62,6 +62,10 @@ public class Page_Recruitment : BasePage
     public override void Open(params object[] args)
     {
         base.Open(args);
+        SingletonUnity<NotificationManager>.Instance.RemoveListener("ACCEPT_OFFER", AcceptOffer);
+        SingletonUnity<NotificationManager>.Instance.RemoveListener("START_CAREER", StartCareer);
+        SingletonUnity<NotificationManager>.Instance.RemoveListener("START_CAREER_FAILED", StartCareerFailed);
+        SingletonUnity<NotificationManager>.Instance.RemoveListener("LEVEL_UP", LevelUp);
         SingletonUnity<NotificationManager>.Instance.AddListener("ACCEPT_OFFER", AcceptOffer);
         SingletonUnity<NotificationManager>.Instance.AddListener("START_CAREER", StartCareer);
         SingletonUnity<NotificationManager>.Instance.AddListener("START_CAREER_FAILED", StartCareerFailed);
@@ -106,6 +110,7 @@ public class Page_Recruitment : BasePage
         // the device's current year, not the game year, and the pure-text chain restarts at 1.
         SingletonUnity<NotificationManager>.Instance.Broadcast<int>("MONEY_SHOW", 0);
         isStartCareerSuccess = false;
+        isAcceptOffer = false;
         GameData.EventContentProgress = 2;
         GameData.PureContentOptionProgress = 1;
         GameData.Level = 1;
@@ -859,7 +864,7 @@ public class Page_Recruitment : BasePage
 
     void AcceptOffer()
     {
-        // Set once and never reset on this page, so after an offer is accepted the
+        // Cleared again only by a failed start-career chat, so while an accepted offer stands the
         // unfinished-interview alert no longer appears.
         isAcceptOffer = true;
         NextInfo();
@@ -984,11 +989,11 @@ public class Page_Recruitment : BasePage
             else
             {
                 Debug.Log("====跳转到PAGE_CHAT_EVENT=====");
-                // Takes the event at EventContentIndex for the current level and then advances the
-                // index. The indexer throws once the index passes the list length.
+                // Takes the event at EventContentIndex for the current level; Page_Chat_Event
+                // advances the index when the chat ends. The indexer throws once the index passes
+                // the list length.
                 int next = GameData.DicEventContent[GameData.Level][GameData.EventContentIndex];
                 SingletonUnity<UIManager>.Instance.SwitchPage("Page_Chat_Event", new object[] {next});
-                GameData.EventContentIndex++;
                 mask.DOFade(0f, 0.5f).SetEase(Ease.InCubic);
                 mask.gameObject.SetActive(false);
             }

@@ -1,0 +1,215 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using Played = System.Lazy<(string[], Newtonsoft.Json.Linq.JObject)>;
+
+/// <summary>The job hunt from a new character to the first day at work (jobs 3 to 9), played from
+/// the player with seed 3. Runs that several tests read are made once.</summary>
+public class JobHuntTests
+{
+    const string Create = "call Page_CreateCharacter Continue; wait 5; ";
+    const string Next = "call Page_Recruitment Continue; wait 5; ";
+    const string Resume = "call ListEventOption#1 ButtonClick; wait 1; call Page_SubmitResume ButtonClick; wait 1; ";
+    const string Interview = "call ListEventOption#1 ButtonClick; wait 8; call Page_ChatInterview ChooseOption 0; wait 8; call Page_ChatInterview ButtonClick; wait 1; ";
+    const string ToOffer = Create + Next + Resume + Next + Next + Interview + Next + Next + Interview + Next + Next;
+    const string Accept = "call ListEventOption#1 ButtonClick; wait 2; call Page_ReceiveOffer ShowAlert; wait 1; call Page_ReceiveOffer ConfirmAlertNode; wait 6; ";
+    const string Career = "call Page_Recruitment Continue; wait 8; ";
+    const string ToCareerChat = ToOffer + Accept + Next + Career;
+    const string Alert = "call Page_Recruitment Continue; wait 1; show; ";
+
+    /// <summary>Résumé, both interviews, the offer accepted, graduation, the first day passed and the
+    /// first work chat played.</summary>
+    static readonly Played Pass = new(() => Run(Create + Next + "call ListEventOption#1 ButtonClick; wait 1; show; "
+        + "call Page_SubmitResume ButtonClick; wait 1; show; " + Next + "show; "
+        + Next + "call ListEventOption#1 ButtonClick; wait 8; show; call Page_ChatInterview ChooseOption 0; wait 6; show; "
+        + "call Page_ChatInterview ButtonClick; wait 1; show; " + Next + Next + Interview + Next + Next
+        + "call ListEventOption#1 ButtonClick; wait 2; show; call Page_ReceiveOffer ShowAlert; wait 1; call Page_ReceiveOffer ConfirmAlertNode; wait 1; show; "
+        + "wait 5; show; " + Next + "show; " + Career + "show; call Page_ChatInterview ChooseOption 0; wait 8; show; "
+        + "call Page_ChatInterview ButtonClick; wait 5; show; " + Career + "show; call Page_ChatEvent ChooseOption 0; wait 10"));
+
+    /// <summary>The first day failed, then a new hunt with an invitation left open.</summary>
+    static readonly Played Fail = new(() => Run(ToCareerChat + "call Page_ChatInterview ChooseOption 1; wait 8; show; "
+        + "call Page_ChatInterview ButtonClick; wait 5; show; " + Next + "show; " + Next + Resume + Next + Next + Alert));
+
+    /// <summary>300 days with no company, Replay, and the new hunt up to the first day passed.</summary>
+    static readonly Played NoOffer = new(() => Run("call Page_CreateCharacter Continue; wait 3; "
+        + string.Concat(Enumerable.Repeat("call Page_Recruitment Continue; wait 4; ", 44))
+        + "show; call Page_NoOfferGameOver Replay; wait 2; show; " + Create + "show; " + ToOffer.Substring(Create.Length) + Accept + "show; "
+        + Next + Career + "call Page_ChatInterview ChooseOption 0; wait 8; call Page_ChatInterview ButtonClick; wait 5; show"));
+
+    static (string[], JObject) Run(string commands)
+    {
+        string prefs = PlayerRun.NewPrefs();
+        string screen = PlayerRun.Run(commands, prefs, 3);
+        return (screen.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(), JObject.Parse(File.ReadAllText(prefs)));
+    }
+
+    static JToken Row(string table, string field, object value)
+    {
+        var rows = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json")))["output"];
+        return rows.First(r => r[field].ToString() == value.ToString());
+    }
+
+    static readonly string College = (string)Row("College", "ID", 1)["Name"];
+    static readonly string FirstLine = "Info: " + string.Format((string)Row("PureContentOption", "ID", 1)["OptionString"], College);
+
+    static DateTime Date(JObject save, string key)
+    {
+        return DateTime.Parse((string)save[key], CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void Job3_WeekPageShowsStoryLinesThenOpeningsAndAsksBeforeDroppingAnInvitation()
+    {
+        string[] shows = Run(Create + "show; " + Next + "show; " + Resume + Next + Next + Alert
+            + "call Page_Recruitment CloseAlertNode; wait 1; show; call Page_Recruitment Continue; wait 1; call Page_Recruitment ConfirmAlertNode; wait 5; show").Item1;
+
+        Assert.Contains("PlayerName: 王蓝莓\n  TextCollege: " + College + "\n  TextMajor: " + Row("Speciality", "ID", 1)["Name"] + "\n  TextAge: 22", shows[0]);
+        Assert.Contains(FirstLine, shows[0]);
+        var companies = Regex.Matches(shows[1], @"Info: (\S+)正在招聘应届生\n    ButtonName: 投简历").Select(m => m.Groups[1].Value).ToList();
+        Assert.InRange(companies.Count, 3, 5);
+        Assert.Equal(companies.Count, companies.Distinct().Count());
+        Assert.Contains("TextDay: 08", shows[1]);
+
+        Assert.Contains("TextAlert: 你本周获得了<color=red>1</color>个面试邀请的机会，要放弃吗？", shows[2]);
+        Assert.DoesNotContain("Continue: 继续", shows[2]);
+        Assert.DoesNotContain("TextAlert", shows[3]);
+        Assert.Contains("TextDay: 15", shows[3]);
+        Assert.Contains("TextDay: 22", shows[4]);
+        Assert.DoesNotContain("去面试", shows[4]);
+    }
+
+    [Fact]
+    public void Job4_ResumePageShowsTheOpeningAndSendingCountsIt()
+    {
+        string[] shows = Pass.Value.Item1;
+
+        JToken company = Row("Company", "Name", Regex.Match(shows[0], @"textCompany: (\S+)").Groups[1].Value);
+        JToken job = Row("JobType", "ID", company["JobID"]);
+        Assert.Contains("ListEventOption#1\n    Icon: [" + company["Icon"] + "]\n    Info: " + company["Name"] + "正在招聘应届生", shows[0]);
+        Assert.Contains("textProfession: " + Row("ProfessionalType", "ID", company["ProfessionalType"])["Name"] + "\n  textJobType: " + job["Name"]
+            + "\n  textSalary: " + job["SalaryStart"] + "-" + job["SalaryTop"] + "\n  textJobDesc: " + job["Description"], shows[0]);
+        Assert.Equal((int)Row("Speciality", "ID", 1)["JobTypeID"] == (int)company["JobID"], shows[0].Contains("IsSelfProfession: 专业对口"));
+        Assert.Contains(company["Name"] + "正在招聘应届生\n    ButtonObj: (button off)\n    ButtonName: 已投", shows[1]);
+        Assert.Contains("Info: 上周投递了1份简历", shows[2]);
+    }
+
+    [Fact]
+    public void Job5_SummariesBringInvitationsAndAnOfferThatDropsAfterItsDeadline()
+    {
+        (string[] shows, JObject save) = Run(Create + Next + Resume + Next + "show; " + Next + "show; " + Interview + Next + "show; " + Next + "show; "
+            + Interview + Next + "show; " + Next + "show; " + Next + Next + Next + Next + "show; " + Next + Next + "show");
+
+        string name = Regex.Match(shows[1], @"Info: (\S+)邀请你参加首轮面试\n    ButtonName: 去面试").Groups[1].Value;
+        Assert.NotEmpty(name);
+        Assert.Contains("上周投递了1份简历", shows[0]);
+        Assert.Contains("上周参加1次首轮面试\n  List_PureWordsItem#2\n    Info: 自我感觉给" + name + "公司", shows[2]);
+        Assert.Contains(name + "邀请你参加终面\n    ButtonName: 去面试", shows[3]);
+        Assert.Contains("上周参加1次最终面试\n  List_PureWordsItem#2\n    Info: " + name + "公司面试官对你青睐有加", shows[4]);
+        string deadline = Date(save, "GAME_startGameDate").AddDays(21).AddMonths(1).AddDays(7).ToString("yyyy年MM月dd日");
+        Assert.Contains("[hired]\n    Info: " + name + "给你发来了录用通知,截止日期<color=#8E2A28>" + deadline + "</color>\n    ButtonName: 查看", shows[5]);
+        Assert.Contains("录用通知", shows[6]);
+        Assert.DoesNotContain("录用通知", shows[7]);
+    }
+
+    [Fact]
+    public void Job6_InterviewChatTalksAsksAndMarksTheRowPassed()
+    {
+        string[] shows = Pass.Value.Item1;
+
+        JToken ev = Row("EventContent", "ID", 1);
+        JToken hr = Row("Role", "ID", 2);
+        Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + ev["Title"] + "\n  aim: " + ev["Aim"] + "\n  Chat_Pangbai#1\n    sayWhat: " + ev["Content"]
+            + "\n  Chat_Message#1\n    head: [" + hr["HeadImgName"] + "]\n    who: " + hr["Name"], shows[3]);
+        Assert.Matches(@"ChooseOption 0: \S+\n  ChooseOption 1: \S+", shows[3]);
+        Assert.Matches(@"Chat_Me#1(.|\n)*SuccessTitle: 面  试  通  过(.|\n)*caidai", shows[4]);
+        Assert.DoesNotContain("Page_Chat_Interview", shows[5]);
+        Assert.Contains("邀请你参加首轮面试\n    ButtonObj: (button off)\n    ButtonName: 已通过", shows[5]);
+    }
+
+    [Fact]
+    public void Job7_AcceptingAnOfferSavesTheJobAndGraduatesRejectingMarksTheRow()
+    {
+        (string[] shows, JObject save) = Pass.Value;
+        JToken company = Row("Company", "Name", Regex.Match(shows[6], @"textCompany: (\S+)的录取通知书").Groups[1].Value);
+        JToken job = Row("JobType", "ID", company["JobID"]);
+        Assert.Contains("textJobType: " + job["Name"] + "\n  textBoss: " + Row("JobType", "ID", job["BossID"])["Name"], shows[6]);
+        int salary = int.Parse(Regex.Match(shows[6], @"textSalary: (\d+)/月").Groups[1].Value);
+        double buff = (double)company["SalaryBuff"] + ((int)Row("Speciality", "ID", 1)["JobTypeID"] == (int)company["JobID"] ? 0.5 : 0), start = (int)job["SalaryStart"];
+        Assert.Equal(0, salary % 1000);
+        Assert.InRange(salary, start * ((double)Row("College", "ID", 1)["SalaryBuffMin"] + buff) - 1000, start * ((double)Row("College", "ID", 1)["SalaryBuffMax"] + buff));
+        Assert.Contains("Info: 确定了录用通知", shows[8]);
+        Assert.Contains("MoneyText: 5000", shows[9]);
+        Assert.Contains("Info: " + Row("PureContentOption", "ID", 7)["OptionString"], shows[9]);
+        Assert.Contains("Info: " + string.Format((string)Row("PureContentOption", "ID", 10)["OptionString"], company["Name"]), shows[9]);
+        Assert.Contains("TextMonth: 06", shows[10]);
+        Assert.Equal((int)company["ID"], (int)save["GAME_CompanyId"]);
+        Assert.Equal((int)company["JobID"], (int)save["GAME_JobId"]);
+        Assert.Equal(salary, (int)save["GAME_Salary"]);
+        Assert.InRange(Regex.Matches((string)save["GAME_ListCompetitors"], "\"Name\"").Count, 7, 10);
+
+        (string[] rejected, JObject after) = Run(ToOffer + "call ListEventOption#1 ButtonClick; wait 2; call Page_ReceiveOffer ShowAlert; wait 1; "
+            + "call Page_ReceiveOffer CloseAlertNode; wait 1; show; call Page_ReceiveOffer RejectOffer; wait 1; show; " + Next + "show");
+        Assert.DoesNotContain("AlertText", rejected[0]);
+        Assert.DoesNotContain("Page_ReceiveOffer", rejected[1]);
+        Assert.Contains("ButtonObj: (button off)\n    ButtonName: 已拒绝", rejected[1]);
+        Assert.DoesNotContain("录用通知", rejected[2]);
+        Assert.DoesNotContain("录用通知", (string)after["GAME_listOffers"]);
+        Assert.Null(after["GAME_CompanyId"]);
+    }
+
+    [Fact]
+    public void Job8_FirstDayPassedStartsWorkFailedGoesBackToSeptember()
+    {
+        (string[] shows, JObject save) = Pass.Value;
+        JToken ev = Row("EventContent", "ID", 5);
+        Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + ev["Title"], shows[10]);
+        Assert.Contains("SuccessTitle: 入  职  成  功\n  SuccessText: " + ev["GoodSummary"], shows[11]);
+        Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", shows[12]);
+        Assert.Contains("== Page_Chat_Event (popup) ==\n  title: " + Row("EventContent", "PlayerLevel", 3)["Title"], shows[13]);
+        Assert.Equal(3, (int)save["GAME_Level"]);
+        DateTime start = Date(save, "GAME_StartCareerDate");
+        Assert.Equal((7, 1), (start.Month, start.Day));
+        Assert.Equal(start.AddMonths(3), Date(save, "GAME_KpiDate"));
+
+        (string[] failed, JObject after) = Fail.Value;
+        Assert.Contains("FailedTitle", failed[0]);
+        Assert.Contains("TextMonth: 09\n  TextDay: 01\n  MoneyText: 0", failed[1]);
+        Assert.Contains("Info: 有点遗憾，第一天就被扫地出门", failed[1]);
+        Assert.Contains(FirstLine, failed[2]);
+        Assert.Equal(1, (int)after["GAME_Level"]);
+        Assert.Equal(0, (int)after["GAME_Money"]);
+    }
+
+    [Fact]
+    public void Job9_ThreeHundredDaysWithoutACompanyEndAndReplayCreatesANewCharacter()
+    {
+        string[] shows = NoOffer.Value.Item1;
+
+        Assert.Contains("== Page_NoOfferGameOver ==\n  Title: 毕业了还没有拿到录用通知…\n  Replay: 重新开始", shows[0]);
+        Assert.Contains("== Page_CreateCharacter ==", shows[1]);
+        Assert.Contains("TextMonth: 09\n  TextDay: 01", shows[2]);
+        Assert.Contains(FirstLine, shows[2]);
+    }
+
+    [Fact]
+    public void RecruitmentPageHandlesEachBroadcastOnceAndAlertsAgainInANewHunt()
+    {
+        // After a Replay the page is opened a second time: an accepted offer is told once, and the
+        // passed first day shows the entry lines instead of jumping on to a work chat.
+        string[] replayed = NoOffer.Value.Item1;
+        Assert.Single(Regex.Matches(replayed[3], "确定了录用通知"));
+        Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", replayed[4]);
+        Assert.DoesNotContain("Page_Chat_Event", replayed[4]);
+
+        // After a failed first day an invitation left open asks first again.
+        Assert.Contains("TextAlert: 你本周获得了<color=red>1</color>个面试邀请的机会", Fail.Value.Item1[3]);
+
+        // The first work chat, opened from the entry lines, moves the level's event index by one.
+        Assert.Equal(1, (int)Pass.Value.Item2["GAME_EventContentIndex"]);
+    }
+}
