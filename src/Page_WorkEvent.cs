@@ -119,11 +119,14 @@ public class Page_WorkEvent : BasePage
             ListItems.Add(wobj);
         }
 
-        // Listeners are added on every Open and removed only in OnDestroy.
+        // Listeners are added on every Open and removed only in OnDestroy; the side-event one is
+        // taken off first, so that one number raises one row however often the page opened.
         SingletonUnity<NotificationManager>.Instance
             .AddListener<int>("EVENT_DONE", EventDone);
         SingletonUnity<NotificationManager>.Instance
             .AddListener("LEVEL_UP", LevelUp);
+        SingletonUnity<NotificationManager>.Instance
+            .RemoveListener<int>("SHOOT_ATTACHEVENT_ID", ShowAttachEvent);
         SingletonUnity<NotificationManager>.Instance
             .AddListener<int>("SHOOT_ATTACHEVENT_ID", ShowAttachEvent);
 
@@ -689,9 +692,9 @@ public class Page_WorkEvent : BasePage
             // The reminder branches fall through to here, so a reminder week still advances the
             // calendar by 7 days.
             GameData.GameCalendar = GameData.GameCalendar.AddDays(7);
-            // The pay flag resets when the month number grows after the 7-day step. This opens the
+            // The pay flag resets when the month number changes after the 7-day step. This opens the
             // next month's payday.
-            if (GameData.GameCalendar.Month > calendar.Month)
+            if (GameData.GameCalendar.Month != calendar.Month)
             {
                 GameData.IsGetSalary = false;
             }
