@@ -146,13 +146,13 @@ public class GameData : MonoBehaviour
             }
         }
 
-        // Offers, competitors and properties are stored through the Serialization wrapper with
-        // JsonUtility, while the event lists use Newtonsoft. Each key must be read back with the
-        // same serializer that wrote it.
+        // Competitors and properties are stored through the Serialization wrapper with
+        // JsonUtility, while the offers (whose DeadLine JsonUtility would drop) and the event lists
+        // use Newtonsoft. Each key must be read back with the same serializer that wrote it.
         string listOffersJson = SaveDataLocal.LoadData_string("GAME_listOffers", string.Empty);
         if (!string.IsNullOrEmpty(listOffersJson))
         {
-            listOffers = JsonUtility.FromJson<Serialization<EventContentOptionInfo>>(listOffersJson).ToList();
+            listOffers = JsonConvert.DeserializeObject<List<EventContentOptionInfo>>(listOffersJson);
         }
 
         string listCompetitorsJson = SaveDataLocal.LoadData_string("GAME_ListCompetitors", string.Empty);
@@ -623,14 +623,14 @@ public class GameData : MonoBehaviour
         set
         {
             listOffers = value;
-            string json = JsonUtility.ToJson(new Serialization<EventContentOptionInfo>(listOffers));
+            string json = JsonConvert.SerializeObject(listOffers);
             SaveDataLocal.SaveData_string("GAME_listOffers", json);
         }
     }
     public static void AddOffer(EventContentOptionInfo offer)
     {
         listOffers.Add(offer);
-        string json = JsonUtility.ToJson(new Serialization<EventContentOptionInfo>(listOffers));
+        string json = JsonConvert.SerializeObject(listOffers);
         SaveDataLocal.SaveData_string("GAME_listOffers", json);
     }
     /// <summary>
@@ -647,7 +647,7 @@ public class GameData : MonoBehaviour
                 ListOffers.RemoveAt(i);
             }
         }
-        string json = JsonUtility.ToJson(new Serialization<EventContentOptionInfo>(listOffers));
+        string json = JsonConvert.SerializeObject(listOffers);
         SaveDataLocal.SaveData_string("GAME_listOffers", json);
     }
     /// <summary>

@@ -215,7 +215,7 @@ public class Page_Setting : BasePage
                     // A question from another level switches to that level at the found index; for
                     // the current level only the index moves.
                     if (info.PlayerLevel != GameData.Level)
-                        GameData.LevelUp(info.PlayerLevel, true, index, 0);
+                        GameData.LevelUp(info.PlayerLevel - 2, true, index, 0);
                     else
                         GameData.EventContentIndex = index;
                 }
