@@ -24,13 +24,11 @@ namespace UnityEngine
     {
         Chinese = 6,
         English = 10,
-        ChineseSimplified = 40,
-        ChineseTraditional = 41
+        ChineseSimplified = 40
     }
 
     public enum RuntimePlatform
     {
-        WindowsEditor = 7,
         Android = 11,
         LinuxPlayer = 13
     }
@@ -91,7 +89,6 @@ namespace UnityEngine
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
         public static event LogCallback logMessageReceivedThreaded;
-        public static event Action quitting;
         public static string version = "1.0.0";
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.ChineseSimplified;
@@ -108,7 +105,6 @@ namespace UnityEngine
             if (isQuitting)
                 return;
             isQuitting = true;
-            quitting?.Invoke();
             PlayerPrefs.Save();
         }
     }

@@ -29,7 +29,6 @@ namespace UnityEngine
             public MonoBehaviour target;
             public string method;
             public float at;
-            public float repeat;
         }
 
         internal static void Register(GameObject go)
@@ -171,26 +170,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(Coroutine co)
-        {
-            if (co == null)
-                return;
-            co.done = true;
-            coroutines.Remove(co);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && c.Runs(routine)).ToList())
-                StopCoroutine(co);
-        }
-
-        internal static void StopAllCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList())
-                StopCoroutine(co);
-        }
-
         static void Advance(Coroutine co)
         {
             while (true)
@@ -253,19 +232,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void Invoke(MonoBehaviour target, string method, float delay, float repeat)
+        internal static void Invoke(MonoBehaviour target, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { target = target, method = method, at = Time.time + delay, repeat = repeat });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return invokes.Any(i => i.target == target && i.method == method);
+            invokes.Add(new InvokeEntry { target = target, method = method, at = Time.time + delay });
         }
 
         // ---- Destroy ----
@@ -406,10 +375,7 @@ namespace UnityEngine
 
             foreach (InvokeEntry entry in invokes.Where(i => i.at <= Time.time + 1e-5f).ToList())
             {
-                if (entry.repeat > 0)
-                    entry.at += entry.repeat;
-                else
-                    invokes.Remove(entry);
+                invokes.Remove(entry);
                 if (entry.target != null)
                     CallMessage(entry.target, entry.method);
             }
@@ -458,10 +424,6 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        internal bool Runs(IEnumerator routine)
-        {
-            return stack.Contains(routine);
-        }
     }
 
     public sealed class WaitForSeconds : YieldInstruction

@@ -195,8 +195,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag { get; set; } = "Untagged";
-
         public void SetActive(bool value)
         {
             if (activeSelfField == value)
@@ -270,17 +268,6 @@ namespace UnityEngine
                 Collect(child.gameObject, found, includeInactive);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (Component c in components.ToArray())
@@ -288,13 +275,6 @@ namespace UnityEngine
                     EngineLoop.CallMessage(mb, methodName, value);
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineLoop.LiveObjects())
-                if (go.name == name && go.activeInHierarchy)
-                    return go;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -317,12 +297,6 @@ namespace UnityEngine
             set { gameObjectField.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObjectField.tag; }
-            set { gameObjectField.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectField.GetComponent<T>();
@@ -333,11 +307,6 @@ namespace UnityEngine
             return gameObjectField.GetComponent(type);
         }
 
-        public T[] GetComponents<T>()
-        {
-            return gameObjectField.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObjectField.GetComponentInChildren<T>(includeInactive);
@@ -346,11 +315,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return gameObjectField.GetComponentInParent<T>();
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -392,50 +356,11 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineLoop.StopCoroutine(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopAllCoroutines(this);
-        }
-
         public void Invoke(string methodName, float time)
         {
-            EngineLoop.Invoke(this, methodName, time, -1f);
+            EngineLoop.Invoke(this, methodName, time);
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineLoop.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            EngineLoop.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineLoop.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     public class Transform : Component, IEnumerable
@@ -554,11 +479,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         public Transform Find(string path)
         {
             Transform t = this;
@@ -583,11 +503,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
 
-        public void Rotate(Vector3 eulers)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulers);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToList().GetEnumerator();
@@ -604,8 +519,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
@@ -627,8 +540,6 @@ namespace UnityEngine
             if (other is RectTransform r)
             {
                 sizeDelta = r.sizeDelta;
-                anchorMin = r.anchorMin;
-                anchorMax = r.anchorMax;
                 pivot = r.pivot;
                 offsetMin = r.offsetMin;
                 offsetMax = r.offsetMax;

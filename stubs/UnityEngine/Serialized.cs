@@ -103,7 +103,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name, false);
             go.activeSelfField = source.activeSelfField;
-            go.tag = source.tag;
             map[source] = go;
             foreach (Component c in source.components)
             {
