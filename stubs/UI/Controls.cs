@@ -14,21 +14,9 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
+    /// <summary>A button holds whether it can be tapped; the player's call is the tap.</summary>
     public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        /// <summary>A tap: runs onClick when the button is active and interactable.</summary>
-        public void Press()
-        {
-            if (interactable && IsActive())
-                onClick.Invoke();
-        }
     }
 
     public class Toggle : Selectable

@@ -26,11 +26,6 @@ namespace UnityEngine.Events
             listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         /// <summary>Calls each listener in the order added; one that throws is reported and the rest still run.</summary>
         protected void Call(params object[] args)
         {
