@@ -35,20 +35,10 @@ public class CareerTests
         return prefs;
     }
 
-    static JObject Saved(string prefs)
-    {
-        return JObject.Parse(File.ReadAllText(prefs));
-    }
-
     static int Stat(string prefs, int type)
     {
-        JObject dic = JObject.Parse((string)Saved(prefs)["GAME_DicProperty"]);
+        JObject dic = JObject.Parse((string)PlayerRun.Saved(prefs)["GAME_DicProperty"]);
         return (int)dic["values"][dic["keys"].Select(k => (int)k).ToList().IndexOf(type)];
-    }
-
-    static string[] Screens(string output)
-    {
-        return output.Replace("\r", "").Split("> show").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
     }
 
     static void InOrder(string text, params string[] parts)
@@ -62,13 +52,6 @@ public class CareerTests
         }
     }
 
-    static JToken Event(int id)
-    {
-        for (int i = 0; ; i++)
-            if ((int)Table.Row("EventContent", i)["ID"] == id)
-                return Table.Row("EventContent", i);
-    }
-
     [Fact]
     public void WorkWeekPaysInJanuaryRemindsThreeTimesAndOpensTheLevelsEvents()
     {
@@ -78,11 +61,11 @@ public class CareerTests
             + "call Page_WorkEvent Continue; wait 4; show; wait 2; show; " + Chat + Chat + Chat
             + "call Page_WorkEvent Continue; wait 5; show", prefs, 19);
 
-        InOrder(output, "TextMonth: 01", "这周没有发生什么特别的事", "title: " + Event(101)["Title"],
+        InOrder(output, "TextMonth: 01", "这周没有发生什么特别的事", "title: " + Table.ById("EventContent", 101)["Title"],
             "这个月工资收入8000", "本月消费了6400", "很开心，银行存款增加1600",
-            "考核大会还剩三周就要召开了", "title: " + Event(102)["Title"], "考核大会还剩二周就要召开了",
+            "考核大会还剩三周就要召开了", "title: " + Table.ById("EventContent", 102)["Title"], "考核大会还剩二周就要召开了",
             "考核大会还剩一周就要召开了", "考核大会召开了，所有人都汇报了这段时间的成果", "最终的结果会是什么呢？");
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Shows(output);
         InOrder(screens[0], "CompanyLogo: [logo_1]", "TextCompany: 蓝莓科技公司", "TextJob: 开发工程师", "TextSalary: 8000/月", "DailyTitle: ");
         int counting = int.Parse(screens[2].Split("MoneyText: ")[1].Split('\n')[0]);
         Assert.InRange(counting, 1, 1599);
@@ -94,18 +77,18 @@ public class CareerTests
     public void ChatEventReplaysByAdThenSavesTheStatAndShowsTheSummaryOnTheWorkPage()
     {
         string prefs = Save("2027-07-01", "2027-10-01");
-        string[] screens = Screens(PlayerRun.Run("call Page_WorkEvent Continue; wait 6; show; call Page_ChatEvent ViewAD; wait 0.2; show; wait 5; "
+        string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 6; show; call Page_ChatEvent ViewAD; wait 0.2; show; wait 5; "
             + "call Page_ChatEvent ChooseOption 0; wait 6; show; " + Chat + "show", prefs, 1));
 
-        InOrder(screens[0], "title: " + Event(101)["Title"], "aim: " + Event(101)["Aim"], "sayWhat: " + Event(101)["Content"], "who: 人事小美", "ChooseOption 0: ", "ChooseOption 1: ");
+        InOrder(screens[0], "title: " + Table.ById("EventContent", 101)["Title"], "aim: " + Table.ById("EventContent", 101)["Aim"], "sayWhat: " + Table.ById("EventContent", 101)["Content"], "who: 人事小美", "ChooseOption 0: ", "ChooseOption 1: ");
         Assert.Contains("QuickStartOperation: 跳过", screens[1]);
         Assert.DoesNotContain("who: 人事小美", screens[1]);
         // The ended chat lies under the work page, which is on top with the summary, the stat line and a side event.
-        InOrder(screens[2], "== Page_Chat_Event (popup) ==", "== Page_WorkEvent ==", "Info: " + Event(101)["GoodSummary"], "Info: 你的学力提高了4点", "ListAttachEvent#1", "ButtonName: 处理");
-        InOrder(screens[4], "== Page_WorkEvent ==", "Info: " + Event(102)["BadSummary"], "ListAttachEvent#1");
+        InOrder(screens[2], "== Page_Chat_Event (popup) ==", "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 101)["GoodSummary"], "Info: 你的学力提高了4点", "ListAttachEvent#1", "ButtonName: 处理");
+        InOrder(screens[4], "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 102)["BadSummary"], "ListAttachEvent#1");
         Assert.DoesNotContain("提高了", screens[4]);
         Assert.Equal(4, Stat(prefs, 1));
-        JObject saved = Saved(prefs);
+        JObject saved = PlayerRun.Saved(prefs);
         Assert.Equal(new[] { 2, 1, 2 }, new[] { (int)saved["GAME_TotalCountOfOptions"], (int)saved["GAME_TotalCountOfCorrectOptions"], (int)saved["GAME_EventContentIndex"] });
     }
 
@@ -114,7 +97,7 @@ public class CareerTests
     {
         string prefs = Save("2027-07-01", "2027-10-01");
         string side = "call ListAttachEvent ButtonClick; wait 1; show; ";
-        string[] screens = Screens(PlayerRun.Run("call Page_WorkEvent Continue; wait 8; call Page_ChatEvent ChooseOption 0; wait 6; " + side
+        string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 8; call Page_ChatEvent ChooseOption 0; wait 6; " + side
             + "call Page_AttachEvent ButtonClick; wait 0.5; show; wait 3; show; call Page_WorkEvent Continue; wait 8; call Page_ChatEvent ChooseOption 1; wait 6; "
             + side + "call Page_AttachEvent ViewAD; wait 0.5; show; wait 3; show", prefs, 1));
 
@@ -135,7 +118,7 @@ public class CareerTests
     public void FailedReviewRewindsByAdThenStatsAt120PercentPromoteEarly()
     {
         string prefs = Save("2027-10-01", "2027-10-01", stats: new[] { 4, 8, 8, 8, 8 });
-        string[] screens = Screens(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; show; call Page_WorkEvent Continue; wait 2; show; "
+        string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; show; call Page_WorkEvent Continue; wait 2; show; "
             + "call Page_PromotionFailed ViewAD; wait 2; show; call Page_WorkEvent Continue; wait 8; call Page_ChatEvent ChooseOption 0; wait 6; "
             + "call Page_WorkEvent Continue; wait 4; show; call Page_WorkEvent Continue; wait 2; show; call Page_PromotionSuccess Continue; wait 2; show", prefs, 1));
 
@@ -146,7 +129,7 @@ public class CareerTests
         InOrder(screens[4], "== Page_PromotionSuccess ==", "Head: [head_1]", "PlayerName: 王蓝莓", "Age: 22", "CompanyName: 蓝莓科技公司", "JobTitle: " + Table.Row("JobType", 10)["Name"]);
         InOrder(screens[5], "== Page_WorkEvent ==", "TextJob: " + Table.Row("JobType", 10)["Name"], "平复一下激动的心情，继续奋斗吧");
         Assert.DoesNotContain("Page_PromotionSuccess", screens[5]);
-        JObject saved = Saved(prefs);
+        JObject saved = PlayerRun.Saved(prefs);
         Assert.Equal(new[] { 4, 11 }, new[] { (int)saved["GAME_Level"], (int)saved["GAME_JobId"] });
         Assert.Equal(Date("2027-09-02"), (string)saved["GAME_KpiDate"]);
     }
@@ -155,13 +138,13 @@ public class CareerTests
     public void GameOverOnAFailedReviewGoesBackToCharacterCreation()
     {
         string prefs = Save("2027-10-01", "2027-10-01");
-        string[] screens = Screens(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; call Page_WorkEvent Continue; wait 2; show; "
+        string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; call Page_WorkEvent Continue; wait 2; show; "
             + "call Page_PromotionFailed GameOver; wait 1; show", prefs, 1));
 
         Assert.Contains("== Page_PromotionFailed ==", screens[0]);
         Assert.Contains("== Page_CreateCharacter ==", screens[1]);
-        Assert.Single(screens[1].Split("\n== ").Skip(1));
-        JObject saved = Saved(prefs);
+        Assert.Single(screens[1].Split("\n== "));
+        JObject saved = PlayerRun.Saved(prefs);
         Assert.Equal(new[] { 1, 0, 0 }, new[] { (int)saved["GAME_Level"], (int)saved["GAME_Money"], (int)saved["GAME_Salary"] });
     }
 
@@ -173,7 +156,7 @@ public class CareerTests
         string prefs = Save("2027-07-01", "2027-10-01", stats: new[] { 10, 10, 10, 10, 10 }, more: "\"GAME_ListCompetitors\": \"{\\\"target\\\":[" + rivals
             + "]}\", \"GAME_LastRankIndex\": 7, \"GAME_TotalCountOfOptions\": 4, \"GAME_TotalCountOfCorrectOptions\": 4");
         string output = PlayerRun.Run("call Page_WorkEvent ButtonRanking; show; wait 2; show; call Page_Ranking ClearClose; wait 1; show", prefs, 1);
-        string[] screens = Screens(output);
+        string[] screens = PlayerRun.Shows(output);
 
         string me = "bg: [my]";
         InOrder(screens[0], "Title: " + Table.Row("JobType", 10)["Name"] + "候选人", "RankItem#1", "Icon: [no1]", "RankItem#2", "Icon: [no2]", "RankItem#3", "Icon: [no3]", "RankItem#8", me, "TextName: <color=#F8D5A9>我</color>", "TextPoint: <color=#F8D5A9>50</color>", "RankItem#9");
@@ -183,14 +166,14 @@ public class CareerTests
         Assert.DoesNotContain("Icon: [no1]", screens[1].Split(me)[0]);
         Assert.Contains("Icon: [no1]", screens[1].Split(me)[1].Split("RankItem#9")[0]);
         Assert.DoesNotContain("Page_Rank", screens[2]);
-        Assert.Equal(0, (int)Saved(prefs)["GAME_LastRankIndex"]);
+        Assert.Equal(0, (int)PlayerRun.Saved(prefs)["GAME_LastRankIndex"]);
     }
 
     [Fact]
     public void PassedReviewAtTheTopJobOpensTheVictoryPageWhichStaysOnTop()
     {
         string prefs = Save("2028-02-10", "2028-02-10", 6, 13, new[] { 18, 18, 18, 18, 18 }, "\"GAME_IsGetSalary\": 1");
-        string[] screens = Screens(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; show; call Page_WorkEvent Continue; wait 2; show; wait 5; show", prefs, 1));
+        string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 5; show; call Page_WorkEvent Continue; wait 2; show; wait 5; show", prefs, 1));
 
         Assert.Contains("考核大会召开了", screens[0]);
         foreach (string screen in screens.Skip(1))
@@ -198,6 +181,6 @@ public class CareerTests
             InOrder(screen, "== Page_PromotionSuccess ==", "JobTitle: " + Table.Row("JobType", 12)["Name"], "== Page_GameVictory (popup) ==", "恭喜通关");
             Assert.DoesNotContain("\n== ", screen.Split("Page_GameVictory")[1]);
         }
-        Assert.Equal(7, (int)Saved(prefs)["GAME_Level"]);
+        Assert.Equal(7, (int)PlayerRun.Saved(prefs)["GAME_Level"]);
     }
 }

@@ -45,22 +45,16 @@ public class JobHuntTests
     {
         string prefs = PlayerRun.NewPrefs();
         string screen = PlayerRun.Run(commands, prefs, 3);
-        return (screen.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(), JObject.Parse(File.ReadAllText(prefs)));
+        return (PlayerRun.Shows(screen), PlayerRun.Saved(prefs));
     }
 
     static JToken Row(string table, string field, object value)
     {
-        var rows = (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json")))["output"];
-        return rows.First(r => r[field].ToString() == value.ToString());
+        return Table.Rows(table).First(r => r[field].ToString() == value.ToString());
     }
 
     static readonly string College = (string)Row("College", "ID", 1)["Name"];
     static readonly string FirstLine = "Info: " + string.Format((string)Row("PureContentOption", "ID", 1)["OptionString"], College);
-
-    static DateTime Date(JObject save, string key)
-    {
-        return DateTime.Parse((string)save[key], CultureInfo.InvariantCulture);
-    }
 
     [Fact]
     public void Job3_WeekPageShowsStoryLinesThenOpeningsAndAsksBeforeDroppingAnInvitation()
@@ -110,7 +104,7 @@ public class JobHuntTests
         Assert.Contains("上周参加1次首轮面试\n  List_PureWordsItem#2\n    Info: 自我感觉给" + name + "公司", shows[2]);
         Assert.Contains(name + "邀请你参加终面\n    ButtonName: 去面试", shows[3]);
         Assert.Contains("上周参加1次最终面试\n  List_PureWordsItem#2\n    Info: " + name + "公司面试官对你青睐有加", shows[4]);
-        string deadline = Date(save, "GAME_startGameDate").AddDays(21).AddMonths(1).AddDays(7).ToString("yyyy年MM月dd日");
+        string deadline = PlayerRun.Date(save, "GAME_startGameDate").AddDays(21).AddMonths(1).AddDays(7).ToString("yyyy年MM月dd日");
         Assert.Contains("[hired]\n    Info: " + name + "给你发来了录用通知,截止日期<color=#8E2A28>" + deadline + "</color>\n    ButtonName: 查看", shows[5]);
         Assert.Contains("录用通知", shows[6]);
         Assert.DoesNotContain("录用通知", shows[7]);
@@ -172,9 +166,9 @@ public class JobHuntTests
         Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", shows[12]);
         Assert.Contains("== Page_Chat_Event (popup) ==\n  title: " + Row("EventContent", "PlayerLevel", 3)["Title"], shows[13]);
         Assert.Equal(3, (int)save["GAME_Level"]);
-        DateTime start = Date(save, "GAME_StartCareerDate");
+        DateTime start = PlayerRun.Date(save, "GAME_StartCareerDate");
         Assert.Equal((7, 1), (start.Month, start.Day));
-        Assert.Equal(start.AddMonths(3), Date(save, "GAME_KpiDate"));
+        Assert.Equal(start.AddMonths(3), PlayerRun.Date(save, "GAME_KpiDate"));
 
         (string[] failed, JObject after) = Fail.Value;
         Assert.Contains("FailedTitle", failed[0]);

@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 /// <summary>Runs the player as a process of its own, commands piped in, and gives back its screen.</summary>
 public static class PlayerRun
@@ -33,16 +36,42 @@ public static class PlayerRun
     {
         return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
     }
+
+    /// <summary>What each "show" printed, in order.</summary>
+    public static string[] Shows(string output)
+    {
+        return output.Replace("\r", "").Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+    }
+
+    /// <summary>The save file as the player left it.</summary>
+    public static JObject Saved(string prefs)
+    {
+        return JObject.Parse(File.ReadAllText(prefs));
+    }
+
+    public static DateTime Date(JObject save, string key)
+    {
+        return DateTime.Parse((string)save[key], CultureInfo.InvariantCulture);
+    }
 }
 
-/// <summary>A row of a shipped table, read from its file, for what the screen should show.</summary>
+/// <summary>Rows of a shipped table, read from its file, for what the screen should show.</summary>
 public static class Table
 {
-    /// <summary>The row at index; a negative index counts from the end.</summary>
-    public static Newtonsoft.Json.Linq.JToken Row(string table, int index)
+    public static JArray Rows(string table)
     {
-        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json");
-        var rows = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(file))["output"];
+        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json")))["output"];
+    }
+
+    /// <summary>The row at index; a negative index counts from the end.</summary>
+    public static JToken Row(string table, int index)
+    {
+        JArray rows = Rows(table);
         return rows[index < 0 ? rows.Count + index : index];
+    }
+
+    public static JToken ById(string table, int id)
+    {
+        return Rows(table).First(r => (int)r["ID"] == id);
     }
 }

@@ -9,27 +9,6 @@ using Xunit;
 /// <summary>The screens that no flow opens, run from the player by name (jobs 21 to 25).</summary>
 public class ScreensTests
 {
-    /// <summary>What each "show" printed, in order.</summary>
-    static string[] Shows(string screen)
-    {
-        return screen.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
-
-    static JArray Rows(string table)
-    {
-        return (JArray)JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Json", table + ".json")))["output"];
-    }
-
-    static JToken ById(string table, int id)
-    {
-        return Rows(table).First(r => (int)r["ID"] == id);
-    }
-
-    static JObject Save(string prefs)
-    {
-        return JObject.Parse(File.ReadAllText(prefs));
-    }
-
     static int Days(JObject save, string from, string to)
     {
         return (DateTime.Parse((string)save[to], CultureInfo.InvariantCulture) - DateTime.Parse((string)save[from], CultureInfo.InvariantCulture)).Days;
@@ -41,7 +20,7 @@ public class ScreensTests
         // An offer row needs a final interview: the chat page with its five arguments gives one
         // (company 2); Page_Main is opened before the chat moves on, as a tap would.
         string prefs = PlayerRun.NewPrefs();
-        string[] shows = Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Main; call Page_Main Continue; "
+        string[] shows = PlayerRun.Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Main; call Page_Main Continue; "
             + "call List_Focus#1 ButtonClick; show; call Page_CompanyHireInfo ButtonClick; "
             + "call UIManager SwitchPage Page_Chat 3 7 0 2 none; wait 8; call Page_Chat ChooseOption 0; wait 3; "
             + "call UIManager SwitchPage Page_Main; call Page_Main Continue; show; call Page_Main Continue; show; "
@@ -53,18 +32,18 @@ public class ScreensTests
         Assert.Contains("上周参加1次最终面试", shows[1]);
         Assert.DoesNotContain("List_Focus", shows[1]);
         Assert.Contains("TextAge: 年龄:22", shows[2]);
-        Assert.Contains("List_Focus#2\n    Info: " + ById("Company", 2)["Name"] + "给你发来了录用通知", shows[2]);
+        Assert.Contains("List_Focus#2\n    Info: " + Table.ById("Company", 2)["Name"] + "给你发来了录用通知", shows[2]);
 
-        JToken company = ById("Company", 2);
-        JToken college = ById("College", 1);
+        JToken company = Table.ById("Company", 2);
+        JToken college = Table.ById("College", 1);
         Assert.Contains("textCompany: " + company["Name"], shows[3]);
         int salary = int.Parse(Regex.Match(shows[3], @"textSalary: (\d+)").Groups[1].Value);
-        double start = (int)ById("JobType", (int)company["JobID"])["SalaryStart"];
-        double buff = (double)company["SalaryBuff"] + ((int)ById("Speciality", 1)["JobTypeID"] == (int)company["JobID"] ? 0.5 : 0);
+        double start = (int)Table.ById("JobType", (int)company["JobID"])["SalaryStart"];
+        double buff = (double)company["SalaryBuff"] + ((int)Table.ById("Speciality", 1)["JobTypeID"] == (int)company["JobID"] ? 0.5 : 0);
         Assert.Equal(0, salary % 1000);
         Assert.InRange(salary, start * ((double)college["SalaryBuffMin"] + buff) - 1000, start * ((double)college["SalaryBuffMax"] + buff));
 
-        JObject save = Save(prefs);
+        JObject save = PlayerRun.Saved(prefs);
         Assert.Equal(2, (int)save["GAME_CompanyId"]);
         Assert.Equal((int)company["JobID"], (int)save["GAME_JobId"]);
         Assert.Equal(salary, (int)save["GAME_Salary"]);
@@ -76,14 +55,14 @@ public class ScreensTests
     public void PickRolePageFillsTheDropdownsAndPlaySavesTheChoice()
     {
         string prefs = PlayerRun.NewPrefs();
-        string[] shows = Shows(PlayerRun.Run("call UIManager SwitchPage Page_PickRole; show; call Page_PickRole RadomName; "
+        string[] shows = PlayerRun.Shows(PlayerRun.Run("call UIManager SwitchPage Page_PickRole; show; call Page_PickRole RadomName; "
             + "set Page_PickRole.collegeList 1; set Page_PickRole.specialityList 2; call Page_PickRole Play; show", prefs));
 
         Assert.Contains("collegeList: dropdown 0 of [" + Table.Row("College", 0)["Name"] + ", " + Table.Row("College", 1)["Name"], shows[0]);
         Assert.Contains("captionText: " + Table.Row("College", 0)["Name"], shows[0]);
         Assert.Contains("captionText: " + Table.Row("Speciality", 0)["Name"], shows[0]);
-        JObject save = Save(prefs);
-        Assert.Contains(Rows("PlayerName"), r => (string)r["Name"] == (string)save["GAME_PLAYERNAME"]);
+        JObject save = PlayerRun.Saved(prefs);
+        Assert.Contains(Table.Rows("PlayerName"), r => (string)r["Name"] == (string)save["GAME_PLAYERNAME"]);
         Assert.Equal((int)Table.Row("College", 1)["ID"], (int)save["GAME_COLLEGEID"]);
         Assert.Equal((int)Table.Row("Speciality", 2)["ID"], (int)save["GAME_SPECIALITYID"]);
         Assert.StartsWith("== Page_Main ==", shows[1]);
@@ -95,13 +74,13 @@ public class ScreensTests
     public void ResultPageShowsTheAdAndContinueOpensTheChat()
     {
         // The chat page opened with its five arguments then plays its talk to the success node.
-        string[] shows = Shows(PlayerRun.Run("call UIManager SwitchPage Page_Result; show; call Page_Result Continue; show; call Page_Chat Close; "
+        string[] shows = PlayerRun.Shows(PlayerRun.Run("call UIManager SwitchPage Page_Result; show; call Page_Result Continue; show; call Page_Chat Close; "
             + "call UIManager SwitchPage Page_Chat 3 7 0 2 none; wait 8; call Page_Chat ChooseOption 0; wait 3; show"));
 
         Assert.Contains("AdNode: 看视频领取双倍奖励", shows[0]);
         Assert.StartsWith("== Page_Chat ==", shows[1]);
         Assert.DoesNotContain("Page_Result", shows[1]);
-        Assert.Contains("title: " + ById("EventContent", 7)["Title"], shows[2]);
+        Assert.Contains("title: " + Table.ById("EventContent", 7)["Title"], shows[2]);
         Assert.Contains("ChatMessage#3\n    who: ", shows[2]);
         Assert.Contains("SuccessTitle: 成  功", shows[2]);
     }
@@ -110,7 +89,7 @@ public class ScreensTests
     public void TransitionPageGraduatesAndOpensTheStartCareerChatAtProgress7()
     {
         string prefs = PlayerRun.NewPrefs();
-        string[] shows = Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Transition; wait 2; show; "
+        string[] shows = PlayerRun.Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Transition; wait 2; show; "
             + "call UIManager SwitchPage Page_CompanyOfferInfo 2 2; call Page_CompanyOfferInfo ButtonClick; "
             + "call Page_Transition Continue; wait 4; show; call Page_Transition Continue; wait 4; show; call Page_Transition Continue; wait 10; show", prefs));
 
@@ -118,10 +97,10 @@ public class ScreensTests
         Assert.Contains("九月的" + Table.Row("College", 0)["Name"], shows[0]);
         Assert.Contains("TextAge: 年龄:22", shows[1]);
         Assert.Contains("确定了录用通知", shows[1]);
-        Assert.Contains("准备去" + ById("Company", 2)["Name"] + "报到", shows[2]);
+        Assert.Contains("准备去" + Table.ById("Company", 2)["Name"] + "报到", shows[2]);
         Assert.DoesNotContain("Page_Chat_Interview", shows[2]);
-        Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + ById("EventContent", 7)["Title"], shows[3]);
-        JObject save = Save(prefs);
+        Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + Table.ById("EventContent", 7)["Title"], shows[3]);
+        JObject save = PlayerRun.Saved(prefs);
         Assert.Equal(7, (int)save["GAME_EventContentProgress"]);
         Assert.Equal(14, Days(save, "GAME_startGameDate", "GAME_GameCalendar"));
     }
@@ -129,12 +108,12 @@ public class ScreensTests
     [Fact]
     public void TransitionPageFromLevel3DrawsFourOfTheLevelsEvents()
     {
-        string screen = Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_CompanyOfferInfo 2 2; call Page_CompanyOfferInfo ButtonClick; "
+        string screen = PlayerRun.Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_CompanyOfferInfo 2 2; call Page_CompanyOfferInfo ButtonClick; "
             + "call UIManager SwitchPage Page_Settings; set Page_Setting.ToggeList#0 on; call Page_Setting JobLevelChanged 1; call Page_Setting ButtonClick; "
             + "call UIManager SwitchPage Page_Transition; wait 2; show"))[0];
 
         var titles = Regex.Matches(screen, @"ListEventOperation#\d+\n.*\n\s+Info: (\S+)").Select(m => m.Groups[1].Value).ToList();
-        var level3 = Rows("EventContent").Where(r => (int)r["PlayerLevel"] == 3).Select(r => (string)r["Title"]).ToList();
+        var level3 = Table.Rows("EventContent").Where(r => (int)r["PlayerLevel"] == 3).Select(r => (string)r["Title"]).ToList();
         Assert.Equal(4, titles.Distinct().Count());
         Assert.All(titles, t => Assert.Contains(t, level3));
         Assert.DoesNotContain("TextCollege", screen);
@@ -144,11 +123,11 @@ public class ScreensTests
     public void PickRoleScenesHighlightOneRowPerListAndSaveTheDropdownChoice()
     {
         string prefs = PlayerRun.NewPrefs();
-        string[] shows = Shows(PlayerRun.Run("scene PickRoleScene; call CollegeItem#2 Clicked; call CollegeItem#3 Clicked; call CollegeItem#7 Clicked; show; "
+        string[] shows = PlayerRun.Shows(PlayerRun.Run("scene PickRoleScene; call CollegeItem#2 Clicked; call CollegeItem#3 Clicked; call CollegeItem#7 Clicked; show; "
             + "call PickRoleScene HideCollegeNode; show; scene PickRoleScene2; call PickRoleScene2 RadomName; "
             + "set PickRoleScene2.collegeList 2; set PickRoleScene2.specialityList 1; call PickRoleScene2 Play; show", prefs));
 
-        Assert.Equal(Rows("College").Count + Rows("Speciality").Count, Regex.Matches(shows[0], @"CollegeItem#\d+\n").Count);
+        Assert.Equal(Table.Rows("College").Count + Table.Rows("Speciality").Count, Regex.Matches(shows[0], @"CollegeItem#\d+\n").Count);
         Assert.Equal(2, Regex.Matches(shows[0], @"focusImg: \[focus\]").Count);
         Assert.Contains("CollegeItem#3\n  focusImg: [focus]\n  myName: " + Table.Row("College", 2)["Name"], shows[0]);
         Assert.Contains("CollegeItem#7\n  focusImg: [focus]\n  fullName: " + Table.Row("Speciality", 1)["Name"], shows[0]);
@@ -156,9 +135,9 @@ public class ScreensTests
         Assert.Contains("fullName: " + Table.Row("Speciality", 0)["Name"], shows[1]);
 
         Assert.Contains("captionText: " + Table.Row("College", 2)["Name"], shows[2]);
-        JObject save = Save(prefs);
+        JObject save = PlayerRun.Saved(prefs);
         Assert.Contains("nameInput: input \"" + save["GAME_PLAYERNAME"] + "\"", shows[2]);
-        Assert.Contains(Rows("PlayerName"), r => (string)r["Name"] == (string)save["GAME_PLAYERNAME"]);
+        Assert.Contains(Table.Rows("PlayerName"), r => (string)r["Name"] == (string)save["GAME_PLAYERNAME"]);
         Assert.Equal((int)Table.Row("College", 2)["ID"], (int)save["GAME_COLLEGEID"]);
         Assert.Equal((int)Table.Row("Speciality", 1)["ID"], (int)save["GAME_SPECIALITYID"]);
     }

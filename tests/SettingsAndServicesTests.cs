@@ -111,7 +111,7 @@ public class SettingsAndServicesTests
         Assert.Contains(offer, Out(career, "show"));
         Assert.NotEmpty(offer);
 
-        JObject save = JObject.Parse(File.ReadAllText(prefs));
+        JObject save = PlayerRun.Saved(prefs);
         string again = PlayerRun.Run("show; call Page_WorkEvent ButtonRanking; wait 2; show", prefs);
         Assert.Contains("== Page_WorkEvent ==", Out(again, "show"));
         Assert.Equal(Date(Out(career, "show", 2)), Date(Out(again, "show")));

@@ -29,7 +29,7 @@ public class StartTests
         Assert.Contains("major: " + Table.Row("Speciality", -1)["Name"], screen);
         Assert.Contains("head: [" + Table.Row("Avatar", -1)["HeadImgName"] + "]", screen);
         Assert.Contains("== Page_Recruitment ==", screen);
-        JObject save = JObject.Parse(File.ReadAllText(prefs));
+        JObject save = PlayerRun.Saved(prefs);
         Assert.Equal(1, (int)save["GAME_LEVELPROGRESS"]);
         Assert.Equal((int)Table.Row("College", 1)["ID"], (int)save["GAME_COLLEGEID"]);
         Assert.Equal((int)Table.Row("Speciality", -1)["ID"], (int)save["GAME_SPECIALITYID"]);
