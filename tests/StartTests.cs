@@ -1,5 +1,7 @@
 using System.IO;
+using ByteDance.Union;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using Xunit;
 
 public class StartTests
@@ -39,5 +41,40 @@ public class StartTests
 
         Assert.DoesNotContain("== Page_CreateCharacter ==", again);
         Assert.Contains("TextCollege: " + Table.Row("College", 1)["Name"], again);
+    }
+}
+
+[Collection("game state")]
+public class CharacterNameRulesTests
+{
+    [Fact]
+    public void ARefusedNameShowsTheAlertForTwoSecondsAndStaysOnThePage()
+    {
+        foreach (GameObject root in EngineLoop.Roots())
+            Object.DestroyImmediate(root);
+        PlayerPrefs.FilePath = PlayerRun.NewPrefs();
+        TAvatar.Instance.Initialize(GameTableManager.Instance.GetJson("Json/Avatar"));
+        TCollege.Instance.Initialize(GameTableManager.Instance.GetJson("Json/College"));
+        TSpeciality.Instance.Initialize(GameTableManager.Instance.GetJson("Json/Speciality"));
+        Object.Instantiate(Resources.Load<GameObject>("Prefab/Global"));
+        var page = (Page_CreateCharacter)UIManager.Instance.SwitchPage("Page_CreateCharacter");
+        EngineLoop.Run(0.5f);
+        // The name the page checks.
+        LGSDKDevKit.DevKitBase.Words.Add("王蓝莓");
+        try
+        {
+            page.Continue();
+            EngineLoop.Run(1f);
+
+            Assert.True(page.AlertObject.activeSelf);
+            Assert.True(UIManager.Instance.GetPageIsActive("Page_CreateCharacter"));
+            Assert.False(UIManager.Instance.GetPageIsActive("Page_Recruitment"));
+            EngineLoop.Run(1.5f);
+            Assert.False(page.AlertObject.activeSelf);
+        }
+        finally
+        {
+            LGSDKDevKit.DevKitBase.Words.Remove("王蓝莓");
+        }
     }
 }
