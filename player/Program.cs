@@ -2,14 +2,10 @@
 // scenes when the engine asks for them, runs frames on simulated time, turns typed commands into
 // taps and prints the screen. See README.md ("Playing") for the commands.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
