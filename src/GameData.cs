@@ -586,6 +586,7 @@ public class GameData : MonoBehaviour
         GameData.EventContentIndex = 0;
         GameData.EventContentAttachIndex = 0;
         ListCompetitors = GetCompetitors();
+        ListOffers = new List<EventContentOptionInfo>();
         GameData.Level = 1;
     }
     public static int GetProperty(int propertyType)

@@ -85,8 +85,7 @@ public class Page_ReceiveOffer : BasePage
 			// instead of rolling a new college buff.
 			if (dicSalary.ContainsKey(comId))
 			{
-				// The cached path leaves the salary field unchanged, so accepting then saves
-				// whatever value was computed last, not necessarily this company's.
+				salary = dicSalary[comId];
 				textSalary.text = dicSalary[comId].ToString() + "/月";
 			}
 			else

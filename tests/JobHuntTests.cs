@@ -35,17 +35,26 @@ public class JobHuntTests
     static readonly Played Fail = new(() => Run(ToCareerChat + "call Page_ChatInterview ChooseOption 1; wait 8; show; "
         + "call Page_ChatInterview ButtonClick; wait 5; show; " + Next + "show; " + Next + Resume + Next + Next + Alert));
 
-    /// <summary>300 days with no company, Replay, and the new hunt up to the first day passed.</summary>
-    static readonly Played NoOffer = new(() => Run("call Page_CreateCharacter Continue; wait 3; "
-        + string.Concat(Enumerable.Repeat("call Page_Recruitment Continue; wait 4; ", 44))
-        + "show; call Page_NoOfferGameOver Replay; wait 2; show; " + Create + "show; " + ToOffer.Substring(Create.Length) + Accept + "show; "
-        + Next + Career + "call Page_ChatInterview ChooseOption 0; wait 8; call Page_ChatInterview ButtonClick; wait 5; show"));
+    /// <summary>300 days with an offer left open and no company, Replay, and the new hunt up to the first day passed.</summary>
+    static readonly Played NoOffer = new(() => Run(string.Concat(Enumerable.Repeat("call Page_Recruitment Continue; wait 4; ", 44))
+        + "show; call Page_NoOfferGameOver Replay; wait 2; show; " + Create + "show; " + Next + "show; " + ToOffer.Substring(Create.Length + Next.Length) + Accept + "show; "
+        + Next + Career + "call Page_ChatInterview ChooseOption 0; wait 8; call Page_ChatInterview ButtonClick; wait 5; show", SaveWithOffers(11)));
 
-    static (string[], JObject) Run(string commands)
+    static (string[], JObject) Run(string commands, string prefs = null)
     {
-        string prefs = PlayerRun.NewPrefs();
+        prefs = prefs ?? PlayerRun.NewPrefs();
         string screen = PlayerRun.Run(commands, prefs, 3);
         return (PlayerRun.Shows(screen), PlayerRun.Saved(prefs));
+    }
+
+    /// <summary>A save on the first hunt week holding an offer, open until 2099, from each company.</summary>
+    static string SaveWithOffers(params int[] companies)
+    {
+        string prefs = PlayerRun.NewPrefs();
+        var offers = new JArray(companies.Select(c => new JObject { ["ID"] = 4, ["OptionString"] = "{0}给你发来了录用通知", ["ButtonString"] = "查看",
+            ["VarPropertyType"] = 9, ["VarValue"] = c, ["ButtonType"] = 4, ["ButtonEventID"] = 2, ["DeadLine"] = "2099-01-01" }));
+        File.WriteAllText(prefs, new JObject { ["GAME_LEVELPROGRESS"] = 1, ["GAME_EventContentOptionProgress"] = 1, ["GAME_listOffers"] = offers.ToString() }.ToString());
+        return prefs;
     }
 
     static JToken Row(string table, string field, object value)
@@ -146,6 +155,15 @@ public class JobHuntTests
         Assert.Equal(salary, (int)save["GAME_Salary"]);
         Assert.InRange(Regex.Matches((string)save["GAME_ListCompetitors"], "\"Name\"").Count, 7, 10);
 
+        // Two offers viewed in turn, then the first again: accepting it saves its own salary.
+        string prefs = SaveWithOffers(7, 5);
+        string[] viewed = PlayerRun.Shows(PlayerRun.Run("wait 3; call ListEventOption#1 ButtonClick; wait 2; show; call Page_ReceiveOffer Close; wait 1; "
+            + "call ListEventOption#2 ButtonClick; wait 2; show; call Page_ReceiveOffer Close; wait 1; call ListEventOption#1 ButtonClick; wait 2; "
+            + "call Page_ReceiveOffer ButtonClick; wait 4", prefs));
+        string first = Regex.Match(viewed[0], @"textSalary: (\d+)/月").Groups[1].Value;
+        Assert.DoesNotContain("textSalary: " + first + "/月", viewed[1]);
+        Assert.Equal(first, (string)PlayerRun.Saved(prefs)["GAME_Salary"]);
+
         (string[] rejected, JObject after) = Run(ToOffer + "call ListEventOption#1 ButtonClick; wait 2; call Page_ReceiveOffer ShowAlert; wait 1; "
             + "call Page_ReceiveOffer CloseAlertNode; wait 1; show; call Page_ReceiveOffer RejectOffer; wait 1; show; " + Next + "show");
         Assert.DoesNotContain("AlertText", rejected[0]);
@@ -188,6 +206,9 @@ public class JobHuntTests
         Assert.Contains("== Page_CreateCharacter ==", shows[1]);
         Assert.Contains("TextMonth: 09\n  TextDay: 01", shows[2]);
         Assert.Contains(FirstLine, shows[2]);
+        // The offer left open in the last game is gone: the new hunt's second week lists openings only.
+        Assert.Contains("正在招聘应届生", shows[3]);
+        Assert.DoesNotContain("录用通知", shows[3]);
     }
 
     [Fact]
@@ -196,9 +217,9 @@ public class JobHuntTests
         // After a Replay the page is opened a second time: an accepted offer is told once, and the
         // passed first day shows the entry lines instead of jumping on to a work chat.
         string[] replayed = NoOffer.Value.Item1;
-        Assert.Single(Regex.Matches(replayed[3], "确定了录用通知"));
-        Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", replayed[4]);
-        Assert.DoesNotContain("Page_Chat_Event", replayed[4]);
+        Assert.Single(Regex.Matches(replayed[4], "确定了录用通知"));
+        Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", replayed[5]);
+        Assert.DoesNotContain("Page_Chat_Event", replayed[5]);
 
         // After a failed first day an invitation left open asks first again.
         Assert.Contains("TextAlert: 你本周获得了<color=red>1</color>个面试邀请的机会", Fail.Value.Item1[3]);
