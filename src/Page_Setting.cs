@@ -198,7 +198,9 @@ public class Page_Setting : BasePage
             if (int.TryParse(S, out newCounter))
             {
                 //判断是否存在题目ID
-                if (TEventContent.Instance.DicCache.ContainsKey(newCounter))
+                // Only the work levels' events (level 3 on) can be jumped to; a job-hunt event's
+                // number is skipped as an unknown one is.
+                if (TEventContent.Instance.DicCache.ContainsKey(newCounter) && TEventContent.Instance.DicCache[newCounter].PlayerLevel > 2)
                 {
                     EventContentInfo info = TEventContent.Instance.DicCache[newCounter];
                     int index = 0;

@@ -119,10 +119,13 @@ public class Page_WorkEvent : BasePage
             ListItems.Add(wobj);
         }
 
-        // Listeners are added on every Open and removed only in OnDestroy; the side-event one is
-        // taken off first, so that one number raises one row however often the page opened.
+        // Listeners are added on every Open and removed only in OnDestroy; the level-up and
+        // side-event ones are taken off first, so that one broadcast runs once however often the
+        // page opened.
         SingletonUnity<NotificationManager>.Instance
             .AddListener<int>("EVENT_DONE", EventDone);
+        SingletonUnity<NotificationManager>.Instance
+            .RemoveListener("LEVEL_UP", LevelUp);
         SingletonUnity<NotificationManager>.Instance
             .AddListener("LEVEL_UP", LevelUp);
         SingletonUnity<NotificationManager>.Instance

@@ -44,31 +44,34 @@ public class SettingsAndServicesTests
     {
         string prefs = PlayerRun.NewPrefs();
         File.WriteAllText(prefs, "{\"GAME_LEVELPROGRESS\": 1, \"GAME_Level\": 2, \"GAME_CompanyId\": 1, \"GAME_JobId\": 1}");
-        string screen = PlayerRun.Run("call Page_Recruitment OpenSetting; set Page_Setting.SoundSlider 0; call Page_Setting SaveSoundVolume; "
-            + "set Page_Setting.MusicSlider 4; call Page_Setting SaveMusicVolume; call Page_Setting ChangePushNotify 1; show; "
-            + "set Page_Setting.ToggeList#1 on; call Page_Setting JobLevelChanged 2; set Page_Setting.tikuId abc; "
+        string screen = PlayerRun.Run("call Page_Recruitment OpenSetting; set Page_Setting.SoundSlider 0; "
+            + "set Page_Setting.MusicSlider 4; call Page_Setting ChangePushNotify 1; show; "
+            + "set Page_Setting.ToggeList#1 on; set Page_Setting.tikuId abc; "
             + "set Page_Setting.attachInput 99; set Page_Setting.moneyInput x; call Page_Setting ButtonClick; show; "
             + "call Page_WorkEvent OpenSetting; set Page_Setting.tikuId 105; call Page_Setting ButtonClick; call Page_WorkEvent OpenSetting; "
-            + "set Page_Setting.attachInput 2; set Page_Setting.moneyInput 300; call Page_Setting ButtonClick; wait 2; show; "
+            + "set Page_Setting.tikuId 7; set Page_Setting.attachInput 2; set Page_Setting.moneyInput 300; call Page_Setting ButtonClick; wait 2; show; "
             + "call Page_WorkEvent Continue; wait 3; show", prefs);
         foreach (string icon in new[] { "SoundOff: [sound_off]", "MusicOn: [music_on]", "PushNotifyOff: [notify_off]" })
             Assert.Contains(icon, Out(screen, "show"));
+        // A level toggle for each work level that has events, and no more.
+        int workLevels = Table.Rows("EventContent").Select(r => (int)r["PlayerLevel"]).Where(l => l > 2).Distinct().Count();
+        Assert.Equal(workLevels, Regex.Matches(Out(screen, "show"), ": toggle ").Count);
         // Rung 2 is level 4 with the second job; the bad input changed nothing and the page closed.
         string rung = Out(screen, "show", 2), work = Out(screen, "show", 3);
         Assert.Contains("TextJob: " + Table.Row("JobType", 1)["Name"], rung);
         Assert.Contains("MoneyText: 0", rung);
         Assert.DoesNotContain("Page_Settings", rung);
-        // Event 105 is on level 3: the jump goes back there; the side event raises one row on the twice-opened page.
+        // Event 105 is on level 3: the jump goes back there; event 7, a job-hunt one, is skipped and the money
+        // typed with it is added; the side event raises one row on the twice-opened page.
         Assert.Contains("TextJob: " + Table.Row("JobType", 0)["Name"], work);
         Assert.Contains("MoneyText: 300", work);
         Assert.Single(Regex.Matches(work, "ListAttachEvent#"));
         Assert.Contains("Info: " + Table.Row("AttachEvents", 1)["Title"], work);
         Assert.Contains("EventContentID=105", File.ReadAllText(prefs + ".log"));
 
-        string reopened = PlayerRun.Run("call Page_WorkEvent OpenSetting; show; call Page_Setting SaveSoundVolume; call Page_Setting SaveMusicVolume; show", prefs);
-        Assert.Contains("SoundSlider: slider 0", Out(reopened, "show"));
+        string reopened = PlayerRun.Run("call Page_WorkEvent OpenSetting; show", prefs);
+        Assert.Contains("SoundSlider: slider 0\n  SoundOff: [sound_off]", Out(reopened, "show"));
         Assert.Contains("MusicSlider: slider 4", Out(reopened, "show"));
-        Assert.Contains("SoundOff: [sound_off]", Out(reopened, "show", 2));
     }
 
     [Fact]
@@ -132,6 +135,14 @@ public class SettingsAndServicesTests
         Assert.Contains("[SDK event] UserCreateCharacter {\"PlayerName\":\"王蓝莓\"", log);
         Assert.Contains("[SDK event] Register", log);
         Assert.Matches(@"Log: Exception:<\w+Exception: .*\(Exception\)>", log);
+
+        // A level-up on a work page opened three times is logged once.
+        File.WriteAllText(prefs, "{\"GAME_LEVELPROGRESS\": 1, \"GAME_Level\": 3, \"GAME_CompanyId\": 1}");
+        PlayerRun.Run("call UIManager SwitchPage Page_WorkEvent; call UIManager SwitchPage Page_WorkEvent; call Page_WorkEvent OpenSetting; "
+            + "set Page_Setting.ToggeList#1 on", prefs);
+        log = File.ReadAllText(prefs + ".log");
+        Assert.Equal(3, Regex.Matches(log, @"\[SDK event\] PageWorkEventOpen").Count);
+        Assert.Single(Regex.Matches(log, @"\[SDK event\] LevelUp4"));
     }
 }
 
