@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
@@ -15,7 +16,7 @@ using Xunit;
 public class SettingsAndServicesTests
 {
     /// <summary>A new game hunted to an offer, with two rewarded videos in the first interview.</summary>
-    static readonly Lazy<(string Screen, string Log, string Prefs)> Hunt = new Lazy<(string, string, string)>(() =>
+    static readonly Lazy<(string Screen, string Log, string Prefs)> Hunt = new(() =>
     {
         string prefs = PlayerRun.NewPrefs();
         string screen = PlayerRun.Run("call Page_CreateCharacter NextAvatar; call Page_CreateCharacter Continue; wait 5; "
@@ -155,6 +156,7 @@ public class SettingsAndServicesRulesTests
         foreach (GameObject root in EngineLoop.Roots())
             UnityEngine.Object.DestroyImmediate(root);
         PlayerPrefs.FilePath = PlayerRun.NewPrefs();
+        UnityEngine.Debug.LogFile = PlayerPrefs.FilePath + ".log";
         return new GameObject("Global");
     }
 
@@ -209,7 +211,7 @@ public class SettingsAndServicesRulesTests
 
             Assert.Equal((false, true, 1f), (won, lost, Time.timeScale));
             Assert.Equal((false, true), (UIManager.Instance.Panel_mask_Trans.gameObject.activeSelf, music.isPlaying));
-            Assert.Contains(LGAppLogService.Events, e => e.Name == "OnAD_PLAYFAILED");
+            Assert.Contains("[SDK event] OnAD_PLAYFAILED", File.ReadAllText(UnityEngine.Debug.LogFile));
             EngineLoop.Run(1.5f);
             Assert.True(ads.IsReady());
         }
@@ -226,7 +228,6 @@ public class SettingsAndServicesRulesTests
     {
         GameObject go = Fresh();
         go.AddComponent<ExceptionHandler>();
-        int before = UnityEngine.Debug.Lines.Count;
         for (int i = 0; i < 2; i++)
             UnityEngine.Debug.LogError("表格缺行");
         for (int i = 0; i < 2; i++)
@@ -234,7 +235,7 @@ public class SettingsAndServicesRulesTests
         UnityEngine.Object.DestroyImmediate(go);
         UnityEngine.Debug.LogError("之后");
 
-        List<string> handled = UnityEngine.Debug.Lines.Skip(before).Where(l => l.StartsWith("Log: Exception:<")).ToList();
+        List<string> handled = File.ReadAllLines(UnityEngine.Debug.LogFile).Where(l => l.StartsWith("Log: Exception:<")).ToList();
         Assert.Single(handled, l => l.Contains("表格缺行(Error)"));
         Assert.Equal(2, handled.Count(l => l.Contains("坏了(Exception)")));
         Assert.DoesNotContain(handled, l => l.Contains("之后"));
@@ -248,9 +249,9 @@ public class SettingsAndServicesRulesTests
         Assert.Equal("00:00:04 <color=#ff0000ff>3</color> <color=#00ffffff>0</color>",
             string.Join(" ", new[] { 4, 3, 0 }.Select(t => GameGlobal.GetTimeString_(t))));
         Assert.Equal(new[] { 3, 7, 10, 12, 14 }, new[] { 3000, 6000, 9999, 10000, 13000 }.Select(GameGlobal.GetWeaponLimit));
-        var ipv4 = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses)
-            .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork).Select(a => a.Address.ToString());
-        Assert.Equal(ipv4.LastOrDefault() ?? "", GameGlobal.GetIPAddress(ADDRESSFAM.IPv4));
+        string ip = GameGlobal.GetIPAddress(ADDRESSFAM.IPv4);
+        Assert.Equal(AddressFamily.InterNetwork, IPAddress.Parse(ip).AddressFamily);
+        Assert.Contains(ip, NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(a => a.Address.ToString()));
 
         var version = go.AddComponent<Text>();
         go.AddComponent<VersionUtils>();

@@ -1,5 +1,5 @@
 // Stand-in for the platform SDK (ByteDance.Union): SDK init, which answers with ids it makes up
-// once per process; the event log, which keeps what it is sent; the sensitive-word check, which
+// once per process; the event log, which writes what it is sent to the log; the sensitive-word check, which
 // answers from a small word list of its own. Answers come on the player loop, on unscaled time.
 using System;
 using System.Collections.Generic;
@@ -45,25 +45,13 @@ namespace ByteDance.Union
 
     public class LGAppLogService
     {
-        public class LoggedEvent
-        {
-            public string Name;
-            public string Params;
-        }
-
-        /// <summary>Every event sent, in order.</summary>
-        public static readonly List<LoggedEvent> Events = new List<LoggedEvent>();
-        public static string UserLevel { get; private set; }
-
         public void OnEventV3(string eventName, string paramsJson)
         {
-            Events.Add(new LoggedEvent { Name = eventName, Params = paramsJson });
             Debug.Log("[SDK event] " + eventName + " " + paramsJson);
         }
 
         public void SetUserLevel(string level)
         {
-            UserLevel = level;
             Debug.Log("[SDK user level] " + level);
         }
     }

@@ -51,57 +51,39 @@ namespace DG.Tweening
             });
         }
 
-        /// <summary>With snapping the value moves in whole units.</summary>
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
             float from = 0f;
             return Make(t, duration, () => from = t.localPosition.y, k =>
             {
                 Vector3 p = t.localPosition;
-                float y = Lerp.Of(from, endValue, k);
-                t.localPosition = new Vector3(p.x, snapping ? (float)Math.Round(y) : y, p.z);
+                t.localPosition = new Vector3(p.x, Lerp.Of(from, endValue, k), p.z);
             });
         }
 
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
-            return Rotate(t, false, endValue, duration, mode);
+            return Rotate(t, false, endValue, duration);
         }
 
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
-            return Rotate(t, true, endValue, duration, mode);
+            return Rotate(t, true, endValue, duration);
         }
 
-        /// <summary>Turns through Euler angles: FastBeyond360 goes the whole way to the given angles
-        /// (a full turn for 360), Fast takes the shorter way round on each axis.</summary>
-        static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration, RotateMode mode)
+        /// <summary>Turns through Euler angles the whole way to the given ones (FastBeyond360: a full
+        /// turn for 360), the only mode the game uses.</summary>
+        static Tweener Rotate(Transform t, bool local, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero, to = endValue;
-            Action begin = () =>
+            Vector3 from = Vector3.zero;
+            return Make(t, duration, () => from = local ? t.localEulerAngles : t.eulerAngles, k =>
             {
-                from = local ? t.localEulerAngles : t.eulerAngles;
-                if (mode == RotateMode.Fast)
-                    to = from + new Vector3(Shortest(endValue.x - from.x), Shortest(endValue.y - from.y), Shortest(endValue.z - from.z));
-            };
-            return Make(t, duration, begin, k =>
-            {
-                Quaternion q = Quaternion.Euler(k == 1f ? endValue : Lerp.Of(from, to, k));
+                Quaternion q = Quaternion.Euler(k == 1f ? endValue : Lerp.Of(from, endValue, k));
                 if (local)
                     t.localRotation = q;
                 else
                     t.rotation = q;
             });
-        }
-
-        static float Shortest(float delta)
-        {
-            delta %= 360f;
-            if (delta > 180f)
-                delta -= 360f;
-            else if (delta < -180f)
-                delta += 360f;
-            return delta;
         }
 
         /// <summary>Tweens the volume.</summary>

@@ -28,7 +28,6 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast,
         FastBeyond360
     }
 

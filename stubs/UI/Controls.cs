@@ -3,7 +3,6 @@
 // Unity does; runtime listeners are not copied by Instantiate.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -29,93 +28,28 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField]
         bool on;
-        ToggleGroup toggleGroup;
 
+        /// <summary>A change fires onValueChanged.</summary>
         public bool isOn
         {
             get { return on; }
-            set { Set(value); }
-        }
-
-        public ToggleGroup group
-        {
-            get { return toggleGroup; }
             set
             {
-                toggleGroup?.Unregister(this);
-                toggleGroup = value;
-                if (value != null && isActiveAndEnabled)
-                    value.Register(this);
+                if (on == value)
+                    return;
+                on = value;
+                onValueChanged.Invoke(value);
             }
-        }
-
-        void Set(bool value)
-        {
-            if (on == value)
-                return;
-            // A group that does not allow all off keeps its last toggle on.
-            if (!value && toggleGroup != null && !toggleGroup.allowSwitchOff && isActiveAndEnabled && !toggleGroup.OthersOn(this))
-                return;
-            on = value;
-            if (value && toggleGroup != null && isActiveAndEnabled)
-                toggleGroup.TurnOthersOff(this);
-            onValueChanged.Invoke(value);
-        }
-
-        /// <summary>Turned off by its group, whatever allowSwitchOff says.</summary>
-        internal void ForceOff(bool notify)
-        {
-            if (!on)
-                return;
-            on = false;
-            if (notify)
-                onValueChanged.Invoke(false);
-        }
-
-        void OnEnable()
-        {
-            toggleGroup?.Register(this);
-        }
-
-        void OnDisable()
-        {
-            toggleGroup?.Unregister(this);
         }
     }
 
+    /// <summary>No view puts a toggle in a group, so a group holds none to turn off.</summary>
     public class ToggleGroup : MonoBehaviour
     {
         public bool allowSwitchOff;
-        [NonSerialized]
-        readonly List<Toggle> toggles = new List<Toggle>();
-
-        internal void Register(Toggle t)
-        {
-            if (!toggles.Contains(t))
-                toggles.Add(t);
-        }
-
-        internal void Unregister(Toggle t)
-        {
-            toggles.Remove(t);
-        }
-
-        internal bool OthersOn(Toggle t)
-        {
-            return toggles.Any(o => o != t && o.isOn);
-        }
-
-        internal void TurnOthersOff(Toggle keep)
-        {
-            foreach (Toggle t in toggles.ToArray())
-                if (t != keep)
-                    t.ForceOff(true);
-        }
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
-            foreach (Toggle t in toggles.ToArray())
-                t.ForceOff(sendCallback);
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components this project calls: Animator (named states from the
 // prefab; a state may end in an animation event sent to the object's components), AudioSource
-// ("plays" by printing one line naming the clip) and Canvas.
+// ("plays" by printing one line naming the clip), Rigidbody2D and Canvas.
 using System;
 using System.Collections.Generic;
 
@@ -79,12 +79,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        /// <summary>Where the "played" lines go; the player's screen.</summary>
-        public static Action<string> Output = Console.WriteLine;
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool mute;
         [NonSerialized]
         public bool isPlaying;
         [NonSerialized]
@@ -96,13 +93,13 @@ namespace UnityEngine
                 return;
             isPlaying = true;
             paused = false;
-            Output("♪ " + name + ": " + clip.name + (loop ? " (loop)" : ""));
+            Console.WriteLine("♪ " + name + ": " + clip.name + (loop ? " (loop)" : ""));
         }
 
         public void PlayOneShot(AudioClip oneShot)
         {
             if (oneShot != null)
-                Output("♪ " + name + ": " + oneShot.name);
+                Console.WriteLine("♪ " + name + ": " + oneShot.name);
         }
 
         public void Stop()
@@ -117,7 +114,7 @@ namespace UnityEngine
             {
                 isPlaying = false;
                 paused = true;
-                Output("♪ " + name + ": paused");
+                Console.WriteLine("♪ " + name + ": paused");
             }
         }
 
@@ -127,7 +124,7 @@ namespace UnityEngine
             {
                 isPlaying = true;
                 paused = false;
-                Output("♪ " + name + ": resumed " + (clip != null ? clip.name : ""));
+                Console.WriteLine("♪ " + name + ": resumed " + (clip != null ? clip.name : ""));
             }
         }
     }

@@ -48,15 +48,13 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>The log file; null keeps the log in memory only.</summary>
+        /// <summary>The log file; null writes no log.</summary>
         public static string LogFile;
-        public static readonly List<string> Lines = new List<string>();
 
         static void Write(LogType type, object message, string stack)
         {
             string text = message == null ? "Null" : message.ToString();
             string line = type + ": " + text;
-            Lines.Add(line);
             if (LogFile != null)
                 File.AppendAllText(LogFile, line + Environment.NewLine);
             if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
@@ -142,11 +140,6 @@ namespace UnityEngine
             return min + (float)rng.NextDouble() * (max - min);
         }
 
-        public static float value
-        {
-            get { return (float)rng.NextDouble(); }
-        }
-
         public static Vector2 insideUnitCircle
         {
             get
@@ -159,9 +152,19 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        /// <summary>The file the values are kept in; set before first use.</summary>
-        public static string FilePath = "player.prefs.json";
+        static string filePath = "player.prefs.json";
         static Dictionary<string, object> values;
+
+        /// <summary>The file the values are kept in; pointed at another file, they are read from that one.</summary>
+        public static string FilePath
+        {
+            get { return filePath; }
+            set
+            {
+                filePath = value;
+                values = null;
+            }
+        }
 
         static Dictionary<string, object> Values
         {
@@ -197,7 +200,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) => Values.Remove(key);
 
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
@@ -246,11 +248,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             return JsonConvert.DeserializeObject<T>(json, settings);
-        }
-
-        public static object FromJson(string json, Type type)
-        {
-            return JsonConvert.DeserializeObject(json, type, settings);
         }
 
         public static string ToJson(object obj, bool prettyPrint = false)

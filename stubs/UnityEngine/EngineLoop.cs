@@ -1,6 +1,6 @@
-// Stand-in for Unity's player loop: runs frames on simulated time, the lifecycle messages,
-// coroutines, Invoke, deferred Destroy and scene switches. One thread, as in Unity. The player and
-// the tests step it with Step or Run.
+// Stand-in for Unity's player loop: runs frames on simulated time (Time), the lifecycle messages,
+// coroutines (WaitForSeconds, AsyncOperation), Invoke, deferred Destroy and scene switches. One
+// thread, as in Unity. The player and the tests step it with Step or Run.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -197,7 +197,7 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
-                if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+                if (y is IEnumerator nested)
                 {
                     co.stack.Push(nested);
                     continue;
@@ -205,8 +205,6 @@ namespace UnityEngine
                 co.wait = y;
                 if (y is WaitForSeconds w)
                     co.until = Time.time + w.seconds;
-                else if (y is WaitForSecondsRealtime wr)
-                    co.until = Time.realtimeSinceStartup + wr.seconds;
                 return;
             }
         }
@@ -217,14 +215,10 @@ namespace UnityEngine
             {
                 case WaitForSeconds _:
                     return Time.time < co.until - 1e-5f;
-                case WaitForSecondsRealtime _:
-                    return Time.realtimeSinceStartup < co.until - 1e-5f;
                 case AsyncOperation op:
                     return !op.isDone;
                 case Coroutine other:
                     return !other.done;
-                case CustomYieldInstruction custom:
-                    return custom.keepWaiting;
                 default:
                     return false;
             }
@@ -436,52 +430,16 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal readonly float seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            seconds = time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return false; }
-        }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             progress = 1f;
             isDone = true;
-            completed?.Invoke(this);
         }
     }
 
@@ -489,20 +447,14 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
         {
-            frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
-            unscaledTime += dt;
-            realtimeSinceStartup += dt;
         }
     }
 }

@@ -85,12 +85,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T clone = Instantiate(original, parent, false);
+            T clone = Instantiate(original, (Transform)null);
             Transform t = clone is Component c ? c.transform : ((GameObject)(Object)clone).transform;
             t.position = position;
             t.rotation = rotation;
@@ -129,11 +124,6 @@ namespace UnityEngine
                         return c;
             }
             return null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
         }
     }
 
@@ -232,14 +222,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed)
-                    return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
@@ -247,14 +229,9 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
             var found = new List<T>();
             Collect(this, found, includeInactive);
-            return found.ToArray();
+            return found.FirstOrDefault();
         }
 
         static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
@@ -302,24 +279,9 @@ namespace UnityEngine
             return gameObjectField.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectField.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObjectField.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return gameObjectField.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            gameObjectField.SendMessage(methodName, value);
         }
     }
 
