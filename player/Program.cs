@@ -1,6 +1,6 @@
 // The start: a small console program that does the engine player's part and no more. It builds the
 // scenes when the engine asks for them, runs frames on simulated time, turns typed commands into
-// taps and prints the screen. See README.md ("Playing") for the commands.
+// taps and prints the screen. See README.md ("Play") for the commands.
 using System;
 using System.IO;
 using System.Linq;
