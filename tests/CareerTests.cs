@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -9,11 +8,6 @@ using Xunit;
 public class CareerTests
 {
     const string Chat = "call Page_WorkEvent Continue; wait 8; show; call Page_ChatEvent ChooseOption 0; wait 6; ";
-
-    static string Date(string day)
-    {
-        return DateTime.Parse(day, CultureInfo.InvariantCulture).ToString();
-    }
 
     /// <summary>A save at work: company 1, the given job and level, 8000 a month since 1 July 2027.</summary>
     static string Save(string calendar, string review, int level = 3, int job = 2, int[] stats = null, string more = "")
@@ -26,9 +20,9 @@ public class CareerTests
         save["GAME_CompanyId"] = 1;
         save["GAME_JobId"] = job;
         save["GAME_Salary"] = 8000;
-        save["GAME_StartCareerDate"] = save["GAME_PromotionDate"] = Date("2027-07-01");
-        save["GAME_GameCalendar"] = Date(calendar);
-        save["GAME_KpiDate"] = Date(review);
+        save["GAME_StartCareerDate"] = save["GAME_PromotionDate"] = "2027-07-01";
+        save["GAME_GameCalendar"] = calendar;
+        save["GAME_KpiDate"] = review;
         if (stats != null)
             save["GAME_DicProperty"] = "{\"keys\":[1,2,3,4,5],\"values\":[" + string.Join(",", stats) + "]}";
         File.WriteAllText(prefs, save.ToString());
@@ -41,17 +35,6 @@ public class CareerTests
         return (int)dic["values"][dic["keys"].Select(k => (int)k).ToList().IndexOf(type)];
     }
 
-    static void InOrder(string text, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            int found = text.IndexOf(part, at, StringComparison.Ordinal);
-            Assert.True(found >= 0, "missing, or out of order: " + part);
-            at = found + part.Length;
-        }
-    }
-
     [Fact]
     public void WorkWeekPaysInJanuaryRemindsThreeTimesAndOpensTheLevelsEvents()
     {
@@ -61,12 +44,12 @@ public class CareerTests
             + "call Page_WorkEvent Continue; wait 4; show; wait 2; show; " + Chat + Chat + Chat
             + "call Page_WorkEvent Continue; wait 5; show", prefs, 19);
 
-        InOrder(output, "TextMonth: 01", "这周没有发生什么特别的事", "title: " + Table.ById("EventContent", 101)["Title"],
+        PlayerRun.InOrder(output, "TextMonth: 01", "这周没有发生什么特别的事", "title: " + Table.ById("EventContent", 101)["Title"],
             "这个月工资收入8000", "本月消费了6400", "很开心，银行存款增加1600",
             "考核大会还剩三周就要召开了", "title: " + Table.ById("EventContent", 102)["Title"], "考核大会还剩二周就要召开了",
             "考核大会还剩一周就要召开了", "考核大会召开了，所有人都汇报了这段时间的成果", "最终的结果会是什么呢？");
         string[] screens = PlayerRun.Shows(output);
-        InOrder(screens[0], "CompanyLogo: [logo_1]", "TextCompany: 蓝莓科技公司", "TextJob: 开发工程师", "TextSalary: 8000/月", "DailyTitle: ");
+        PlayerRun.InOrder(screens[0], "CompanyLogo: [logo_1]", "TextCompany: 蓝莓科技公司", "TextJob: 开发工程师", "TextSalary: 8000/月", "DailyTitle: ");
         int counting = int.Parse(screens[2].Split("MoneyText: ")[1].Split('\n')[0]);
         Assert.InRange(counting, 1, 1599);
         Assert.Contains("MoneyText: 1600", screens[3]);
@@ -80,12 +63,12 @@ public class CareerTests
         string[] screens = PlayerRun.Shows(PlayerRun.Run("call Page_WorkEvent Continue; wait 6; show; call Page_ChatEvent ViewAD; wait 0.2; show; wait 5; "
             + "call Page_ChatEvent ChooseOption 0; wait 6; show; " + Chat + "show", prefs, 1));
 
-        InOrder(screens[0], "title: " + Table.ById("EventContent", 101)["Title"], "aim: " + Table.ById("EventContent", 101)["Aim"], "sayWhat: " + Table.ById("EventContent", 101)["Content"], "who: 人事小美", "ChooseOption 0: ", "ChooseOption 1: ");
+        PlayerRun.InOrder(screens[0], "title: " + Table.ById("EventContent", 101)["Title"], "aim: " + Table.ById("EventContent", 101)["Aim"], "sayWhat: " + Table.ById("EventContent", 101)["Content"], "who: 人事小美", "ChooseOption 0: ", "ChooseOption 1: ");
         Assert.Contains("QuickStartOperation: 跳过", screens[1]);
         Assert.DoesNotContain("who: 人事小美", screens[1]);
         // The ended chat lies under the work page, which is on top with the summary, the stat line and a side event.
-        InOrder(screens[2], "== Page_Chat_Event (popup) ==", "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 101)["GoodSummary"], "Info: 你的学力提高了4点", "ListAttachEvent#1", "ButtonName: 处理");
-        InOrder(screens[4], "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 102)["BadSummary"], "ListAttachEvent#1");
+        PlayerRun.InOrder(screens[2], "== Page_Chat_Event (popup) ==", "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 101)["GoodSummary"], "Info: 你的学力提高了4点", "ListAttachEvent#1", "ButtonName: 处理");
+        PlayerRun.InOrder(screens[4], "== Page_WorkEvent ==", "Info: " + Table.ById("EventContent", 102)["BadSummary"], "ListAttachEvent#1");
         Assert.DoesNotContain("提高了", screens[4]);
         Assert.Equal(4, Stat(prefs, 1));
         JObject saved = PlayerRun.Saved(prefs);
@@ -102,10 +85,10 @@ public class CareerTests
             + side + "call Page_AttachEvent ViewAD; wait 0.5; show; wait 3; show", prefs, 1));
 
         JToken help = Table.Row("AttachEvents", 1), reading = Table.Row("AttachEvents", 0);
-        InOrder(screens[0], "== Page_SubEventPopUp (popup) ==", "TitleText: " + help["Title"], "ContentText: " + help["Content"], "ButtonClick: " + help["ButtonText"], "ViewAD: " + help["ButtonADText"]);
+        PlayerRun.InOrder(screens[0], "== Page_SubEventPopUp (popup) ==", "TitleText: " + help["Title"], "ContentText: " + help["Content"], "ButtonClick: " + help["ButtonText"], "ViewAD: " + help["ButtonADText"]);
         int plain = int.Parse(screens[1].Split("GetText: 会话力+")[1].Split('\n')[0]);
         Assert.InRange(plain, 1, 3);
-        InOrder(screens[1], "Info: " + help["Title"], "ButtonAction: (button off)", "ButtonName: 已处理");
+        PlayerRun.InOrder(screens[1], "Info: " + help["Title"], "ButtonAction: (button off)", "ButtonName: 已处理");
         Assert.DoesNotContain("Page_SubEventPopUp", screens[2]);
         Assert.Contains("TitleText: " + reading["Title"], screens[3]);
         int ad = int.Parse(screens[4].Split("GetText: 学力+")[1].Split('\n')[0]);
@@ -122,16 +105,16 @@ public class CareerTests
             + "call Page_PromotionFailed ViewAD; wait 2; show; call Page_WorkEvent Continue; wait 8; call Page_ChatEvent ChooseOption 0; wait 6; "
             + "call Page_WorkEvent Continue; wait 4; show; call Page_WorkEvent Continue; wait 2; show; call Page_PromotionSuccess Continue; wait 2; show", prefs, 1));
 
-        InOrder(screens[0], "考核大会召开了", "你最近的表现引起了上层激烈的讨论", "最终的结果会是什么呢？");
-        InOrder(screens[1], "== Page_PromotionFailed ==", "ViewAD: ", "GameOver: ");
-        InOrder(screens[2], "== Page_WorkEvent ==", "TextMonth: 07", "TextDay: 01", "又是新的一天");
-        InOrder(screens[3], "由于你最近表现非常突出", "上层决定提前将你晋升", "你升职了！");
-        InOrder(screens[4], "== Page_PromotionSuccess ==", "Head: [head_1]", "PlayerName: 王蓝莓", "Age: 22", "CompanyName: 蓝莓科技公司", "JobTitle: " + Table.Row("JobType", 10)["Name"]);
-        InOrder(screens[5], "== Page_WorkEvent ==", "TextJob: " + Table.Row("JobType", 10)["Name"], "平复一下激动的心情，继续奋斗吧");
+        PlayerRun.InOrder(screens[0], "考核大会召开了", "你最近的表现引起了上层激烈的讨论", "最终的结果会是什么呢？");
+        PlayerRun.InOrder(screens[1], "== Page_PromotionFailed ==", "ViewAD: ", "GameOver: ");
+        PlayerRun.InOrder(screens[2], "== Page_WorkEvent ==", "TextMonth: 07", "TextDay: 01", "又是新的一天");
+        PlayerRun.InOrder(screens[3], "由于你最近表现非常突出", "上层决定提前将你晋升", "你升职了！");
+        PlayerRun.InOrder(screens[4], "== Page_PromotionSuccess ==", "Head: [head_1]", "PlayerName: 王蓝莓", "Age: 22", "CompanyName: 蓝莓科技公司", "JobTitle: " + Table.Row("JobType", 10)["Name"]);
+        PlayerRun.InOrder(screens[5], "== Page_WorkEvent ==", "TextJob: " + Table.Row("JobType", 10)["Name"], "平复一下激动的心情，继续奋斗吧");
         Assert.DoesNotContain("Page_PromotionSuccess", screens[5]);
         JObject saved = PlayerRun.Saved(prefs);
         Assert.Equal(new[] { 4, 11 }, new[] { (int)saved["GAME_Level"], (int)saved["GAME_JobId"] });
-        Assert.Equal(Date("2027-09-02"), (string)saved["GAME_KpiDate"]);
+        Assert.Equal(new DateTime(2027, 9, 2), PlayerRun.Date(saved, "GAME_KpiDate"));
     }
 
     [Fact]
@@ -159,7 +142,7 @@ public class CareerTests
         string[] screens = PlayerRun.Shows(output);
 
         string me = "bg: [my]";
-        InOrder(screens[0], "Title: " + Table.Row("JobType", 10)["Name"] + "候选人", "RankItem#1", "Icon: [no1]", "RankItem#2", "Icon: [no2]", "RankItem#3", "Icon: [no3]", "RankItem#8", me, "TextName: <color=#F8D5A9>我</color>", "TextPoint: <color=#F8D5A9>50</color>", "RankItem#9");
+        PlayerRun.InOrder(screens[0], "Title: " + Table.Row("JobType", 10)["Name"] + "候选人", "RankItem#1", "Icon: [no1]", "RankItem#2", "Icon: [no2]", "RankItem#3", "Icon: [no3]", "RankItem#8", me, "TextName: <color=#F8D5A9>我</color>", "TextPoint: <color=#F8D5A9>50</color>", "RankItem#9");
         Assert.DoesNotContain("Icon: [no1]", screens[0].Split(me)[1]);
         Assert.Contains("♪ soundPlayer: increase", output);
         // The first medal went over to the player's row.
@@ -178,7 +161,7 @@ public class CareerTests
         Assert.Contains("考核大会召开了", screens[0]);
         foreach (string screen in screens.Skip(1))
         {
-            InOrder(screen, "== Page_PromotionSuccess ==", "JobTitle: " + Table.Row("JobType", 12)["Name"], "== Page_GameVictory (popup) ==", "恭喜通关");
+            PlayerRun.InOrder(screen, "== Page_PromotionSuccess ==", "JobTitle: " + Table.Row("JobType", 12)["Name"], "== Page_GameVictory (popup) ==", "恭喜通关");
             Assert.DoesNotContain("\n== ", screen.Split("Page_GameVictory")[1]);
         }
         Assert.Equal(7, (int)PlayerRun.Saved(prefs)["GAME_Level"]);

@@ -1,11 +1,9 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Played = System.Lazy<(string[], Newtonsoft.Json.Linq.JObject)>;
 
 /// <summary>The job hunt from a new character to the first day at work (jobs 3 to 9), played from
 /// the player with seed 3. Runs that several tests read are made once.</summary>
@@ -23,7 +21,7 @@ public class JobHuntTests
 
     /// <summary>Résumé, both interviews, the offer accepted, graduation, the first day passed and the
     /// first work chat played.</summary>
-    static readonly Played Pass = new(() => Run(Create + Next + "call ListEventOption#1 ButtonClick; wait 1; show; "
+    static readonly Lazy<(string[], JObject)> Pass = new(() => Run(Create + Next + "call ListEventOption#1 ButtonClick; wait 1; show; "
         + "call Page_SubmitResume ButtonClick; wait 1; show; " + Next + "show; "
         + Next + "call ListEventOption#1 ButtonClick; wait 8; show; call Page_ChatInterview ChooseOption 0; wait 6; show; "
         + "call Page_ChatInterview ButtonClick; wait 1; show; " + Next + Next + Interview + Next + Next
@@ -32,11 +30,11 @@ public class JobHuntTests
         + "call Page_ChatInterview ButtonClick; wait 5; show; " + Career + "show; call Page_ChatEvent ChooseOption 0; wait 10"));
 
     /// <summary>The first day failed, then a new hunt with an invitation left open.</summary>
-    static readonly Played Fail = new(() => Run(ToCareerChat + "call Page_ChatInterview ChooseOption 1; wait 8; show; "
+    static readonly Lazy<(string[], JObject)> Fail = new(() => Run(ToCareerChat + "call Page_ChatInterview ChooseOption 1; wait 8; show; "
         + "call Page_ChatInterview ButtonClick; wait 5; show; " + Next + "show; " + Next + Resume + Next + Next + Alert));
 
     /// <summary>300 days with an offer left open and no company, Replay, and the new hunt up to the first day passed.</summary>
-    static readonly Played NoOffer = new(() => Run(string.Concat(Enumerable.Repeat("call Page_Recruitment Continue; wait 4; ", 44))
+    static readonly Lazy<(string[], JObject)> NoOffer = new(() => Run(string.Concat(Enumerable.Repeat("call Page_Recruitment Continue; wait 4; ", 44))
         + "show; call Page_NoOfferGameOver Replay; wait 2; show; " + Create + "show; " + Next + "show; " + ToOffer.Substring(Create.Length + Next.Length) + Accept + "show; "
         + Next + Career + "call Page_ChatInterview ChooseOption 0; wait 8; call Page_ChatInterview ButtonClick; wait 5; show", SaveWithOffers(11)));
 
@@ -57,13 +55,8 @@ public class JobHuntTests
         return prefs;
     }
 
-    static JToken Row(string table, string field, object value)
-    {
-        return Table.Rows(table).First(r => r[field].ToString() == value.ToString());
-    }
-
-    static readonly string College = (string)Row("College", "ID", 1)["Name"];
-    static readonly string FirstLine = "Info: " + string.Format((string)Row("PureContentOption", "ID", 1)["OptionString"], College);
+    static readonly string College = (string)Table.ById("College", 1)["Name"];
+    static readonly string FirstLine = "Info: " + string.Format((string)Table.ById("PureContentOption", 1)["OptionString"], College);
 
     [Fact]
     public void Job3_WeekPageShowsStoryLinesThenOpeningsAndAsksBeforeDroppingAnInvitation()
@@ -71,7 +64,7 @@ public class JobHuntTests
         string[] shows = Run(Create + "show; " + Next + "show; " + Resume + Next + Next + Alert
             + "call Page_Recruitment CloseAlertNode; wait 1; show; call Page_Recruitment Continue; wait 1; call Page_Recruitment ConfirmAlertNode; wait 5; show").Item1;
 
-        Assert.Contains("PlayerName: 王蓝莓\n  TextCollege: " + College + "\n  TextMajor: " + Row("Speciality", "ID", 1)["Name"] + "\n  TextAge: 22", shows[0]);
+        Assert.Contains("PlayerName: 王蓝莓\n  TextCollege: " + College + "\n  TextMajor: " + Table.ById("Speciality", 1)["Name"] + "\n  TextAge: 22", shows[0]);
         Assert.Contains(FirstLine, shows[0]);
         var companies = Regex.Matches(shows[1], @"Info: (\S+)正在招聘应届生\n    ButtonName: 投简历").Select(m => m.Groups[1].Value).ToList();
         Assert.InRange(companies.Count, 3, 5);
@@ -91,12 +84,12 @@ public class JobHuntTests
     {
         string[] shows = Pass.Value.Item1;
 
-        JToken company = Row("Company", "Name", Regex.Match(shows[0], @"textCompany: (\S+)").Groups[1].Value);
-        JToken job = Row("JobType", "ID", company["JobID"]);
+        JToken company = Table.Row("Company", "Name", Regex.Match(shows[0], @"textCompany: (\S+)").Groups[1].Value);
+        JToken job = Table.ById("JobType", (int)company["JobID"]);
         Assert.Contains("ListEventOption#1\n    Icon: [" + company["Icon"] + "]\n    Info: " + company["Name"] + "正在招聘应届生", shows[0]);
-        Assert.Contains("textProfession: " + Row("ProfessionalType", "ID", company["ProfessionalType"])["Name"] + "\n  textJobType: " + job["Name"]
+        Assert.Contains("textProfession: " + Table.ById("ProfessionalType", (int)company["ProfessionalType"])["Name"] + "\n  textJobType: " + job["Name"]
             + "\n  textSalary: " + job["SalaryStart"] + "-" + job["SalaryTop"] + "\n  textJobDesc: " + job["Description"], shows[0]);
-        Assert.Equal((int)Row("Speciality", "ID", 1)["JobTypeID"] == (int)company["JobID"], shows[0].Contains("IsSelfProfession: 专业对口"));
+        Assert.Equal((int)Table.ById("Speciality", 1)["JobTypeID"] == (int)company["JobID"], shows[0].Contains("IsSelfProfession: 专业对口"));
         Assert.Contains(company["Name"] + "正在招聘应届生\n    ButtonObj: (button off)\n    ButtonName: 已投", shows[1]);
         Assert.Contains("Info: 上周投递了1份简历", shows[2]);
     }
@@ -124,8 +117,8 @@ public class JobHuntTests
     {
         string[] shows = Pass.Value.Item1;
 
-        JToken ev = Row("EventContent", "ID", 1);
-        JToken hr = Row("Role", "ID", 2);
+        JToken ev = Table.ById("EventContent", 1);
+        JToken hr = Table.ById("Role", 2);
         Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + ev["Title"] + "\n  aim: " + ev["Aim"] + "\n  Chat_Pangbai#1\n    sayWhat: " + ev["Content"]
             + "\n  Chat_Message#1\n    head: [" + hr["HeadImgName"] + "]\n    who: " + hr["Name"], shows[3]);
         Assert.Matches(@"ChooseOption 0: \S+\n  ChooseOption 1: \S+", shows[3]);
@@ -138,17 +131,17 @@ public class JobHuntTests
     public void Job7_AcceptingAnOfferSavesTheJobAndGraduatesRejectingMarksTheRow()
     {
         (string[] shows, JObject save) = Pass.Value;
-        JToken company = Row("Company", "Name", Regex.Match(shows[6], @"textCompany: (\S+)的录取通知书").Groups[1].Value);
-        JToken job = Row("JobType", "ID", company["JobID"]);
-        Assert.Contains("textJobType: " + job["Name"] + "\n  textBoss: " + Row("JobType", "ID", job["BossID"])["Name"], shows[6]);
+        JToken company = Table.Row("Company", "Name", Regex.Match(shows[6], @"textCompany: (\S+)的录取通知书").Groups[1].Value);
+        JToken job = Table.ById("JobType", (int)company["JobID"]);
+        Assert.Contains("textJobType: " + job["Name"] + "\n  textBoss: " + Table.ById("JobType", (int)job["BossID"])["Name"], shows[6]);
         int salary = int.Parse(Regex.Match(shows[6], @"textSalary: (\d+)/月").Groups[1].Value);
-        double buff = (double)company["SalaryBuff"] + ((int)Row("Speciality", "ID", 1)["JobTypeID"] == (int)company["JobID"] ? 0.5 : 0), start = (int)job["SalaryStart"];
+        double buff = (double)company["SalaryBuff"] + ((int)Table.ById("Speciality", 1)["JobTypeID"] == (int)company["JobID"] ? 0.5 : 0), start = (int)job["SalaryStart"];
         Assert.Equal(0, salary % 1000);
-        Assert.InRange(salary, start * ((double)Row("College", "ID", 1)["SalaryBuffMin"] + buff) - 1000, start * ((double)Row("College", "ID", 1)["SalaryBuffMax"] + buff));
+        Assert.InRange(salary, start * ((double)Table.ById("College", 1)["SalaryBuffMin"] + buff) - 1000, start * ((double)Table.ById("College", 1)["SalaryBuffMax"] + buff));
         Assert.Contains("Info: 确定了录用通知", shows[8]);
         Assert.Contains("MoneyText: 5000", shows[9]);
-        Assert.Contains("Info: " + Row("PureContentOption", "ID", 7)["OptionString"], shows[9]);
-        Assert.Contains("Info: " + string.Format((string)Row("PureContentOption", "ID", 10)["OptionString"], company["Name"]), shows[9]);
+        Assert.Contains("Info: " + Table.ById("PureContentOption", 7)["OptionString"], shows[9]);
+        Assert.Contains("Info: " + string.Format((string)Table.ById("PureContentOption", 10)["OptionString"], company["Name"]), shows[9]);
         Assert.Contains("TextMonth: 06", shows[10]);
         Assert.Equal((int)company["ID"], (int)save["GAME_CompanyId"]);
         Assert.Equal((int)company["JobID"], (int)save["GAME_JobId"]);
@@ -178,11 +171,11 @@ public class JobHuntTests
     public void Job8_FirstDayPassedStartsWorkFailedGoesBackToSeptember()
     {
         (string[] shows, JObject save) = Pass.Value;
-        JToken ev = Row("EventContent", "ID", 5);
+        JToken ev = Table.ById("EventContent", 5);
         Assert.Contains("== Page_Chat_Interview (popup) ==\n  title: " + ev["Title"], shows[10]);
         Assert.Contains("SuccessTitle: 入  职  成  功\n  SuccessText: " + ev["GoodSummary"], shows[11]);
         Assert.Contains("Info: 顺利入职了，接下来要好好努力，通过试用期", shows[12]);
-        Assert.Contains("== Page_Chat_Event (popup) ==\n  title: " + Row("EventContent", "PlayerLevel", 3)["Title"], shows[13]);
+        Assert.Contains("== Page_Chat_Event (popup) ==\n  title: " + Table.Row("EventContent", "PlayerLevel", 3)["Title"], shows[13]);
         Assert.Equal(3, (int)save["GAME_Level"]);
         DateTime start = PlayerRun.Date(save, "GAME_StartCareerDate");
         Assert.Equal((7, 1), (start.Month, start.Day));

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
+using Xunit;
 
 /// <summary>Runs the player as a process of its own, commands piped in, and gives back its screen.</summary>
 public static class PlayerRun
@@ -53,6 +54,18 @@ public static class PlayerRun
     {
         return DateTime.Parse((string)save[key], CultureInfo.InvariantCulture);
     }
+
+    /// <summary>Each part is found in the text, after the one before it.</summary>
+    public static void InOrder(string text, params string[] parts)
+    {
+        int at = 0;
+        foreach (string part in parts)
+        {
+            int found = text.IndexOf(part, at, StringComparison.Ordinal);
+            Assert.True(found >= 0, "missing, or out of order: " + part);
+            at = found + part.Length;
+        }
+    }
 }
 
 /// <summary>Rows of a shipped table, read from its file, for what the screen should show.</summary>
@@ -72,6 +85,12 @@ public static class Table
 
     public static JToken ById(string table, int id)
     {
-        return Rows(table).First(r => (int)r["ID"] == id);
+        return Row(table, "ID", id);
+    }
+
+    /// <summary>The first row whose field holds the value.</summary>
+    public static JToken Row(string table, string field, object value)
+    {
+        return Rows(table).First(r => r[field].ToString() == value.ToString());
     }
 }
