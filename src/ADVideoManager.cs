@@ -145,9 +145,24 @@ public class ADVideoManager : SingletonUnity<ADVideoManager>
 		GameManager.TrackEvent("OnAD_SKIPPEDVIDEO");
 	}
 
+	/// <summary>
+	/// An ad that cannot be shown ends the request: the mask closes, audio and the paused game go
+	/// on (the app never lost focus to the ad) and the fail callback runs.
+	/// </summary>
 	private void OnAD_VIEWRENDERFAIL()
 	{
 		GameManager.TrackEvent("OnAD_VIEWRENDERFAIL");
+		if (SingletonUnity<UIManager>.Instance != null)
+		{
+			SingletonUnity<UIManager>.Instance.CloseMask();
+		}
+		if (SingletonUnity<SoundManager>.Instance != null)
+		{
+			SingletonUnity<SoundManager>.Instance.GoonMusic();
+			SingletonUnity<SoundManager>.Instance.GoonSound();
+		}
+		GameManager.GoonGame();
+		FailCallback?.Invoke();
 	}
 
 	private void OnAD_SHOWED()
@@ -274,8 +289,9 @@ public class ADVideoManager : SingletonUnity<ADVideoManager>
 	}
 
 	/// <summary>
-	/// Pauses audio and the game, then shows the mask. If no ad is ready, ShowAd only starts a
-	/// reload and no callback fires, so the mask and pause stay until another event clears them.
+	/// Pauses audio and the game and shows the mask, then shows the ad. If no ad is ready, ShowAd
+	/// starts a reload and reports a show failure, which runs the fail callback and clears the mask
+	/// and the pause.
 	/// </summary>
 	public void ViewVideo(Action successCallback, Action failCallback, string who)
 	{
@@ -289,8 +305,8 @@ public class ADVideoManager : SingletonUnity<ADVideoManager>
 		SingletonUnity<SoundManager>.Instance.PauseMusic();
 		SingletonUnity<SoundManager>.Instance.PauseSound();
 		GameManager.PauseGame();
-		ShowAd();
 		SingletonUnity<UIManager>.Instance.ShowMask();
+		ShowAd();
 	}
 
 	/// <summary>
@@ -315,6 +331,7 @@ public class ADVideoManager : SingletonUnity<ADVideoManager>
 		}
 		Debug.Log("====播放广告时广告未准备好===重新拉取==");
 		LoadAd();
+		OnAD_VIEWRENDERFAIL();
 	}
 
 	/// <summary>

@@ -132,7 +132,7 @@ public class GameGlobal {
         var timeStamp = (System.DateTime.UtcNow - startTime).TotalSeconds;
         // Format is language-platform-hex seconds since startTime-hex Time.time in
         // microseconds-hex random number below 1000000000.
-        return Application.systemLanguage.ToString() + "-" + Application.platform.ToString() + "-" + string.Format("{0:X}", Convert.ToInt32(timeStamp)) + "-" + string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000)) + "-" + string.Format("{0:X}", random.Next(1000000000));
+        return Application.systemLanguage.ToString() + "-" + Application.platform.ToString() + "-" + string.Format("{0:X}", Convert.ToInt32(timeStamp)) + "-" + string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000)) + "-" + string.Format("{0:X}", random.Next(1000000000));
     }
 
     /// <summary>
@@ -274,7 +274,7 @@ public class GameGlobal {
     public static string GetPublicIpInfo() {
         const string baseUri = "http://icanhazip.com/";
 
-        WebClient myWebClient = new WebClient();
+        using WebClient myWebClient = new WebClient();
 
         //Validation  
         myWebClient.Credentials = CredentialCache.DefaultCredentials;

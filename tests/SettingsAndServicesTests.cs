@@ -151,7 +151,7 @@ public class SettingsAndServicesTests
 [Collection("game state")]
 public class SettingsAndServicesRulesTests
 {
-    static GameObject Fresh()
+    internal static GameObject Fresh()
     {
         foreach (GameObject root in EngineLoop.Roots())
             UnityEngine.Object.DestroyImmediate(root);
@@ -202,8 +202,13 @@ public class SettingsAndServicesRulesTests
             GameData.IsMusic = true;
             global.GetComponent<SoundManager>().DoPlayBgMusic();
             ads.Init();
-            EngineLoop.Run(1.5f);
             bool won = false, lost = false;
+            // Asked for before the first ad has loaded: it fails at once and the game goes on.
+            ads.ViewVideo(() => won = true, () => lost = true, "test");
+            Assert.Equal((false, true, 1f), (won, lost, Time.timeScale));
+            Assert.Equal((false, true), (UIManager.Instance.Panel_mask_Trans.gameObject.activeSelf, music.isPlaying));
+            EngineLoop.Run(1.5f);
+            lost = false;
             LGSDKAd.FailNextVideo = true;
             ads.ViewVideo(() => won = true, () => lost = true, "test");
             Assert.Equal((true, false), (UIManager.Instance.Panel_mask_Trans.gameObject.activeSelf, music.isPlaying));
@@ -272,5 +277,9 @@ public class SettingsAndServicesRulesTests
             (Screen.width, Screen.height) = (1080, 1920);
         }
         Assert.Equal("ver_" + Application.version, version.text);
+
+        // Past 36 minutes of play the time part of a unique ID no longer fits 32 bits.
+        EngineLoop.Step(2200f);
+        Assert.Equal(Convert.ToInt64(Time.time * 1000000).ToString("X"), GameGlobal.GetUniqueID().Split('-')[3]);
     }
 }
