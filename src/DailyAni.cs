@@ -61,7 +61,8 @@ public class DailyAni : MonoBehaviour
         else
         {
             // Writes d itself rather than the stepped date, so a time-of-day part in d cannot
-            // leave the day one short.
+            // leave the day one short, and keeps d as the start of the next walk.
+            date = d;
             TextDay.text = d.Day.ToString("D2");
             TextYear.text = d.Year.ToString("D4");
             TextMonth.text = d.Month.ToString("D2");

@@ -57,11 +57,9 @@ public class GameData : MonoBehaviour
             gameCalendar = new DateTime(DateTime.Now.Year, 9, 1);
         }
 
-        DateTime.TryParse(SaveDataLocal.LoadData_string("GAME_StartCareerDate"), out startCareerDate);
-        // This tests the calendar flag, not the result of the parse above. A stored career date is
-        // replaced whenever the calendar failed to parse, and is left as DateTime.MinValue when
-        // only the career date is missing.
-        if (!gameCalendarFlag)
+        // A career date that is missing or cannot be parsed starts the career on 1 July of the
+        // next real year.
+        if (!DateTime.TryParse(SaveDataLocal.LoadData_string("GAME_StartCareerDate"), out startCareerDate))
         {
             startCareerDate = new DateTime(DateTime.Now.Year + 1, 7, 1);
         }
@@ -111,6 +109,11 @@ public class GameData : MonoBehaviour
         {
             listEvent = JsonConvert.DeserializeObject<List<int>>(temp);
             listEventStatus = JsonConvert.DeserializeObject<List<int>>(temp2);
+        }
+        string dicEventsJson = SaveDataLocal.LoadData_string("GAME_DicEvents", string.Empty);
+        if (!string.IsNullOrEmpty(dicEventsJson))
+        {
+            dicEvents = JsonConvert.DeserializeObject<Dictionary<int, int>>(dicEventsJson);
         }
         // Groups event IDs by PlayerLevel, keeping table order within each level. Init adds
         // without clearing, so calling it twice would list every ID twice.
@@ -313,12 +316,11 @@ public class GameData : MonoBehaviour
         int index = (int)UnityEngine.Random.Range(7f, 10f);
         List<Competitor> result = new List<Competitor>();
         // Fisher–Yates shuffle done in place on the shared name table. This reorders TPlayerName
-        // for every other reader. The float range can return i + 1 exactly, which would index past
-        // the element being swapped.
+        // for every other reader. The int range excludes i + 1, so the target is 0..i.
         for (int i = 0, max = TPlayerName.Instance.output.Length; i < max; i++)
         {
             float m = i + 1;
-            int target = (int)UnityEngine.Random.Range(0, m);
+            int target = UnityEngine.Random.Range(0, (int)m);
             PlayerNameInfo temp = TPlayerName.Instance.output[i];
             TPlayerName.Instance.output[i] = TPlayerName.Instance.output[target];
             TPlayerName.Instance.output[target] = temp;

@@ -339,9 +339,8 @@ public class SceneData
 	}
 
 	/// <summary>
-	/// Loads every field except startGameTime, offlineDoubleTime, touchAttack and
-	/// gameDayReceiveDiamondNum, which stay at default. Fields are assigned directly so that
-	/// loading does not save again.
+	/// Loads every field except startGameTime, offlineDoubleTime and touchAttack, which stay at
+	/// default. Fields are assigned directly so that loading does not save again.
 	/// </summary>
 	public void Init()
 	{
@@ -366,6 +365,7 @@ public class SceneData
 		dailyXuanchuanNum = SaveDataLocal.LoadData_int("GAME_dailyXuanchuanNum_" + SceneID, 0);
 		dailyBossNum = SaveDataLocal.LoadData_int("GAME_dailyBossNum_" + SceneID, 0);
 		dailyKongtouNum = SaveDataLocal.LoadData_int("GAME_dailyKongtouNum_" + SceneID, 0);
+		gameDayReceiveDiamondNum = SaveDataLocal.LoadData_int("GAME_gameDayReceiveDiamondNum_" + SceneID, 0);
 	}
 
 	public void SavePDBestRecord()

@@ -54,6 +54,11 @@ public class CareerTests
         Assert.InRange(counting, 1, 1599);
         Assert.Contains("MoneyText: 1600", screens[3]);
         Assert.Equal(1600, Stat(prefs, 13));
+
+        // With no career date saved, the age counts from the default start, next July.
+        string noStart = PlayerRun.NewPrefs();
+        File.WriteAllText(noStart, "{\"GAME_LEVELPROGRESS\": 1, \"GAME_Level\": 3, \"GAME_CompanyId\": 1, \"GAME_GameCalendar\": \"" + DateTime.Now.Year + "-09-01\"}");
+        Assert.Contains("TextAge: 22岁", PlayerRun.Run("show", noStart));
     }
 
     [Fact]

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 /// <summary>The job hunt from a new character to the first day at work (jobs 3 to 9), played from
@@ -219,5 +221,27 @@ public class JobHuntTests
 
         // The first work chat, opened from the entry lines, moves the level's event index by one.
         Assert.Equal(1, (int)Pass.Value.Item2["GAME_EventContentIndex"]);
+    }
+}
+
+/// <summary>The rules under the hunt's pages, on the game's classes in this process.</summary>
+[Collection("game state")]
+public class JobHuntRulesTests
+{
+    [Fact]
+    public void CalendarWidgetEndsEachWalkOnItsDate()
+    {
+        GameObject go = SettingsAndServicesRulesTests.Fresh();
+        var daily = go.AddComponent<DailyAni>();
+        daily.TextYear = daily.TextMonth = daily.TextDay = go.AddComponent<TMP_Text>();
+        var week = new DateTime(2026, 9, 8);
+        // A page opened again walks to the date it already shows.
+        daily.Init(week);
+        daily.Init(week);
+        EngineLoop.Run(2f);
+        Assert.Equal(week, daily.date);
+        daily.Init(week.AddDays(7));
+        EngineLoop.Run(1.05f);
+        Assert.Equal("09", daily.TextDay.text);
     }
 }
