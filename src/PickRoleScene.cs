@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PickRoleScene : MonoBehaviour
 {
-    public static bool isInit = false;
+    public bool isInit = false;
     public GameObject Global_prefab;
     public GameObject CollegeNode;
     public GameObject SpecialityNode;
@@ -17,8 +17,8 @@ public class PickRoleScene : MonoBehaviour
             GameGlobal.IsLoadGlobal = true;
             DontDestroyOnLoad(GlobalObject.transform.gameObject);
         }
-        // Because isInit is static, the college and speciality lists are built only on the first
-        // Awake of the process, not on later loads of this scene.
+        // isInit belongs to this scene's instance, so every load of the scene builds its college
+        // and speciality lists once.
         if (isInit == false)
         {
             Init();

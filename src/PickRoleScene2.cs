@@ -4,11 +4,11 @@ using System;
 
 /// <summary>
 /// Scene controller for choosing the player's name, college and speciality. The shared global
-/// object and the dropdown contents are each set up only once per run.
+/// object is set up only once per run, the dropdown contents once per load of the scene.
 /// </summary>
 public class PickRoleScene2 : MonoBehaviour
 {
-    public static bool isInit = false;
+    public bool isInit = false;
 
     public GameObject Global_prefab;
     public Dropdown collegeList;
@@ -28,8 +28,8 @@ public class PickRoleScene2 : MonoBehaviour
             GameObject.DontDestroyOnLoad(global_player.transform.gameObject);
         }
 
-        // isInit is static, so the dropdowns and GameManager are initialised only the first time
-        // this scene loads in a session.
+        // isInit belongs to this scene's instance, so each load fills its own dropdowns;
+        // GameManager.Init keeps its own once-per-run guard.
         if (!isInit)
         {
             Init();
@@ -39,10 +39,9 @@ public class PickRoleScene2 : MonoBehaviour
 
     public void RadomName()
     {
-        // Random.Range with float bounds can return the max itself, so i can equal the length when
-        // Random.Range returns exactly that value.
+        // The int Random.Range excludes its max, so i stays below the length.
         float length = TPlayerName.Instance.output.Length;
-        int i = (int)UnityEngine.Random.Range(0f, length);
+        int i = UnityEngine.Random.Range(0, (int)length);
         nameInput.text = TPlayerName.Instance.output[i].Name;
     }
 

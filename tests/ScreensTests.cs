@@ -125,7 +125,8 @@ public class ScreensTests
         string prefs = PlayerRun.NewPrefs();
         string[] shows = PlayerRun.Shows(PlayerRun.Run("scene PickRoleScene; call CollegeItem#2 Clicked; call CollegeItem#3 Clicked; call CollegeItem#7 Clicked; show; "
             + "call PickRoleScene HideCollegeNode; show; scene PickRoleScene2; call PickRoleScene2 RadomName; "
-            + "set PickRoleScene2.collegeList 2; set PickRoleScene2.specialityList 1; call PickRoleScene2 Play; show", prefs));
+            + "set PickRoleScene2.collegeList 2; set PickRoleScene2.specialityList 1; call PickRoleScene2 Play; show; "
+            + "scene PickRoleScene; show; scene PickRoleScene2; show", prefs));
 
         Assert.Equal(Table.Rows("College").Count + Table.Rows("Speciality").Count, Regex.Matches(shows[0], @"CollegeItem#\d+\n").Count);
         Assert.Equal(2, Regex.Matches(shows[0], @"focusImg: \[focus\]").Count);
@@ -140,5 +141,9 @@ public class ScreensTests
         Assert.Contains(Table.Rows("PlayerName"), r => (string)r["Name"] == (string)save["GAME_PLAYERNAME"]);
         Assert.Equal((int)Table.Row("College", 2)["ID"], (int)save["GAME_COLLEGEID"]);
         Assert.Equal((int)Table.Row("Speciality", 1)["ID"], (int)save["GAME_SPECIALITYID"]);
+
+        // Loaded a second time, each scene fills its lists again.
+        Assert.Equal(Regex.Matches(shows[0], @"CollegeItem#\d+\n").Count, Regex.Matches(shows[3], @"CollegeItem#\d+\n").Count);
+        Assert.Contains("collegeList: dropdown 0 of [" + Table.Row("College", 0)["Name"], shows[4]);
     }
 }
