@@ -37,8 +37,9 @@ public class MoneyItem : MonoBehaviour
             var newMoney = GameData.DicProperty[13];
             money = newMoney - propertyValue;
             Debug.Log("====MoneyItem===PropertyChanged==" + newMoney);
-            // Floor keeps the shown value whole while the tween passes through fractions.
-            DOTween.To(value => { MoneyText.text = Mathf.Floor(value).ToString(); }, money, newMoney, 2f);
+            // Floor keeps the shown value whole while the tween passes through fractions. The
+            // tween ends with this object, so a destroyed panel is not written to.
+            DOTween.To(value => { MoneyText.text = Mathf.Floor(value).ToString(); }, money, newMoney, 2f).SetLink(gameObject);
         }
     }
 

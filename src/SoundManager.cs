@@ -53,7 +53,9 @@ public class SoundManager : SingletonUnity<SoundManager>
         {
             Debug.Log("==OnMusicSettingChange==3");
             // Clearing the clip matters: DoPlayBgMusic returns early when the clip already
-            // matches, so without this, turning music back on would not restart it.
+            // matches, so without this, turning music back on would not restart it. A fade still
+            // running is killed, or its callback would set a clip and play it again.
+            audioPlayer.DOKill();
             if (audioPlayer.clip != null)
             {
                 audioPlayer.Stop();
@@ -107,7 +109,9 @@ public class SoundManager : SingletonUnity<SoundManager>
             audioPlayer.clip = newClip;
             audioPlayer.Play();
         }
-        // Fades out over 1s, swaps the clip, then fades back up to volume 0.6 over 1s.
+        // Fades out over 1s, swaps the clip, then fades back up to volume 0.6 over 1s. A fade
+        // left from an earlier switch is killed first, so clips and volumes change in order.
+        audioPlayer.DOKill();
         audioPlayer.DOFade(0, 1f).OnComplete(() =>
         {
             audioPlayer.clip = newClip;

@@ -1,6 +1,7 @@
 // Stand-in for DOTween's shortcut extension methods (DG.Tweening) that this project calls: moves,
 // scales and rotations of a Transform, fades of an AudioSource and of UI graphics and texts, and
-// typing out a Text. Each starts from the value the target has when the tween begins.
+// typing out a Text. Each starts from the value the target has when the tween begins. DOKill stops
+// the tweens of a target.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -84,6 +85,12 @@ namespace DG.Tweening
                 else
                     t.rotation = q;
             });
+        }
+
+        /// <summary>Kills the tweens running on the component, without completing them.</summary>
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target);
         }
 
         /// <summary>Tweens the volume.</summary>

@@ -1,7 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): tweens and sequences on simulated time. Each live tween is
 // advanced by EngineLoop.Frame (scaled time, or unscaled after SetUpdate(true)); a tween reads its
 // start value when it begins, reaches its end value exactly and then fires OnComplete. Loops -1 run
-// until killed; a tween whose target was destroyed stops without completing.
+// until killed; a tween whose target, or the GameObject it is linked to, was destroyed stops
+// without completing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -44,6 +45,7 @@ namespace DG.Tweening
         internal bool inSequence;
         internal bool started;
         internal bool completed;
+        internal GameObject link;
         float elapsed;
 
         /// <summary>Reads the start value; runs once, when the tween first plays.</summary>
@@ -83,7 +85,7 @@ namespace DG.Tweening
         {
             if (killed)
                 return false;
-            if (TargetGone())
+            if (TargetGone() || (link is object && link == null))
             {
                 killed = true;
                 return false;
@@ -124,7 +126,7 @@ namespace DG.Tweening
     /// <summary>A tween of one value: begin reads the start, set writes the value at an eased fraction.</summary>
     public sealed class Tweener : Tween
     {
-        readonly object target;
+        internal readonly object target;
         readonly Action begin;
         readonly Action<float> set;
 
@@ -297,6 +299,18 @@ namespace DG.Tweening
                 k => setter(new Vector2(Lerp.Of(from.x, endValue.x, k), Lerp.Of(from.y, endValue.y, k)))));
         }
 
+        /// <summary>Kills the running tweens of a target, without completing them; gives how many.</summary>
+        internal static int Kill(object target)
+        {
+            List<Tween> found = running.FindAll(t => t is Tweener tweener && tweener.target == target);
+            foreach (Tween t in found)
+            {
+                t.killed = true;
+                running.Remove(t);
+            }
+            return found.Count;
+        }
+
         /// <summary>Kills every tween and sequence, without completing them (nothing is kept for reuse here,
         /// so destroy changes nothing).</summary>
         public static void Clear(bool destroy = false)
@@ -337,6 +351,13 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
             t.unscaled = isIndependentUpdate;
+            return t;
+        }
+
+        /// <summary>Ties the tween to a GameObject: destroying the object kills the tween.</summary>
+        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween
+        {
+            t.link = gameObject;
             return t;
         }
 
