@@ -59,7 +59,7 @@ public class Page_AttachEvent : BasePage
 
     private void Success() {
         // 获得属性
-        int num = (int)UnityEngine.Random.Range((float)attachEventInfo.GetPropertyMinValue, (float)attachEventInfo.GetPropertyMaxValue);
+        int num = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
         // 广告翻倍
         if(attachEventInfo.ADRate > 1)   { num *= attachEventInfo.ADRate; }
         NotifyGetWhat(num);
@@ -78,7 +78,7 @@ public class Page_AttachEvent : BasePage
 			SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.CostPropertyType, -attachEventInfo.CostPropertyValue);
         }
         // 获得属性
-        int num = (int)UnityEngine.Random.Range((float)attachEventInfo.GetPropertyMinValue, (float)attachEventInfo.GetPropertyMaxValue);
+        int num = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
         NotifyGetWhat(num);
         SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.GetPropertyType, num);
     }

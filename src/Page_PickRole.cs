@@ -11,9 +11,9 @@ public class Page_PickRole : BasePage
 
     public void RadomName()
     {
-        // Range over floats is exclusive of num, so n stays a valid index into the table.
+        // The int Range is exclusive of num, so n stays a valid index into the table.
         float num = TPlayerName.Instance.output.Length;
-        int n = (int)UnityEngine.Random.Range(0.0f, num);
+        int n = UnityEngine.Random.Range(0, (int)num);
         nameInput.text = TPlayerName.Instance.output[n].Name;
     }
 

@@ -170,12 +170,12 @@ public class Page_Recruitment : BasePage
                 {
                     Dictionary<int, int> dicRan = new Dictionary<int, int>();
                     // Picks distinct random indices until four are held. It needs at least four
-                    // entries (cnt > 3) to finish. The float range is cast down, so indices fall
+                    // entries (cnt > 3) to finish. The int range excludes cnt, so indices fall
                     // in 0..cnt-1.
-                    int rc = (int)Random.Range(0, (float)cnt);
+                    int rc = Random.Range(0, cnt);
                     while (dicRan.Keys.Count <= 3)
                     {
-                        rc = (int)Random.Range(0, (float)cnt);
+                        rc = Random.Range(0, cnt);
                         if (!dicRan.ContainsKey(rc))
                         {
                             dicRan.Add(rc, rc);

@@ -182,8 +182,8 @@ public class Page_WorkEvent : BasePage
     {
         var dt = TDailyTittle.Instance;
         var dtLength = dt.output.Length;
-        // Picks a random daily title index in the range 0 to the number of titles.
-        var random = (int) Random.Range(0f, dtLength);
+        // Picks a random daily title index in the range 0 to the number of titles, less one.
+        var random = Random.Range(0, dtLength);
         DailyTitle.text = dt.output[random].Content;
 
         ContinueButton.SetActive(true);
@@ -266,7 +266,7 @@ public class Page_WorkEvent : BasePage
             var dea = GameData.DicEventContentAttach;
             // Picks a random attached event from those listed for the player's current level.
             var dealCount = dea[GameData.Level].Count;
-            var ran = (int) Random.Range(0f, dealCount);
+            var ran = Random.Range(0, dealCount);
             var eaId = dea[GameData.Level][ran];
             eobj.GetComponent<ListAttachEvent>().Init(eaId);
             eobj.SetActive(true);
