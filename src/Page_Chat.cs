@@ -76,7 +76,7 @@ public class Page_Chat : BasePage
         // Scrolls the content back down by the amount it moved during the previous conversation.
         if (messageCount > 3)
         {
-            contentNode.transform.DOLocalMoveY(-ContentMoveDistance, 0.1f);
+            contentNode.transform.DOLocalMoveY(contentNode.transform.localPosition.y - ContentMoveDistance, 0.1f);
             ContentMoveDistance = 0;
         }
         messageCount = 0;
@@ -129,8 +129,8 @@ public class Page_Chat : BasePage
         }
         go.GetComponent<ChatMessage>().ShowMessage(interactiveContentConfig);
         messageCount++;
-        // From the 4th message on, the content moves by 300. ContentMoveDistance records the total
-        // so Init can undo it. Each tween here targets Y=300 regardless of the threshold.
+        // From the 4th message on, the content moves by 300, from the 7th by 600 and from the
+        // 10th by 900. ContentMoveDistance records the total so Init can undo it.
         if (messageCount > 3)
         {
             contentNode.transform.DOLocalMoveY(300, 0.8f);
@@ -138,12 +138,12 @@ public class Page_Chat : BasePage
         }
         if (messageCount > 6)
         {
-            contentNode.transform.DOLocalMoveY(300, 0.8f);
+            contentNode.transform.DOLocalMoveY(600, 0.8f);
             ContentMoveDistance = 600;
         }
         if (messageCount > 9)
         {
-            contentNode.transform.DOLocalMoveY(300, 0.8f);
+            contentNode.transform.DOLocalMoveY(900, 0.8f);
             ContentMoveDistance = 900;
         }
         go.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);

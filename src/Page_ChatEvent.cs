@@ -178,6 +178,7 @@ public class Page_ChatEvent : BasePage {
         yield return new WaitForSeconds(duration);
 
         Transform tr = contentNode.transform;
+        float lastY = tr.localPosition.y;
         // Parks the content far up before adding the bubble; the lines below then set the real
         // position.
         contentNode.transform.localPosition = new Vector3(tr.localPosition.x, 5000, tr.localPosition.z);
@@ -203,10 +204,11 @@ public class Page_ChatEvent : BasePage {
             totalH += h;
         }
 
-        // Past 700 units only ContentMoveDistance grows and the position stays at 5000 here,
+        // Past 700 units ContentMoveDistance grows and the content goes back to where it was,
         // leaving scrolling to ChangeItemPosition.
         if(totalH > 700) {
             ContentMoveDistance += 300;
+            contentNode.transform.localPosition = new Vector3(tr.localPosition.x, lastY, tr.localPosition.z);
         }
         else {
             contentNode.transform.localPosition = new Vector3(tr.localPosition.x, totalH + 50, tr.localPosition.z);

@@ -91,9 +91,9 @@ public class Page_ChatInterview : BasePage
             //加载章节剧情
             if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
             {
-                // The float Range has an exclusive upper bound, so the cast gives an index from 0
-                // to Count - 1. With 10 entries it is 0..9.
-                int r1 = (int)(UnityEngine.Random.Range(0f, firstInterviewsStartOptions.Count));
+                // The int Range has an exclusive upper bound, so the index runs from 0 to
+                // Count - 1. With 10 entries it is 0..9.
+                int r1 = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
                 var startOption = firstInterviewsStartOptions[r1];
                 InteractiveInterviewInfo interviewConfig = TInteractiveInterview.Instance.DicCache[startOption];
                 interactiveContentConfig = CloneFromInterview(interviewConfig);
@@ -242,6 +242,7 @@ public class Page_ChatInterview : BasePage
     {
         yield return new WaitForSeconds(duration);
         var rt = contentNode.transform;
+        float lastY = rt.localPosition.y;
         // Parks the content off screen before the new bubble is added, so the bubble does not
         // flash at its old place.
         contentNode.transform.localPosition = new Vector3(rt.localPosition.x, 5000, rt.localPosition.z);
@@ -277,9 +278,10 @@ public class Page_ChatInterview : BasePage
         //总高度计算
         if (totalHeight > 700)
         {
-            // Above 700 only the ContentMoveDistance counter grows and the content stays where it
-            // is. ChangeItemPosition still scrolls by the bubble's height.
+            // Above 700 only the ContentMoveDistance counter grows and the content goes back to
+            // where it was. ChangeItemPosition still scrolls by the bubble's height.
             ContentMoveDistance += 300;
+            contentNode.transform.localPosition = new Vector3(rt.localPosition.x, lastY, rt.localPosition.z);
         }
         else
         {
@@ -467,8 +469,8 @@ public class Page_ChatInterview : BasePage
         //面试判断
         if (playerOperationType == (int)PlayerOperationType.FirstInterview || playerOperationType == (int)PlayerOperationType.SecondInterview)
         {
-            //随机面试是否通过
-            if (UnityEngine.Random.Range(0f, 1f) > 0f)
+            //按所选回答的得分判断面试是否通过
+            if (addPoint > 0)
             {
                 StartCoroutine(ShowSuccessAni(1));
                 // Retaking the same company overwrites its result, so Add never throws on a key
@@ -584,7 +586,7 @@ public class Page_ChatInterview : BasePage
         //加载章节剧情
         if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
         {
-            int r1 = (int)(UnityEngine.Random.Range(0f, firstInterviewsStartOptions.Count));
+            int r1 = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
             var startOption = firstInterviewsStartOptions[r1];
             InteractiveInterviewInfo interviewConfig = TInteractiveInterview.Instance.DicCache[startOption];
             interactiveContentConfig = CloneFromInterview(interviewConfig);

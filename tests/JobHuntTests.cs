@@ -127,6 +127,13 @@ public class JobHuntTests
         Assert.Matches(@"Chat_Me#1(.|\n)*SuccessTitle: 面  试  通  过(.|\n)*caidai", shows[4]);
         Assert.DoesNotContain("Page_Chat_Interview", shows[5]);
         Assert.Contains("邀请你参加首轮面试\n    ButtonObj: (button off)\n    ButtonName: 已通过", shows[5]);
+
+        // The poor reply scores nothing: the interview fails and brings no second round.
+        string[] failed = Run(Create + Next + Resume + Next + Next + "call ListEventOption#1 ButtonClick; wait 8; call Page_ChatInterview ChooseOption 1; wait 6; show; "
+            + "call Page_ChatInterview ButtonClick; wait 1; " + Next + "show").Item1;
+        Assert.Contains("FailedTitle: 失  败", failed[0]);
+        Assert.Contains("邀请你参加首轮面试\n    ButtonObj: (button off)\n    ButtonName: 未通过", failed[0]);
+        Assert.Matches(@"上周参加1次首轮面试\n.*\n    Info: 没有得到\S+公司面试官的通知", failed[1]);
     }
 
     [Fact]
