@@ -233,9 +233,14 @@ public class Page_Main : BasePage
 
         show.GetComponent<List_PureWordsItem>().Init(pureContentInfo.OptionIcon, str, true);
         ListItems.Add(show);
+        if (pureContentInfo.NextOptionType == 2)
+        {
+            //跳转
+            GameData.EventContentOptionProgress = pureContentInfo.NextOptionID;
+        }
 
-        // Lines keep chaining while NextOptionType is 1; type 2 passes control to the event option
-        // with that ID and stops the chain.
+        // Lines keep chaining while NextOptionType is 1; type 2, on the first line or a chained
+        // one, passes control to the event option with that ID and stops the chain.
         while (pureContentInfo.NextOptionType == 1)
         {
             //连续触发
@@ -262,8 +267,6 @@ public class Page_Main : BasePage
                 show2.GetComponent<List_PureWordsItem>().Init(pureContentInfo.OptionIcon, str2, true);
                 ListItems.Add(show2);
                 
-                // This check applies only to chained lines; the first line's NextOptionType is
-                // read only by the while condition.
                 if (pureContentInfo.NextOptionType == 2)
                 {
                     //跳转
@@ -302,9 +305,12 @@ public class Page_Main : BasePage
             //添加容错
             if (ListItems.Count + num > 4)
             {
-                num = 5 - ListItems.Count;
+                num = 4 - ListItems.Count;
                 if (num < 1)
+                {
+                    GameData.DicCompanyOperation.Clear();
                     return;
+                }
             }
             for (int i = 0; i < num; i++)
             {
@@ -322,10 +328,10 @@ public class Page_Main : BasePage
                             // Picks a company ID from 1 to the table length. The ID must not
                             // already be on screen or have a pending operation, so this loops
                             // forever if every ID is taken.
-                            int randomNum = (int)Random.Range(1f, num1 + 1f);//不重复值
+                            int randomNum = Random.Range(1, num1 + 1);//不重复值
                             while (dicRandom.ContainsKey(randomNum) || GameData.DicCompanyOperation.ContainsKey(randomNum))
                             {
-                                randomNum = (int)Random.Range(1f, num1 + 1f);
+                                randomNum = Random.Range(1, num1 + 1);
                             }
                             dicRandom.Add(randomNum, randomNum);
                             varValue = TCompany.Instance.DicCache[randomNum].ID;//随机ID不同

@@ -213,10 +213,13 @@ public class Page_Transition : BasePage
     /// </summary>
     async UniTaskVoid ShowPlayerOperation()
     {
-        foreach (PlayerOperationType potype in GameData.DicPlayerOperation.Keys)
+        // A copy of the counts, so a summary that Init started again keeps enumerating its own
+        // when the earlier one clears them at its end.
+        Dictionary<PlayerOperationType, int> dicPlayerOperation = new Dictionary<PlayerOperationType, int>(GameData.DicPlayerOperation);
+        foreach (PlayerOperationType potype in dicPlayerOperation.Keys)
         {
             // Operation types with a count of 0 add no lines.
-            if (GameData.DicPlayerOperation[potype] == 0)
+            if (dicPlayerOperation[potype] == 0)
             {
                 continue;
             }
@@ -231,7 +234,7 @@ public class Page_Transition : BasePage
 
                         GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周投递了" + GameData.DicPlayerOperation[potype].ToString() + "份简历", true);
+                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周投递了" + dicPlayerOperation[potype].ToString() + "份简历", true);
                         ListItems.Add(obj1);
                         obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                         obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
@@ -270,7 +273,7 @@ public class Page_Transition : BasePage
 
                         GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + GameData.DicPlayerOperation[potype].ToString() + "次首轮面试", true);
+                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次首轮面试", true);
                         ListItems.Add(obj1);
                         obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                         obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
@@ -312,7 +315,7 @@ public class Page_Transition : BasePage
 
                         GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + GameData.DicPlayerOperation[potype].ToString() + "次最终面试", true);
+                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次最终面试", true);
                         ListItems.Add(obj1);
                         obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                         obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
@@ -409,7 +412,7 @@ public class Page_Transition : BasePage
         }
 
         // Player operations are cleared only after every await, so a summary started a second time
-        // before this point still sees last week's counts.
+        // before this point still sees last week's counts; it reads them from its own copy.
         GameData.ClearPlayerOperation();
     }
     IEnumerator ShowPure(PureContentOptionInfo pcoInfo, float duration)
@@ -448,10 +451,22 @@ public class Page_Transition : BasePage
         // during that delay does not yet include it.
         ListItems.Add(obj1);
 
+        // A first line that already hands off ends the chain, as a chained line does below.
+        if (pcoInfo.NextOptionType == 2)
+        {
+            GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
+            return;
+        }
+        else if (pcoInfo.NextOptionType == 3)
+        {
+            GameData.EventContentProgress = pcoInfo.NextOptionID;
+            return;
+        }
+
         while (true)
         {
-            // The chain moves on only while NextOptionID names a known entry. Between checks it
-            // waits ShowInterval.
+            // The chain moves on only while NextOptionID names a known entry, and ends at one
+            // that names none. Between lines it waits ShowInterval.
             if (pcoInfo.NextOptionID != 0 && TPureContentOption.Instance.DicCache.ContainsKey(pcoInfo.NextOptionID))
             {
                 #region 
@@ -477,8 +492,8 @@ public class Page_Transition : BasePage
                 obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
                 ListItems.Add(obj);
 
-                // Type 2 hands off to an event option and type 3 to event content. Only these two
-                // end the loop; any other type keeps following the chain.
+                // Type 2 hands off to an event option and type 3 to event content. These two end
+                // the loop; any other type keeps following the chain while there is a next line.
                 if (pcoInfo.NextOptionType == 2)
                 {
                     GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
@@ -490,6 +505,10 @@ public class Page_Transition : BasePage
                     break;
                 }
                 #endregion
+            }
+            else
+            {
+                break;
             }
           await  UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
         }
@@ -512,9 +531,10 @@ public class Page_Transition : BasePage
                 //最大为4条
                 if (ListItems.Count + randomCount > 4)
                 {
-                    randomCount = 5 - ListItems.Count;
+                    randomCount = 4 - ListItems.Count;
                     if (randomCount < 1)
                     {
+                        GameData.DicCompanyOperation.Clear();
                         return;
                     }
                 }
@@ -535,15 +555,14 @@ public class Page_Transition : BasePage
                     if (ecoInfo2.VarPropertyType != 0 && ecoInfo2.VarPropertyType == (int)PropertyType.公司)
                     {
                         int rnd = TCompany.Instance.output.Length;
-                        // The cast yields ids 1..rnd; rnd + 1 appears only if Range returns its
-                        // upper bound exactly.
-                        int rIndex = (int)UnityEngine.Random.Range(1f, rnd + 1f);
+                        // The int Range excludes rnd + 1, so ids run 1..rnd.
+                        int rIndex = UnityEngine.Random.Range(1, rnd + 1);
                         // This loops until it finds an id that is neither already offered this
                         // round nor in DicCompanyOperation. There must be at least one such id, or
                         // the loop never ends.
                         while (dicRandom.ContainsKey(rIndex) || GameData.DicCompanyOperation.ContainsKey(rIndex))//必须本次没出现 || 必须以前没投递过 
                         {
-                            rIndex = (int)UnityEngine.Random.Range(1f, rnd + 1f);
+                            rIndex = UnityEngine.Random.Range(1, rnd + 1);
                         }
                         // Recording the id in the field dicRandom keeps later options in this loop
                         // from offering the same company. Init clears it each time.

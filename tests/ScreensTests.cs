@@ -49,6 +49,18 @@ public class ScreensTests
         Assert.Equal(salary, (int)save["GAME_Salary"]);
         Assert.Equal(5000, (int)save["GAME_Money"]);
         Assert.Equal(21, Days(save, "GAME_startGameDate", "GAME_GameCalendar"));
+
+        // A story line that hands over at once still moves the story on to the openings.
+        string[] handOff = PlayerRun.Shows(PlayerRun.Run("call UIManager SwitchPage Page_Main; call Page_Main Continue; show", LineThree()));
+        Assert.Contains("正在招聘应届生", handOff[0]);
+    }
+
+    /// <summary>A save on the third story line, the one that hands over to the week's openings.</summary>
+    static string LineThree()
+    {
+        string prefs = PlayerRun.NewPrefs();
+        File.WriteAllText(prefs, "{\"GAME_LEVELPROGRESS\": 1, \"GAME_PureContentOptionProgress\": 3}");
+        return prefs;
     }
 
     [Fact]
@@ -103,6 +115,18 @@ public class ScreensTests
         JObject save = PlayerRun.Saved(prefs);
         Assert.Equal(7, (int)save["GAME_EventContentProgress"]);
         Assert.Equal(14, Days(save, "GAME_startGameDate", "GAME_GameCalendar"));
+
+        // The third line hands over at once: no earlier line follows it, and the openings come next.
+        string[] handOff = PlayerRun.Shows(PlayerRun.Run("call UIManager SwitchPage Page_Transition; wait 3; show; call Page_Transition Continue; wait 4; show", LineThree()));
+        Assert.Contains("Info: " + Table.ById("PureContentOption", 3)["OptionString"], handOff[0]);
+        Assert.Single(Regex.Matches(handOff[0], "List_PureWordsItem#"));
+        Assert.Contains("正在招聘应届生", handOff[1]);
+
+        // Continue tapped again while last week's summary is still being told: the new summary is told whole.
+        string again = PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Transition; wait 3; call Page_Transition Continue; wait 4; "
+            + "call ListEventOption#1 ButtonClick; call Page_SubmitResume ButtonClick; wait 1; call Page_Transition Continue; wait 0.1; call Page_Transition Continue; wait 5; show", null, 3);
+        Assert.DoesNotContain("Exception", again);
+        Assert.Contains("上周投递了1份简历", PlayerRun.Shows(again)[0]);
     }
 
     [Fact]
