@@ -14,6 +14,7 @@ public class BasePage : MonoBehaviour
     public bool IsPopup;
     [HideInInspector]
     public bool isPlayAni;
+    bool isHiding;
 
     public Action Callback_open;
     public Action Callback_close;
@@ -52,8 +53,8 @@ public class BasePage : MonoBehaviour
                 Callback_open = null;
             }
 
-            // ActivePageNum and FrontPageActionNum have to stay paired with Close. A popup only
-            // decrements ActivePageNum here on the non-popup path, not on the popup hide path.
+            // ActivePageNum and FrontPageActionNum have to stay paired with Close. A popup
+            // decrements ActivePageNum when its hide animation ends, other pages in Close.
             GameGlobal.ActivePageNum = GameGlobal.ActivePageNum + 1;
             if (PageLayer == EPageLayer.front)
                 SingletonUnity<UIManager>.Instance.FrontPageActionNum = SingletonUnity<UIManager>.Instance.FrontPageActionNum + 1;
@@ -65,7 +66,8 @@ public class BasePage : MonoBehaviour
     /// </summary>
     public virtual void Close()
     {
-        if (root.gameObject.activeSelf)
+        // A popup whose hide animation is already running is closing: a second Close does nothing.
+        if (root.gameObject.activeSelf && !isHiding)
         {
             // A popup stays active until the hide animation completes, and deactivates in the
             // OnComplete callback.
@@ -123,10 +125,13 @@ public class BasePage : MonoBehaviour
     void PlayHideAni()
     {
         isPlayAni = true;
+        isHiding = true;
         transform.DOScale(0.1f, 0.3f).SetEase(Ease.InBack).SetUpdate(true).OnComplete(() =>
         {
             isPlayAni = false;
+            isHiding = false;
             root.gameObject.SetActive(false);
+            GameGlobal.ActivePageNum = GameGlobal.ActivePageNum - 1;
             if (Callback_close != null)
             {
                 Callback_close();

@@ -109,8 +109,8 @@ public class Page_Loading : MonoBehaviour
         image_progress.value = currProgress;
 
 
-        // This block runs on every frame once the bar reaches 100 until the scene switches, so it
-        // may broadcast more than once.
+        // This block runs once, on the frame the bar reaches 100: dropping the operation stops
+        // the updates that follow until the scene switches.
         if (currProgress == 100)
         {
             // 标记已经完成加载必须的任务了，同时请求实例化目标场景
@@ -124,6 +124,7 @@ public class Page_Loading : MonoBehaviour
 
             System.TimeSpan rtime = System.DateTime.Now - beginLoadTime;
             beginNetTime += rtime;
+            async = null;
         }
     }
 
