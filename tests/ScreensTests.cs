@@ -50,6 +50,13 @@ public class ScreensTests
         Assert.Equal(5000, (int)save["GAME_Money"]);
         Assert.Equal(21, Days(save, "GAME_startGameDate", "GAME_GameCalendar"));
 
+        // Four invitations fill a week: the week after lists openings, not the same invitations again.
+        string[] full = PlayerRun.Shows(PlayerRun.Run("call Page_CreateCharacter Continue; call UIManager SwitchPage Page_Main; call Page_Main Continue; "
+            + string.Concat(Enumerable.Range(1, 4).Select(i => "call List_Focus#" + i + " ButtonClick; call Page_CompanyHireInfo ButtonClick; "))
+            + "call Page_Main Continue; call Page_Main Continue; show; call Page_Main Continue; show", null, 4));
+        Assert.Equal(4, Regex.Matches(full[0], "邀请你参加首轮面试").Count);
+        Assert.DoesNotContain("邀请你参加首轮面试", full[1]);
+
         // A story line that hands over at once still moves the story on to the openings.
         string[] handOff = PlayerRun.Shows(PlayerRun.Run("call UIManager SwitchPage Page_Main; call Page_Main Continue; show", LineThree()));
         Assert.Contains("正在招聘应届生", handOff[0]);
