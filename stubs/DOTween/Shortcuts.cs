@@ -88,9 +88,9 @@ namespace DG.Tweening
         }
 
         /// <summary>Kills the tweens running on the component, without completing them.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target);
+            DOTween.Kill(target);
         }
 
         /// <summary>Tweens the volume.</summary>

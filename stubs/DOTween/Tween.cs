@@ -299,16 +299,12 @@ namespace DG.Tweening
                 k => setter(new Vector2(Lerp.Of(from.x, endValue.x, k), Lerp.Of(from.y, endValue.y, k)))));
         }
 
-        /// <summary>Kills the running tweens of a target, without completing them; gives how many.</summary>
-        internal static int Kill(object target)
+        /// <summary>Kills the running tweens of a target, without completing them.</summary>
+        internal static void Kill(object target)
         {
-            List<Tween> found = running.FindAll(t => t is Tweener tweener && tweener.target == target);
-            foreach (Tween t in found)
-            {
-                t.killed = true;
-                running.Remove(t);
-            }
-            return found.Count;
+            foreach (Tween t in running)
+                if (t is Tweener tweener && tweener.target == target)
+                    t.killed = true;
         }
 
         /// <summary>Kills every tween and sequence, without completing them (nothing is kept for reuse here,
