@@ -51,8 +51,8 @@ public class TCompany
 	{
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/Company"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/Company"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -42,8 +42,8 @@ public class TDailyTittle
 		// The JSON loads once, on first lookup. An empty "output" array still counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/DailyTittle"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/DailyTittle"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -43,8 +43,8 @@ public class TEventContentOption
 		// The table loads once, when output is still null. An empty array counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/EventContentOption"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/EventContentOption"));
         }
 		
 		if (DicCache.ContainsKey(id))

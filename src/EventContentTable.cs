@@ -43,8 +43,8 @@ public class TEventContent
 		// The first lookup triggers the load. An empty array is not loaded again.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/EventContent"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/EventContent"));
         }
 		
 		if (DicCache.ContainsKey(id))

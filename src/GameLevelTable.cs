@@ -43,8 +43,8 @@ public class TGameLevel
 		// again.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/GameLevel"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/GameLevel"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -55,8 +55,8 @@ public class TInteractiveContent
 		// GetInteractiveContentInfo call or a direct Initialize call.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/InteractiveContent"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/InteractiveContent"));
         }
 		
 		if (DicCache.ContainsKey(id))

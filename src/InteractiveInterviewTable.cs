@@ -41,8 +41,8 @@ public class TInteractiveInterview
 		// The first lookup loads the table. An empty array is not loaded again.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/InteractiveInterview"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/InteractiveInterview"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -42,8 +42,8 @@ public class TJobType
 		// The JSON loads once, on first lookup. An empty array still counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/JobType"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/JobType"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -24,10 +24,10 @@ public class TAttachEvents
     /// </summary>
     public void Initialize(string _json)
     {
-        TAttachEvents temp = JsonUtility.FromJson<TAttachEvents>(_json);
-        output = temp.output;
-        foreach (var temEachInfo in output)
-            DicCache[temEachInfo.ID] = temEachInfo;
+        TAttachEvents fromJson = JsonUtility.FromJson<TAttachEvents>(_json);
+        output = fromJson.output;
+        foreach (var attachEventsInfo in output)
+            DicCache[attachEventsInfo.ID] = attachEventsInfo;
     }
     
     /// <summary>
@@ -38,8 +38,8 @@ public class TAttachEvents
     {
         if (output == null)
         {
-            string JsonName = "Json";
-            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(JsonName + "/" + "AttachEvents"));
+            string jsonDirectory = "Json";
+            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(jsonDirectory + "/" + "AttachEvents"));
         }
         if (DicCache.ContainsKey(id))
         {

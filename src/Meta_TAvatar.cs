@@ -20,10 +20,10 @@ public class TAvatar
     /// </summary>
     public void Initialize(string _json)
     {
-        TAvatar temp = JsonUtility.FromJson<TAvatar>(_json);
-        output = temp.output;
-        foreach (var temEachInfo in output)
-            DicCache[temEachInfo.ID] = temEachInfo;
+        TAvatar fromJson = JsonUtility.FromJson<TAvatar>(_json);
+        output = fromJson.output;
+        foreach (var avatarInfo in output)
+            DicCache[avatarInfo.ID] = avatarInfo;
     }
     
     /// <summary>
@@ -33,8 +33,8 @@ public class TAvatar
     {
         if (output == null)
         {
-            string JsonName = "Json";
-            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(JsonName + "/" + "Avatar"));
+            string jsonDirectory = "Json";
+            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(jsonDirectory + "/" + "Avatar"));
         }
         if (DicCache.ContainsKey(id))
         {

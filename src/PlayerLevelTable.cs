@@ -42,8 +42,8 @@ public class TPlayerLevel
 		// The first lookup loads the table. An empty array is not reloaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/PlayerLevel"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/PlayerLevel"));
         }
 		
 		if (DicCache.ContainsKey(id))

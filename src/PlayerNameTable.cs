@@ -41,8 +41,8 @@ public class TPlayerName
 		// The table loads once, on first lookup. An empty array still counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/PlayerName"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/PlayerName"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -43,8 +43,8 @@ public class TPopEventCotent
 		// The first lookup triggers the load. An empty array is not loaded again.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/PopEventCotent"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/PopEventCotent"));
         }
 		
 		if (DicCache.ContainsKey(id))

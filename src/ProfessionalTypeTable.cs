@@ -42,8 +42,8 @@ public class TProfessionalType
 		// The table loads once, on first lookup. An empty array still counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/ProfessionalType"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/ProfessionalType"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -42,8 +42,8 @@ public class TPropertyType
 		// The first lookup loads the table. An empty array is not reloaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/PropertyType"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/PropertyType"));
         }
 		
 		if (DicCache.ContainsKey(id))

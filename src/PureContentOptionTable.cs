@@ -42,8 +42,8 @@ public class TPureContentOption
 		// The table loads once, when output is still null. An empty array counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/PureContentOption"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/PureContentOption"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -41,8 +41,8 @@ public class TRole
 		// The first lookup loads the JSON. An empty array is not loaded again.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/Role"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/Role"));
         }
 		
 		if (DicCache.ContainsKey(id))

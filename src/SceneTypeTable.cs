@@ -43,8 +43,8 @@ public class TSceneType
 		// The table loads once, on first lookup. An empty array still counts as loaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/SceneType"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/SceneType"));
         }
 		
 		if (DicCache.ContainsKey(id))

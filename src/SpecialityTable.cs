@@ -42,8 +42,8 @@ public class TSpeciality
 		// The first lookup triggers the load. An empty array is not reloaded.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/Speciality"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/Speciality"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -20,10 +20,10 @@ public class TCollege
     /// </summary>
     public void Initialize(string _json)
     {
-        TCollege temp = JsonUtility.FromJson<TCollege>(_json);
-        output = temp.output;
-        foreach (var temEachInfo in output)
-            DicCache[temEachInfo.ID] = temEachInfo;
+        TCollege fromJson = JsonUtility.FromJson<TCollege>(_json);
+        output = fromJson.output;
+        foreach (var collegeInfo in output)
+            DicCache[collegeInfo.ID] = collegeInfo;
     }
     
     /// <summary>
@@ -33,8 +33,8 @@ public class TCollege
     {
         if (output == null)
         {
-            string JsonName = "Json";
-            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(JsonName + "/" + "College"));
+            string jsonDirectory = "Json";
+            this.Initialize(Singleton<GameTableManager>.Instance.GetJson(jsonDirectory + "/" + "College"));
         }
         if (DicCache.ContainsKey(id))
         {

@@ -42,8 +42,8 @@ public class TContent
 		// the array is empty.
 		if (output == null)
         {
-            string jasonFileName = "Json";
-            Initialize(GameTableManager.Instance.GetJson(jasonFileName + "/Content"));
+            string jsonDirectory = "Json";
+            Initialize(GameTableManager.Instance.GetJson(jsonDirectory + "/Content"));
         }
 		
 		if (DicCache.ContainsKey(id))

@@ -28,8 +28,7 @@ public class TTriggerEventContent
 		// singleton.
 		TTriggerEventContent tTriggerEventContent = JsonUtility.FromJson<TTriggerEventContent>(_json);
 		output = tTriggerEventContent.output;
-		TriggerEventContentInfo[] array = output;
-		foreach (TriggerEventContentInfo triggerEventContentInfo in array)
+		foreach (TriggerEventContentInfo triggerEventContentInfo in output)
 		{
 			// When an ID appears twice, the later row wins; entries from an earlier Initialize
 			// call stay in the cache.
