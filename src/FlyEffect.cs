@@ -43,9 +43,9 @@ public class FlyEffect : MonoBehaviour
 	{
 		_startPos = base.transform.position;
 		// The int Range excludes its max, so with the defaults this gives 10 to 29 coins.
-		int num = UnityEngine.Random.Range(minIcon, maxIcon);
+		int coinCount = UnityEngine.Random.Range(minIcon, maxIcon);
 		CreateParent();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < coinCount; i++)
 		{
 			currencyObj.Add(CreateCurrencyObj());
 		}
@@ -64,43 +64,43 @@ public class FlyEffect : MonoBehaviour
 	/// </summary>
 	public void Play(GameObject target, bool is2D, Action callback, Action completeCallback = null)
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 flyTarget = Vector3.zero;
 		if (is2D)
 		{
-			zero = target.transform.position;
+			flyTarget = target.transform.position;
 		}
-		List<Vector3> list = new List<Vector3>();
+		List<Vector3> burstPositions = new List<Vector3>();
 		foreach (Transform item in currencyObj)
 		{
 			// insideUnitCircle has z = 0, so the burst spreads only in the XY plane, up to range
 			// units from each coin.
-			Vector3 vector = UnityEngine.Random.insideUnitCircle;
-			vector = vector * range + item.transform.position;
-			list.Add(vector);
+			Vector3 burstPos = UnityEngine.Random.insideUnitCircle;
+			burstPos = burstPos * range + item.transform.position;
+			burstPositions.Add(burstPos);
 			item.DOScale(1.5f, 0.2f);
 		}
-		int num = 0;
+		int finishedCount = 0;
 		for (int i = 0; i < currencyObj.Count; i++)
 		{
-			Transform obj = currencyObj[i];
+			Transform coin = currencyObj[i];
 			// This runs right after the 1.5 scale tweens above were started, and those tweens go
 			// on scaling the coin for 0.2 s.
-			obj.transform.localScale = Vector3.one;
+			coin.transform.localScale = Vector3.one;
 			Sequence sequence = DOTween.Sequence();
-			sequence.Append(obj.transform.DOMove(list[i], 0.5f).SetEase(Ease.OutBack));
-			sequence.Join(obj.transform.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(180, 360)), 0.5f, RotateMode.FastBeyond360));
-			sequence.Append(obj.transform.DOMove(zero, UnityEngine.Random.Range(0.5f, 1.2f)).SetEase(Ease.InSine));
+			sequence.Append(coin.transform.DOMove(burstPositions[i], 0.5f).SetEase(Ease.OutBack));
+			sequence.Join(coin.transform.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(180, 360)), 0.5f, RotateMode.FastBeyond360));
+			sequence.Append(coin.transform.DOMove(flyTarget, UnityEngine.Random.Range(0.5f, 1.2f)).SetEase(Ease.InSine));
 			// Each coin ends hidden at scale 0 back at its parent, ready for the next Play;
 			// callback fires once per coin, completeCallback once after the last one.
 			sequence.OnComplete(delegate
 			{
-				obj.transform.localScale = Vector3.zero;
-				obj.position = parentOfCurrency.transform.position;
-				obj.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
+				coin.transform.localScale = Vector3.zero;
+				coin.position = parentOfCurrency.transform.position;
+				coin.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
 				callback?.Invoke();
-				// The closure shares num across all coins, so it counts finished sequences.
-				num++;
-				if (num == currencyObj.Count)
+				// The closure shares finishedCount across all coins, so it counts finished sequences.
+				finishedCount++;
+				if (finishedCount == currencyObj.Count)
 				{
 					completeCallback?.Invoke();
 				}
@@ -113,8 +113,8 @@ public class FlyEffect : MonoBehaviour
 	{
 		if (parentOfCurrency == null)
 		{
-			GameObject gameObject = new GameObject("parentOfCurrency");
-			parentOfCurrency = gameObject.transform;
+			GameObject parentObject = new GameObject("parentOfCurrency");
+			parentOfCurrency = parentObject.transform;
 			parentOfCurrency.SetParent(base.transform);
 			parentOfCurrency.position = startPos;
 			parentOfCurrency.localScale = Vector3.one;
@@ -123,12 +123,12 @@ public class FlyEffect : MonoBehaviour
 
 	private Transform CreateCurrencyObj()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefab.gameObject);
-		gameObject.SetActive(true);
-		gameObject.transform.SetParent(parentOfCurrency);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.position = parentOfCurrency.transform.position;
-		gameObject.transform.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
-		return gameObject.transform;
+		GameObject coin = UnityEngine.Object.Instantiate(prefab.gameObject);
+		coin.SetActive(true);
+		coin.transform.SetParent(parentOfCurrency);
+		coin.transform.localScale = Vector3.one;
+		coin.transform.position = parentOfCurrency.transform.position;
+		coin.transform.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
+		return coin.transform;
 	}
 }

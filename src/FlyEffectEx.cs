@@ -38,9 +38,9 @@ public class FlyEffectEx : MonoBehaviour
 	private void Awake()
 	{
 		_startPos = base.transform.position;
-		int num = 50;
+		int pieceCount = 50;
 		CreateParent();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < pieceCount; i++)
 		{
 			currencyObj.Add(CreateCurrencyObj());
 		}
@@ -56,38 +56,38 @@ public class FlyEffectEx : MonoBehaviour
 
 	public void Play(Action callback, Action completeCallback = null)
 	{
-		List<Vector3> list = new List<Vector3>();
+		List<Vector3> burstPositions = new List<Vector3>();
 		foreach (Transform item in currencyObj)
 		{
-			Vector3 vector = UnityEngine.Random.insideUnitCircle;
-			vector = vector * range + item.transform.position;
-			list.Add(vector);
+			Vector3 burstPos = UnityEngine.Random.insideUnitCircle;
+			burstPos = burstPos * range + item.transform.position;
+			burstPositions.Add(burstPos);
 			item.DOScale(1.5f, 0.2f);
 		}
-		int num = 0;
+		int finishedCount = 0;
 		for (int i = 0; i < currencyObj.Count; i++)
 		{
-			Transform obj = currencyObj[i];
-			Image component = obj.GetComponent<Image>();
+			Transform piece = currencyObj[i];
+			Image image = piece.GetComponent<Image>();
 			// Alpha is reset to full because the last Play faded it to 0.
-			component.color = Color.white;
-			obj.transform.localScale = Vector3.one;
+			image.color = Color.white;
+			piece.transform.localScale = Vector3.one;
 			Sequence sequence = DOTween.Sequence();
-			sequence.Append(obj.transform.DOMove(list[i], 0.5f).SetEase(Ease.OutBack));
-			sequence.Join(obj.transform.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(180, 360)), 0.5f, RotateMode.FastBeyond360));
+			sequence.Append(piece.transform.DOMove(burstPositions[i], 0.5f).SetEase(Ease.OutBack));
+			sequence.Join(piece.transform.DORotate(new Vector3(0f, 0f, UnityEngine.Random.Range(180, 360)), 0.5f, RotateMode.FastBeyond360));
 			// Each piece falls and fades over 1.5 to 3 seconds, so the pieces land at different
 			// times.
-			float num2 = UnityEngine.Random.Range(1.5f, 3f);
-			sequence.Append(obj.transform.DOMoveY(0f, num2).SetEase(Ease.InSine));
-			sequence.Join(component.DOFade(0f, num2).SetEase(Ease.InSine));
+			float fallDuration = UnityEngine.Random.Range(1.5f, 3f);
+			sequence.Append(piece.transform.DOMoveY(0f, fallDuration).SetEase(Ease.InSine));
+			sequence.Join(image.DOFade(0f, fallDuration).SetEase(Ease.InSine));
 			sequence.OnComplete(delegate
 			{
-				obj.transform.localScale = Vector3.zero;
-				obj.position = parentOfCurrency.transform.position;
-				obj.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
+				piece.transform.localScale = Vector3.zero;
+				piece.position = parentOfCurrency.transform.position;
+				piece.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
 				callback?.Invoke();
-				num++;
-				if (num == currencyObj.Count)
+				finishedCount++;
+				if (finishedCount == currencyObj.Count)
 				{
 					completeCallback?.Invoke();
 				}
@@ -100,8 +100,8 @@ public class FlyEffectEx : MonoBehaviour
 	{
 		if (parentOfCurrency == null)
 		{
-			GameObject gameObject = new GameObject("parentOfCurrency");
-			parentOfCurrency = gameObject.transform;
+			GameObject parentObject = new GameObject("parentOfCurrency");
+			parentOfCurrency = parentObject.transform;
 			parentOfCurrency.SetParent(base.transform);
 			parentOfCurrency.position = startPos;
 			parentOfCurrency.localScale = Vector3.one;
@@ -110,23 +110,23 @@ public class FlyEffectEx : MonoBehaviour
 
 	private Transform CreateCurrencyObj()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefab.gameObject);
-		gameObject.SetActive(true);
-		gameObject.transform.SetParent(parentOfCurrency);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.position = parentOfCurrency.transform.position;
-		gameObject.transform.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
+		GameObject piece = UnityEngine.Object.Instantiate(prefab.gameObject);
+		piece.SetActive(true);
+		piece.transform.SetParent(parentOfCurrency);
+		piece.transform.localScale = Vector3.one;
+		piece.transform.position = parentOfCurrency.transform.position;
+		piece.transform.eulerAngles = new Vector3(0f, 0f, UnityEngine.Random.Range(0, 360));
 		// Picks one of ten sprites: the int Range gives 1 to 10.
-		int num = UnityEngine.Random.Range(1, 11);
-		string sprite = "caidai" + num;
-		Image component = gameObject.GetComponent<Image>();
-		if (component != null)
+		int spriteIndex = UnityEngine.Random.Range(1, 11);
+		string spriteName = "caidai" + spriteIndex;
+		Image image = piece.GetComponent<Image>();
+		if (image != null)
 		{
-			component.sprite = SingletonUnity<SpriteManager>.Instance.GetSprite_ui(sprite);
+			image.sprite = SingletonUnity<SpriteManager>.Instance.GetSprite_ui(spriteName);
 			// SetNativeSize makes each piece take its sprite's own size, so the prefab's rect size
 			// is not kept.
-			component.SetNativeSize();
+			image.SetNativeSize();
 		}
-		return gameObject.transform;
+		return piece.transform;
 	}
 }
