@@ -51,8 +51,7 @@ public class GameData : MonoBehaviour
         }
         // A calendar that is missing or cannot be parsed starts the game on 1 September of the
         // current real year.
-        bool gameCalendarFlag = DateTime.TryParse(SaveDataLocal.LoadData_string("GAME_GameCalendar"), out gameCalendar);
-        if (!gameCalendarFlag)
+        if (!DateTime.TryParse(SaveDataLocal.LoadData_string("GAME_GameCalendar"), out gameCalendar))
         {
             gameCalendar = new DateTime(DateTime.Now.Year, 9, 1);
         }
@@ -103,12 +102,12 @@ public class GameData : MonoBehaviour
         // The event list and its status list are read together only when the event list is
         // present. A stored list with no status list would make the status deserialization fail on
         // the empty input.
-        string temp = SaveDataLocal.LoadData_string("GAME_listEvent");
-        string temp2 = SaveDataLocal.LoadData_string("GAME_listEventStatus");
-        if (!string.IsNullOrEmpty(temp))
+        string listEventJson = SaveDataLocal.LoadData_string("GAME_listEvent");
+        string listEventStatusJson = SaveDataLocal.LoadData_string("GAME_listEventStatus");
+        if (!string.IsNullOrEmpty(listEventJson))
         {
-            listEvent = JsonConvert.DeserializeObject<List<int>>(temp);
-            listEventStatus = JsonConvert.DeserializeObject<List<int>>(temp2);
+            listEvent = JsonConvert.DeserializeObject<List<int>>(listEventJson);
+            listEventStatus = JsonConvert.DeserializeObject<List<int>>(listEventStatusJson);
         }
         string dicEventsJson = SaveDataLocal.LoadData_string("GAME_DicEvents", string.Empty);
         if (!string.IsNullOrEmpty(dicEventsJson))
@@ -313,19 +312,18 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static List<Competitor> GetCompetitors()
     {
-        int index = (int)UnityEngine.Random.Range(7f, 10f);
+        int competitorCount = (int)UnityEngine.Random.Range(7f, 10f);
         List<Competitor> result = new List<Competitor>();
         // Fisher–Yates shuffle done in place on the shared name table. This reorders TPlayerName
         // for every other reader. The int range excludes i + 1, so the target is 0..i.
         for (int i = 0, max = TPlayerName.Instance.output.Length; i < max; i++)
         {
-            float m = i + 1;
-            int target = UnityEngine.Random.Range(0, (int)m);
+            int target = UnityEngine.Random.Range(0, i + 1);
             PlayerNameInfo temp = TPlayerName.Instance.output[i];
             TPlayerName.Instance.output[i] = TPlayerName.Instance.output[target];
             TPlayerName.Instance.output[target] = temp;
         }
-        for (int i = 0; i < index; i++)
+        for (int i = 0; i < competitorCount; i++)
         {
             Competitor competitor = new Competitor();
             competitor.Name = TPlayerName.Instance.output[i].Name;
@@ -356,13 +354,13 @@ public class GameData : MonoBehaviour
         Competitor player = new Competitor();
         player.Name = "我";
         player.AvatarId = AvatarId;
-        int pow = GetProperty(1);
-        int team = GetProperty(2);
-        int sales = GetProperty(3);
-        int pr = GetProperty(4);
-        int coins = GetProperty(5);
+        int studyPower = GetProperty((int)PropertyType.学力);
+        int businessPower = GetProperty((int)PropertyType.事务力);
+        int conversationPower = GetProperty((int)PropertyType.会话力);
+        int influencePower = GetProperty((int)PropertyType.影响力);
+        int charmPower = GetProperty((int)PropertyType.魅力);
         // The player's score is the sum of property types 1 to 5, each counted as 0 when absent.
-        player.Point = pow + team + sales + pr + coins;
+        player.Point = studyPower + businessPower + conversationPower + influencePower + charmPower;
         int index = 0;
         // Bands are 10% wide. For example, 17 correct answers out of 20 is 0.85, which puts the
         // player at index 2. The top five bands insert without a bounds check, so they rely on
