@@ -98,16 +98,16 @@ public class Page_Main : BasePage
     {
         // Results set here fill DicCompanyOperation, so they appear as company rows on the next
         // Init.
-        foreach (var PlayerOperation in GameData.DicPlayerOperation.Keys)
+        foreach (var operationType in GameData.DicPlayerOperation.Keys)
         {
-            if (GameData.DicPlayerOperation[PlayerOperation] == 0)
+            if (GameData.DicPlayerOperation[operationType] == 0)
                 continue;
-            switch (PlayerOperation)
+            switch (operationType)
             {
                 case PlayerOperationType.SendResume:
                     var resume = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
                     var resumeObj = resume.GetComponent<List_PureWordsItem>();
-                    resumeObj.Init("", "上周投递了" + GameData.DicPlayerOperation[PlayerOperation] + "份简历", true);
+                    resumeObj.Init("", "上周投递了" + GameData.DicPlayerOperation[operationType] + "份简历", true);
                     ListItems.Add(resume);
 
                     var canInterview = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
@@ -135,7 +135,7 @@ public class Page_Main : BasePage
                 case PlayerOperationType.FirstInterview:
                     var firstInterview = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
                     var firstInterviewObj = firstInterview.GetComponent<List_PureWordsItem>();
-                    firstInterviewObj.Init("", "上周参加" + GameData.DicPlayerOperation[PlayerOperation] + "次首轮面试", true);
+                    firstInterviewObj.Init("", "上周参加" + GameData.DicPlayerOperation[operationType] + "次首轮面试", true);
                     ListItems.Add(firstInterview);
 
                     var canSecondInterview = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
@@ -161,7 +161,7 @@ public class Page_Main : BasePage
                 case PlayerOperationType.SecondInterview:
                     var secondInterview = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
                     var secondInterviewObj = secondInterview.GetComponent<List_PureWordsItem>();
-                    secondInterviewObj.Init("", "上周参加" + GameData.DicPlayerOperation[PlayerOperation] + "次最终面试", true);
+                    secondInterviewObj.Init("", "上周参加" + GameData.DicPlayerOperation[operationType] + "次最终面试", true);
                     ListItems.Add(secondInterview);
 
                     var offerInterview = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
@@ -233,7 +233,7 @@ public class Page_Main : BasePage
 
         show.GetComponent<List_PureWordsItem>().Init(pureContentInfo.OptionIcon, str, true);
         ListItems.Add(show);
-        if (pureContentInfo.NextOptionType == 2)
+        if (pureContentInfo.NextOptionType == (int)NextOptionType.EventOption)
         {
             //跳转
             GameData.EventContentOptionProgress = pureContentInfo.NextOptionID;
@@ -241,33 +241,33 @@ public class Page_Main : BasePage
 
         // Lines keep chaining while NextOptionType is 1; type 2, on the first line or a chained
         // one, passes control to the event option with that ID and stops the chain.
-        while (pureContentInfo.NextOptionType == 1)
+        while (pureContentInfo.NextOptionType == (int)NextOptionType.PureOption)
         {
             //连续触发
             if (pureContentInfo.NextOptionID != 0 && TPureContentOption.Instance.DicCache.ContainsKey(pureContentInfo.NextOptionID))
             {
                 pureContentInfo = TPureContentOption.Instance.DicCache[pureContentInfo.NextOptionID].Clone();
-                var str2 = pureContentInfo.OptionString;
+                var nextStr = pureContentInfo.OptionString;
                 //展示
-                var show2 = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
+                var nextShow = GameObject.Instantiate(ListPureWordsItemPrefab, Content.transform);
                 if (pureContentInfo.VarPropertyType > 0)
                 {
                     switch ((PropertyType)pureContentInfo.VarPropertyType)
                     {
                         case PropertyType.公司:
-                            str2 = string.Format(str2, TCompany.Instance.DicCache[GameData.CompanyId].Name);
+                            nextStr = string.Format(nextStr, TCompany.Instance.DicCache[GameData.CompanyId].Name);
                             break;
                         case PropertyType.学校:
-                            str2 = string.Format(str2, TCollege.Instance.DicCache[GameData.CollegeId].Name);
+                            nextStr = string.Format(nextStr, TCollege.Instance.DicCache[GameData.CollegeId].Name);
                             break;
                         default:
                             break;
                     }
                 }
-                show2.GetComponent<List_PureWordsItem>().Init(pureContentInfo.OptionIcon, str2, true);
-                ListItems.Add(show2);
+                nextShow.GetComponent<List_PureWordsItem>().Init(pureContentInfo.OptionIcon, nextStr, true);
+                ListItems.Add(nextShow);
                 
-                if (pureContentInfo.NextOptionType == 2)
+                if (pureContentInfo.NextOptionType == (int)NextOptionType.EventOption)
                 {
                     //跳转
                     GameData.EventContentOptionProgress = pureContentInfo.NextOptionID;
@@ -301,18 +301,18 @@ public class Page_Main : BasePage
         {
             // The float Range is exclusive of the maximum and the cast truncates, so OptionsMax is
             // never reached; for example, Min 2 and Max 4 give 2 or 3.
-            int num = (int)Random.Range((float)eventContentInfo.OptionsMin, (float)eventContentInfo.OptionsMax);
+            int optionCount = (int)Random.Range((float)eventContentInfo.OptionsMin, (float)eventContentInfo.OptionsMax);
             //添加容错
-            if (ListItems.Count + num > 4)
+            if (ListItems.Count + optionCount > 4)
             {
-                num = 4 - ListItems.Count;
-                if (num < 1)
+                optionCount = 4 - ListItems.Count;
+                if (optionCount < 1)
                 {
                     GameData.DicCompanyOperation.Clear();
                     return;
                 }
             }
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < optionCount; i++)
             {
                 var option = GameObject.Instantiate(ListItemPrefab, Content.transform);
                 var optionInfo = eventOptionInfo.Clone();
@@ -324,14 +324,14 @@ public class Page_Main : BasePage
                     switch (optionInfo.VarPropertyType)
                     {
                         case (int)PropertyType.公司:
-                            int num1 = TCompany.Instance.output.Length;
+                            int companyCount = TCompany.Instance.output.Length;
                             // Picks a company ID from 1 to the table length. The ID must not
                             // already be on screen or have a pending operation, so this loops
                             // forever if every ID is taken.
-                            int randomNum = Random.Range(1, num1 + 1);//不重复值
+                            int randomNum = Random.Range(1, companyCount + 1);//不重复值
                             while (dicRandom.ContainsKey(randomNum) || GameData.DicCompanyOperation.ContainsKey(randomNum))
                             {
-                                randomNum = Random.Range(1, num1 + 1);
+                                randomNum = Random.Range(1, companyCount + 1);
                             }
                             dicRandom.Add(randomNum, randomNum);
                             varValue = TCompany.Instance.DicCache[randomNum].ID;//随机ID不同

@@ -103,30 +103,30 @@ public class Page_Transition : BasePage
                 {
                     #region
                     //随机抽取4件事
-                    Dictionary<int, int> dicRandom=new Dictionary<int, int>();
+                    Dictionary<int, int> drawnIndexes=new Dictionary<int, int>();
                     // With more than 3 events, exactly 4 distinct indices are drawn from
                     // 0..eventcount-1. The int Range excludes eventcount.
-                    int indexrandom = (int)UnityEngine.Random.Range(0, eventcount);
-                    dicRandom.Add(indexrandom, indexrandom);
-                    while (dicRandom.Keys.Count <= 3)
+                    int indexrandom = UnityEngine.Random.Range(0, eventcount);
+                    drawnIndexes.Add(indexrandom, indexrandom);
+                    while (drawnIndexes.Keys.Count <= 3)
                     {
-                        indexrandom = (int)UnityEngine.Random.Range(0, eventcount);
-                        if (!dicRandom.ContainsKey(indexrandom))
+                        indexrandom = UnityEngine.Random.Range(0, eventcount);
+                        if (!drawnIndexes.ContainsKey(indexrandom))
                         {
-                            dicRandom.Add(indexrandom, indexrandom);
+                            drawnIndexes.Add(indexrandom, indexrandom);
 
-                            if (dicRandom.Keys.Count>3)
+                            if (drawnIndexes.Keys.Count>3)
                             {
                                 break;
                             }
                         }
                     }
-                    foreach (int Index in dicRandom.Keys)
+                    foreach (int Index in drawnIndexes.Keys)
                     {
-                        GameObject obj = Instantiate(ListEventPrefab, Content.transform);
+                        GameObject eventRow = Instantiate(ListEventPrefab, Content.transform);
 
-                        obj.GetComponent<ListEventOperation>().Init(GameData.DicEventContent[GameData.Level][Index]);
-                        ListItems.Add(obj);
+                        eventRow.GetComponent<ListEventOperation>().Init(GameData.DicEventContent[GameData.Level][Index]);
+                        ListItems.Add(eventRow);
                     }
                     #endregion
                 }
@@ -134,10 +134,10 @@ public class Page_Transition : BasePage
                 {
                     for (int i = 0; i < eventcount; i++)
                     {
-                        GameObject obj = Instantiate(ListEventPrefab, Content.transform);
+                        GameObject eventRow = Instantiate(ListEventPrefab, Content.transform);
 
-                        obj.GetComponent<ListEventOperation>().Init(GameData.DicEventContent[GameData.Level][i]);
-                        ListItems.Add(obj);
+                        eventRow.GetComponent<ListEventOperation>().Init(GameData.DicEventContent[GameData.Level][i]);
+                        ListItems.Add(eventRow);
                     }
                     // Only the branch with 3 or fewer events returns early. The drawn-four branch
                     // falls through to the end of Init, which has the same effect.
@@ -192,7 +192,7 @@ public class Page_Transition : BasePage
                     // Clone keeps the string.Format and the VarValue change off the cached table
                     // entry.
                     EventContentOptionInfo ecoInfo = TEventContentOption.Instance.DicCache[(int)GameData.DicCompanyOperation[id]].Clone();
-                    GameObject obj2 = Instantiate(ListItemPrefab, Content.transform);
+                    GameObject optionRow = Instantiate(ListItemPrefab, Content.transform);
                     if (ecoInfo.VarPropertyType == (int)PropertyType.公司)
                     {
                         // For company options, VarValue carries the company id and the company
@@ -200,8 +200,8 @@ public class Page_Transition : BasePage
                         ecoInfo.VarValue = id;
                         ecoInfo.OptionString = string.Format(ecoInfo.OptionString, TCompany.Instance.DicCache[id].Name);
                     }
-                    obj2.GetComponent<ListEventOption>().Init(ecoInfo.OptionIcon, ecoInfo.OptionString, ecoInfo, id, true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
-                    ListItems.Add(obj2);
+                    optionRow.GetComponent<ListEventOption>().Init(ecoInfo.OptionIcon, ecoInfo.OptionString, ecoInfo, id, true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
+                    ListItems.Add(optionRow);
                 }
               
             }
@@ -232,21 +232,21 @@ public class Page_Transition : BasePage
                     {
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject firstRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周投递了" + dicPlayerOperation[potype].ToString() + "份简历", true);
-                        ListItems.Add(obj1);
-                        obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        firstRow.GetComponent<List_PureWordsItem>().Init("", "上周投递了" + dicPlayerOperation[potype].ToString() + "份简历", true);
+                        ListItems.Add(firstRow);
+                        firstRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        firstRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject secondRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj.GetComponent<List_PureWordsItem>().Init("", "很有信心获得面试机会", true);
-                        ListItems.Add(obj);
-                        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        secondRow.GetComponent<List_PureWordsItem>().Init("", "很有信心获得面试机会", true);
+                        ListItems.Add(secondRow);
+                        secondRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        secondRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         //更改公司状态
                         foreach (int companyid in GameData.ListSendResume)
@@ -271,21 +271,21 @@ public class Page_Transition : BasePage
                     {
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject firstRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次首轮面试", true);
-                        ListItems.Add(obj1);
-                        obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        firstRow.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次首轮面试", true);
+                        ListItems.Add(firstRow);
+                        firstRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        firstRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject secondRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj.GetComponent<List_PureWordsItem>().Init("", "自我感觉给面试官留下了不错的印象", true);
-                        ListItems.Add(obj);
-                        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        secondRow.GetComponent<List_PureWordsItem>().Init("", "自我感觉给面试官留下了不错的印象", true);
+                        ListItems.Add(secondRow);
+                        secondRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        secondRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         //更改公司状态
                         foreach (int companyid in GameData.ListFirstInterview)
@@ -313,21 +313,21 @@ public class Page_Transition : BasePage
                     {
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject firstRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj1.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次最终面试", true);
-                        ListItems.Add(obj1);
-                        obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        firstRow.GetComponent<List_PureWordsItem>().Init("", "上周参加" + dicPlayerOperation[potype].ToString() + "次最终面试", true);
+                        ListItems.Add(firstRow);
+                        firstRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        firstRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject secondRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj.GetComponent<List_PureWordsItem>().Init("", "面试官对你青睐有加", true);
-                        ListItems.Add(obj);
-                        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        secondRow.GetComponent<List_PureWordsItem>().Init("", "面试官对你青睐有加", true);
+                        ListItems.Add(secondRow);
+                        secondRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        secondRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         //更改公司状态
                         foreach (int companyid in GameData.ListFinalInterview)
@@ -353,21 +353,21 @@ public class Page_Transition : BasePage
                     {
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject firstRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj.GetComponent<List_PureWordsItem>().Init("", "确定了录用通知，一件大事终于敲定，心里舒了一口气", true);
-                        ListItems.Add(obj);
-                        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        firstRow.GetComponent<List_PureWordsItem>().Init("", "确定了录用通知，一件大事终于敲定，心里舒了一口气", true);
+                        ListItems.Add(firstRow);
+                        firstRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        firstRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-                        GameObject obj2 = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                        GameObject secondRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                        obj2.GetComponent<List_PureWordsItem>().Init("", "接下来就安心做好毕业设计，顺利毕业", true);
-                        ListItems.Add(obj2);
-                        obj2.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                        obj2.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                        secondRow.GetComponent<List_PureWordsItem>().Init("", "接下来就安心做好毕业设计，顺利毕业", true);
+                        ListItems.Add(secondRow);
+                        secondRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                        secondRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
                         // Accepting an offer points the story at pure-content line 7 and clears
                         // any pending event option, so the next Init shows that line.
@@ -382,12 +382,12 @@ public class Page_Transition : BasePage
                         if (isStartCareerSuccess)
                         {
                             Debug.Log("====StartCareerSuccess=====");
-                            GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                            GameObject row = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                            obj.GetComponent<List_PureWordsItem>().Init("", "顺利入职了，接下来要好好努力，通过试用期", true);
-                            ListItems.Add(obj);
-                            obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                            obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                            row.GetComponent<List_PureWordsItem>().Init("", "顺利入职了，接下来要好好努力，通过试用期", true);
+                            ListItems.Add(row);
+                            row.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                            row.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
                             GameData.EventContentProgress = 0;
                             GameData.PureContentOptionProgress = 8;
                             GameData.EventContentOptionProgress = 0;
@@ -398,12 +398,12 @@ public class Page_Transition : BasePage
                         else
                         {
                             Debug.Log("====StartCareerFailed=====");
-                            GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                            GameObject row = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-                            obj.GetComponent<List_PureWordsItem>().Init("", "有点遗憾，第一天就被扫地出门", true);
-                            ListItems.Add(obj);
-                            obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                            obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                            row.GetComponent<List_PureWordsItem>().Init("", "有点遗憾，第一天就被扫地出门", true);
+                            ListItems.Add(row);
+                            row.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                            row.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
                         }
                     }
                     break;
@@ -425,39 +425,39 @@ public class Page_Transition : BasePage
     {
         PureContentOptionInfo pcoInfo = TPureContentOption.Instance.DicCache[GameData.PureContentOptionProgress].Clone();
 
-        GameObject obj1 = Instantiate(ListPureWordsItemPrefab, Content.transform);
+        GameObject firstRow = Instantiate(ListPureWordsItemPrefab, Content.transform);
 
-        string buttonString1 = pcoInfo.OptionString;
+        string firstLineText = pcoInfo.OptionString;
         if (pcoInfo.VarPropertyType > 0)
         {
             PropertyType propertyType = (PropertyType)(pcoInfo.VarPropertyType);
             switch (propertyType)
             {
                 case PropertyType.公司:
-                    buttonString1 = string.Format(buttonString1, TCompany.Instance.DicCache[GameData.CompanyId].Name);
+                    firstLineText = string.Format(firstLineText, TCompany.Instance.DicCache[GameData.CompanyId].Name);
                     break;
                 case PropertyType.学校:
-                    buttonString1 = string.Format(buttonString1, TCollege.Instance.DicCache[GameData.CollegeId].Name);
+                    firstLineText = string.Format(firstLineText, TCollege.Instance.DicCache[GameData.CollegeId].Name);
                     break;
             }
         }
-        obj1.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, buttonString1, true);
-        obj1.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-        obj1.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+        firstRow.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, firstLineText, true);
+        firstRow.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        firstRow.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
 
         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
         // The first line is added to ListItems only after its delay, so ListItems.Count read
         // during that delay does not yet include it.
-        ListItems.Add(obj1);
+        ListItems.Add(firstRow);
 
         // A first line that already hands off ends the chain, as a chained line does below.
-        if (pcoInfo.NextOptionType == 2)
+        if (pcoInfo.NextOptionType == (int)NextOptionType.EventOption)
         {
             GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
             return;
         }
-        else if (pcoInfo.NextOptionType == 3)
+        else if (pcoInfo.NextOptionType == (int)NextOptionType.EventContent)
         {
             GameData.EventContentProgress = pcoInfo.NextOptionID;
             return;
@@ -470,36 +470,36 @@ public class Page_Transition : BasePage
             if (pcoInfo.NextOptionID != 0 && TPureContentOption.Instance.DicCache.ContainsKey(pcoInfo.NextOptionID))
             {
                 #region 
-                GameObject obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                GameObject row = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 pcoInfo = TPureContentOption.Instance.DicCache[pcoInfo.NextOptionID].Clone();
-                string buttonString = pcoInfo.OptionString;
+                string lineText = pcoInfo.OptionString;
                 if (pcoInfo.VarPropertyType > 0)
                 {
                     PropertyType propertyType = (PropertyType)(pcoInfo.VarPropertyType);
                     switch (propertyType)
                     {
                         case PropertyType.公司:
-                            buttonString = string.Format(buttonString, TCompany.Instance.DicCache[GameData.CompanyId].Name);
+                            lineText = string.Format(lineText, TCompany.Instance.DicCache[GameData.CompanyId].Name);
                             break;
                         case PropertyType.学校:
-                            buttonString = string.Format(buttonString, TCollege.Instance.DicCache[GameData.CollegeId].Name);
+                            lineText = string.Format(lineText, TCollege.Instance.DicCache[GameData.CollegeId].Name);
                             break;
                     }
                 }
-                obj.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, buttonString, true);
+                row.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, lineText, true);
 
-                obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                obj.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
-                ListItems.Add(obj);
+                row.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                row.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), 0.5f);
+                ListItems.Add(row);
 
                 // Type 2 hands off to an event option and type 3 to event content. These two end
                 // the loop; any other type keeps following the chain while there is a next line.
-                if (pcoInfo.NextOptionType == 2)
+                if (pcoInfo.NextOptionType == (int)NextOptionType.EventOption)
                 {
                     GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
                     break;
                 }
-                else if (pcoInfo.NextOptionType == 3)
+                else if (pcoInfo.NextOptionType == (int)NextOptionType.EventContent)
                 {
                     GameData.EventContentProgress = pcoInfo.NextOptionID;
                     break;
@@ -540,12 +540,12 @@ public class Page_Transition : BasePage
                 }
                 for (int i = 0; i < randomCount; i++)
                 {
-                    GameObject obj2 = Instantiate(ListItemPrefab, Content.transform);
-                    obj2.SetActive(false);
-                    Vector3 vOriginal = obj2.transform.localPosition;
+                    GameObject optionRow = Instantiate(ListItemPrefab, Content.transform);
+                    optionRow.SetActive(false);
+                    Vector3 vOriginal = optionRow.transform.localPosition;
                     // The option is placed 1000 units to the right while inactive, then slides
                     // back to vOriginal.x over 0.5s once it has been filled in.
-                    obj2.transform.localPosition = new Vector3(vOriginal.x + 1000, vOriginal.y, vOriginal.z);
+                    optionRow.transform.localPosition = new Vector3(vOriginal.x + 1000, vOriginal.y, vOriginal.z);
 
                     EventContentOptionInfo ecoInfo2 = ecoInfo.Clone();
 
@@ -554,15 +554,15 @@ public class Page_Transition : BasePage
                     int companyID = 0;
                     if (ecoInfo2.VarPropertyType != 0 && ecoInfo2.VarPropertyType == (int)PropertyType.公司)
                     {
-                        int rnd = TCompany.Instance.output.Length;
-                        // The int Range excludes rnd + 1, so ids run 1..rnd.
-                        int rIndex = UnityEngine.Random.Range(1, rnd + 1);
+                        int companyCount = TCompany.Instance.output.Length;
+                        // The int Range excludes companyCount + 1, so ids run 1..companyCount.
+                        int rIndex = UnityEngine.Random.Range(1, companyCount + 1);
                         // This loops until it finds an id that is neither already offered this
                         // round nor in DicCompanyOperation. There must be at least one such id, or
                         // the loop never ends.
                         while (dicRandom.ContainsKey(rIndex) || GameData.DicCompanyOperation.ContainsKey(rIndex))//必须本次没出现 || 必须以前没投递过 
                         {
-                            rIndex = UnityEngine.Random.Range(1, rnd + 1);
+                            rIndex = UnityEngine.Random.Range(1, companyCount + 1);
                         }
                         // Recording the id in the field dicRandom keeps later options in this loop
                         // from offering the same company. Init clears it each time.
@@ -571,10 +571,10 @@ public class Page_Transition : BasePage
                         ecoInfo2.VarValue = companyID;
                         buttonString = string.Format(buttonString, TCompany.Instance.DicCache[rIndex].Name);
                     }
-                    obj2.GetComponent<ListEventOption>().Init(ecoInfo2.OptionIcon, buttonString, ecoInfo2, companyID, true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
-                    obj2.SetActive(true);
-                    obj2.transform.DOLocalMoveX(vOriginal.x, 0.5f);
-                    ListItems.Add(obj2);
+                    optionRow.GetComponent<ListEventOption>().Init(ecoInfo2.OptionIcon, buttonString, ecoInfo2, companyID, true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
+                    optionRow.SetActive(true);
+                    optionRow.transform.DOLocalMoveX(vOriginal.x, 0.5f);
+                    ListItems.Add(optionRow);
                     await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
                 }
 
