@@ -12,12 +12,11 @@ public class Competitor
 
     public Competitor Clone()
     {
-        Competitor result = new Competitor()
+        return new Competitor()
         {
             AvatarId = AvatarId,
             Name = Name,
             Point = Point
         };
-        return result;
     }
 }

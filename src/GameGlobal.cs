@@ -249,14 +249,14 @@ public class GameGlobal {
         string responseContent = string.Empty;
 
         //PC端浏览器伪装请求头  
-        const string userAgentPath = @"Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36";
+        const string userAgent = @"Mozilla/5.0 (Windows NT 10.0; WOW64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/68.0.3440.84 Safari/537.36";
 
         // Any failure, including an unknown encoding name, returns an empty string. The download
         // blocks the calling thread.
         try {
             using (WebClient myWebClient = new WebClient()) {
                 System.Text.Encoding encodingType = Encoding.GetEncoding(encoding);
-                myWebClient.Headers.Add("User-Agent", userAgentPath);
+                myWebClient.Headers.Add("User-Agent", userAgent);
                 //Validation  
                 myWebClient.Credentials = CredentialCache.DefaultCredentials;
                 byte[] responseData = myWebClient.DownloadData(url);

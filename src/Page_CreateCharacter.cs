@@ -34,7 +34,7 @@ public class Page_CreateCharacter : BasePage
     {
     }
 
-    void SaveColleageData(int id)
+    void SaveCollegeData(int id)
     {
         GameData.CollegeId = id;
     }
@@ -176,14 +176,14 @@ public class Page_CreateCharacter : BasePage
         GameData.AvatarId = TAvatar.Instance.output[headIndex].ID;
         GameData.CollegeId = TCollege.Instance.output[collegeIndex].ID;
         GameData.SpecialityId = TSpeciality.Instance.output[majorIndex].ID;
-        Dictionary<string, object> dicOne = new Dictionary<string, object>
+        Dictionary<string, object> trackParams = new Dictionary<string, object>
         {
             { "PlayerName", GameData.PlayerName },
             { "AvatarId", GameData.AvatarId },
             { "CollegeId", GameData.CollegeId },
             { "SpecialityId", GameData.SpecialityId },
         };
-        GameManager.TrackEvent("UserCreateCharacter", dicOne);
+        GameManager.TrackEvent("UserCreateCharacter", trackParams);
 
         GameManager.ReportRegister();
 

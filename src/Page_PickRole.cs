@@ -17,7 +17,7 @@ public class Page_PickRole : BasePage
         nameInput.text = TPlayerName.Instance.output[n].Name;
     }
 
-    private void SaveColleageData(int id)
+    private void SaveCollegeData(int id)
     {
         GameData.CollegeId = id;
     }

@@ -93,9 +93,9 @@ public class Page_Setting : BasePage
 
         if (PlayerPrefs.HasKey("PageSetting_MusicVolume"))
         {
-            var sound = SaveDataLocal.LoadData_float("PageSetting_MusicVolume", 0f);
-            MusicSlider.value = sound;
-            GameData.MusicVolume = sound / 10f;
+            var music = SaveDataLocal.LoadData_float("PageSetting_MusicVolume", 0f);
+            MusicSlider.value = music;
+            GameData.MusicVolume = music / 10f;
         }
 
         // Every level toggle is cleared each time the page opens, so it can be picked again to
@@ -193,16 +193,16 @@ public class Page_Setting : BasePage
         // non-numeric text is skipped, and the page closes in every case.
         if (tikuId.text.Trim() != string.Empty)
         {
-            int newCounter = 0;
-            string S = tikuId.text.Trim();
-            if (int.TryParse(S, out newCounter))
+            int eventContentId = 0;
+            string idText = tikuId.text.Trim();
+            if (int.TryParse(idText, out eventContentId))
             {
                 //判断是否存在题目ID
                 // Only the work levels' events (level 3 on) can be jumped to; a job-hunt event's
                 // number is skipped as an unknown one is.
-                if (TEventContent.Instance.DicCache.ContainsKey(newCounter) && TEventContent.Instance.DicCache[newCounter].PlayerLevel > 2)
+                if (TEventContent.Instance.DicCache.ContainsKey(eventContentId) && TEventContent.Instance.DicCache[eventContentId].PlayerLevel > 2)
                 {
-                    EventContentInfo info = TEventContent.Instance.DicCache[newCounter];
+                    EventContentInfo info = TEventContent.Instance.DicCache[eventContentId];
                     int index = 0;
                     // Finds where the question sits in its level's list. If it is not found, index
                     // stays 0 and play starts at the first question.
@@ -230,12 +230,12 @@ public class Page_Setting : BasePage
         //指定金钱
         if(moneyInput.text.Trim()!=string.Empty)
         {
-            int newCounter = 0;
-            string S = moneyInput.text.Trim();
-            if (int.TryParse(S, out newCounter))
+            int money = 0;
+            string moneyText = moneyInput.text.Trim();
+            if (int.TryParse(moneyText, out money))
             {
                 //获取金钱
-                NotificationManager.Instance.Broadcast<int, int>("PROPERTY_CHANGED", 13, newCounter);
+                NotificationManager.Instance.Broadcast<int, int>("PROPERTY_CHANGED", (int)PropertyType.金钱, money);
             }
         }
         Close();

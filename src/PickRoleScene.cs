@@ -27,12 +27,12 @@ public class PickRoleScene : MonoBehaviour
 
 
         //注册回调
-        NotificationManager.Instance.AddListener<int>("COLLEGE_ITEM_CLICKED", SaveColleageData);
+        NotificationManager.Instance.AddListener<int>("COLLEGE_ITEM_CLICKED", SaveCollegeData);
 
         // Like the listener above, this one is added on every Awake, not only the first.
         NotificationManager.Instance.AddListener<int>("SPECIALITY_ITEM_CLICKED", SaveSpecialityData);
     }
-    void SaveColleageData(int id)
+    void SaveCollegeData(int id)
     {
      
     }

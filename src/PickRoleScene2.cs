@@ -45,7 +45,7 @@ public class PickRoleScene2 : MonoBehaviour
         nameInput.text = TPlayerName.Instance.output[i].Name;
     }
 
-    void SaveColleageData(int id)
+    void SaveCollegeData(int id)
     {
         GameData.CollegeId = id;
     }
