@@ -183,13 +183,13 @@ public class Page_WorkEvent : BasePage
         var dt = TDailyTittle.Instance;
         var dtLength = dt.output.Length;
         // Picks a random daily title index in the range 0 to the number of titles, less one.
-        var random = Random.Range(0, dtLength);
-        DailyTitle.text = dt.output[random].Content;
+        var titleIndex = Random.Range(0, dtLength);
+        DailyTitle.text = dt.output[titleIndex].Content;
 
         ContinueButton.SetActive(true);
-        foreach (var obj in ListItems)
+        foreach (var item in ListItems)
         {
-            DestroyImmediate(obj.gameObject);
+            DestroyImmediate(item.gameObject);
         }
 
         ListItems.Clear();
@@ -265,9 +265,9 @@ public class Page_WorkEvent : BasePage
                     localPosition.z);
             var dea = GameData.DicEventContentAttach;
             // Picks a random attached event from those listed for the player's current level.
-            var dealCount = dea[GameData.Level].Count;
-            var ran = Random.Range(0, dealCount);
-            var eaId = dea[GameData.Level][ran];
+            var attachCount = dea[GameData.Level].Count;
+            var attachIndex = Random.Range(0, attachCount);
+            var eaId = dea[GameData.Level][attachIndex];
             eobj.GetComponent<ListAttachEvent>().Init(eaId);
             eobj.SetActive(true);
             eobj.transform.DOLocalMoveX(localPosition.x, 0.5f);
@@ -279,13 +279,13 @@ public class Page_WorkEvent : BasePage
     {
         // The delay comes before the row is added, so consecutive calls show one line every 0.7s,
         // matching ShowInterval.
-        await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false,
+        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false,
             PlayerLoopTiming.Update);
-        var obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
-        obj.GetComponent<List_PureWordsItem>().Init("", text);
-        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-        obj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
-        ListItems.Add(obj);
+        var wordsItem = Instantiate(ListPureWordsItemPrefab, Content.transform);
+        wordsItem.GetComponent<List_PureWordsItem>().Init("", text);
+        wordsItem.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        wordsItem.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
+        ListItems.Add(wordsItem);
     }
 
     IEnumerator ShowPure(PureContentOptionInfo pcoInfo, float duration)
@@ -297,14 +297,14 @@ public class Page_WorkEvent : BasePage
     async UniTask PureWordsOptionDisplay()
     {
         var pcoInfo = TPureContentOption.Instance.DicCache[GameData.PureContentOptionProgress].Clone();
-        var obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+        var wordsItem = Instantiate(ListPureWordsItemPrefab, Content.transform);
         var str = pcoInfo.OptionString;
         // Only company and school placeholders are filled in. Other property types keep the raw
         // string.
         if (pcoInfo.VarPropertyType > 0)
         {
-            var proertyType = (PropertyType) pcoInfo.VarPropertyType;
-            switch (proertyType)
+            var propertyType = (PropertyType) pcoInfo.VarPropertyType;
+            switch (propertyType)
             {
                 case PropertyType.公司:
                     str = string.Format(str,
@@ -317,12 +317,12 @@ public class Page_WorkEvent : BasePage
             }
         }
 
-        obj.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon,
+        wordsItem.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon,
             str);
-        obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-        obj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
-        await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
-        ListItems.Add(obj);
+        wordsItem.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        wordsItem.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
+        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
+        ListItems.Add(wordsItem);
         // Follows the NextOptionID chain one line at a time. NextOptionType 2 stores the id as the
         // option progress, and 3 stores it as the event progress; either one ends the walk.
         while (true)
@@ -331,12 +331,12 @@ public class Page_WorkEvent : BasePage
                 TPureContentOption.Instance.DicCache.ContainsKey(pcoInfo.NextOptionID))
             {
                 pcoInfo = TPureContentOption.Instance.DicCache[pcoInfo.NextOptionID].Clone();
-                obj = Instantiate(ListPureWordsItemPrefab, Content.transform);
+                wordsItem = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 str = pcoInfo.OptionString;
                 if (pcoInfo.VarPropertyType > 0)
                 {
-                    var proertyType = (PropertyType) pcoInfo.VarPropertyType;
-                    switch (proertyType)
+                    var propertyType = (PropertyType) pcoInfo.VarPropertyType;
+                    switch (propertyType)
                     {
                         case PropertyType.公司:
                             str = string.Format(str,
@@ -349,34 +349,34 @@ public class Page_WorkEvent : BasePage
                     }
                 }
 
-                obj.GetComponent<List_PureWordsItem>()
+                wordsItem.GetComponent<List_PureWordsItem>()
                     .Init(pcoInfo.OptionIcon, str);
-                obj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-                obj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
-                ListItems.Add(obj);
-                if (pcoInfo.NextOptionType == 2)
+                wordsItem.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+                wordsItem.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
+                ListItems.Add(wordsItem);
+                if (pcoInfo.NextOptionType == (int) NextOptionType.EventOption)
                 {
                     GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
                     break;
                 }
 
-                if (pcoInfo.NextOptionType == 3)
+                if (pcoInfo.NextOptionType == (int) NextOptionType.EventContent)
                 {
                     GameData.EventContentProgress = pcoInfo.NextOptionID;
                     break;
                 }
             }
-            await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+            await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
         }
     }
 
-    IEnumerator SwitchPomotionPage(float duration)
+    IEnumerator SwitchPromotionPage(float duration)
     {
         yield return new WaitForSeconds(duration);
         SingletonUnity<UIManager>.Instance.SwitchPage("Page_PromotionSuccess");
     }
 
-    IEnumerator SwitchPomotionFailedPage(float duration)
+    IEnumerator SwitchPromotionFailedPage(float duration)
     {
         yield return new WaitForSeconds(duration);
         SingletonUnity<UIManager>.Instance.SwitchPage("Page_PromotionFailed");
@@ -435,7 +435,7 @@ public class Page_WorkEvent : BasePage
 
         // The wait (0.7s) outlasts the 0.5s fade-in, so Init clears and rebuilds the rows while
         // the mask covers them.
-        await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
 
         Init();
 
@@ -446,31 +446,31 @@ public class Page_WorkEvent : BasePage
         {
             isSpeedPromotion = false;
             PromotionSuccess(nextLevel);
-            StartCoroutine(SwitchPomotionPage(0.1f));
+            StartCoroutine(SwitchPromotionPage(0.1f));
         }
         else
         {
             var studyPower = GameData.GetProperty((int) PropertyType.学力);
-            var bussinessPower = GameData.GetProperty((int) PropertyType.事务力);
+            var businessPower = GameData.GetProperty((int) PropertyType.事务力);
             var conversationPower = GameData.GetProperty((int) PropertyType.会话力);
             var influencePower = GameData.GetProperty((int) PropertyType.影响力);
             var charmPower = GameData.GetProperty((int) PropertyType.魅力);
-            PlayerLevelInfo l = null;
+            PlayerLevelInfo nextLevelInfo = null;
 
             if (TPlayerLevel.Instance.DicCache.ContainsKey(nextLevel))
             {
-                l = TPlayerLevel.Instance.DicCache[nextLevel];
-                Debug.Log("===l.StudyPower=" + l.StudyPower + "====" + studyPower);
-                Debug.Log("===l.BussinessPower=" + l.BussinessPower + "====" + bussinessPower);
-                Debug.Log("===l.ConversationPower=" + l.ConversationPower + "====" + conversationPower);
-                Debug.Log("===l.InfluencePower=" + l.InfluencePower + "====" + influencePower);
-                Debug.Log("===l.CharmPower=" + l.CharmPower + "====" + charmPower);
+                nextLevelInfo = TPlayerLevel.Instance.DicCache[nextLevel];
+                Debug.Log("===l.StudyPower=" + nextLevelInfo.StudyPower + "====" + studyPower);
+                Debug.Log("===l.BussinessPower=" + nextLevelInfo.BussinessPower + "====" + businessPower);
+                Debug.Log("===l.ConversationPower=" + nextLevelInfo.ConversationPower + "====" + conversationPower);
+                Debug.Log("===l.InfluencePower=" + nextLevelInfo.InfluencePower + "====" + influencePower);
+                Debug.Log("===l.CharmPower=" + nextLevelInfo.CharmPower + "====" + charmPower);
                 // The early-promotion bar is 120% of each next-level requirement, using integer
                 // division. A requirement of 50 needs 60; 7 needs 8, since 840/100 = 8. All five
                 // stats must reach it.
-                if (l.StudyPower * 120 /100 <= studyPower && l.BussinessPower*120/100 <= bussinessPower
-                                              && l.ConversationPower*120/100 <= conversationPower &&
-                                              l.InfluencePower*120/100 <= influencePower && l.CharmPower*120/100 <= charmPower)
+                if (nextLevelInfo.StudyPower * 120 /100 <= studyPower && nextLevelInfo.BussinessPower*120/100 <= businessPower
+                                              && nextLevelInfo.ConversationPower*120/100 <= conversationPower &&
+                                              nextLevelInfo.InfluencePower*120/100 <= influencePower && nextLevelInfo.CharmPower*120/100 <= charmPower)
                 {
                     Debug.Log("====提前晋升====");
                     isSpeedPromotion = true;
@@ -479,7 +479,7 @@ public class Page_WorkEvent : BasePage
                     if (ListItems.Count == 0)
                     {
                         mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                        await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
             
                         mask.gameObject.SetActive(false);
                     }
@@ -488,19 +488,19 @@ public class Page_WorkEvent : BasePage
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                      wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                     wobj.GetComponent<List_PureWordsItem>().Init("", "上层决定提前将你晋升");
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                      wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                     wobj.GetComponent<List_PureWordsItem>().Init("", "你升职了！");
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     // Returns without advancing the calendar. The promotion itself happens on the
                     // next Continue, through isSpeedPromotion.
                     return;
@@ -513,21 +513,21 @@ public class Page_WorkEvent : BasePage
             if (isPromotion)
             {
                 isPromotion = false;
-                if (l!=null)
+                if (nextLevelInfo!=null)
                 {
                     // The normal review passes only if every stat meets the next level's
                     // requirement at 100%.
-                    if (l.StudyPower <= studyPower && l.BussinessPower <= bussinessPower
-                                                  && l.ConversationPower <= conversationPower &&
-                                                  l.InfluencePower <= influencePower && l.CharmPower <= charmPower)
+                    if (nextLevelInfo.StudyPower <= studyPower && nextLevelInfo.BussinessPower <= businessPower
+                                                  && nextLevelInfo.ConversationPower <= conversationPower &&
+                                                  nextLevelInfo.InfluencePower <= influencePower && nextLevelInfo.CharmPower <= charmPower)
                     {
                         PromotionSuccess(nextLevel);
-                        StartCoroutine(SwitchPomotionPage(0.1f));
+                        StartCoroutine(SwitchPromotionPage(0.1f));
                         return;
                     }
                     else
                     {
-                        StartCoroutine(SwitchPomotionFailedPage(0.1f));
+                        StartCoroutine(SwitchPromotionFailedPage(0.1f));
                         return;
                     }
                 }
@@ -545,7 +545,7 @@ public class Page_WorkEvent : BasePage
                     if (ListItems.Count == 0)
                     {
                         mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                        await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
 
                         mask.gameObject.SetActive(false);
                     }
@@ -560,22 +560,22 @@ public class Page_WorkEvent : BasePage
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                     wobj.GetComponent<List_PureWordsItem>().Init("", "本月消费了" + cost);
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                     wobj.GetComponent<List_PureWordsItem>().Init("", "很开心，银行存款增加" + left);
                     wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                     wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                     ListItems.Add(wobj);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     // Only the amount kept, not the full pay, is broadcast as the property change.
                     SingletonUnity<NotificationManager>.Instance
-                        .Broadcast("PROPERTY_CHANGED", 13, left);
+                        .Broadcast("PROPERTY_CHANGED", (int) PropertyType.金钱, left);
                     GameData.IsGetSalary = true;
                     return;
                 }
@@ -597,7 +597,7 @@ public class Page_WorkEvent : BasePage
                 if (ListItems.Count == 0)
                 {
                     mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     mask.gameObject.SetActive(false);
                 }
 
@@ -607,19 +607,19 @@ public class Page_WorkEvent : BasePage
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                  wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 wobj.GetComponent<List_PureWordsItem>().Init("", "你最近的表现引起了上层激烈的讨论");
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                 wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 wobj.GetComponent<List_PureWordsItem>().Init("", "最终的结果会是什么呢？");
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f * 2), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval * 2), false, PlayerLoopTiming.Update);
                 // The review outcome is resolved on the next Continue, through isPromotion. The
                 // calendar does not advance this press.
                 isPromotion = true;
@@ -630,7 +630,7 @@ public class Page_WorkEvent : BasePage
                 if (ListItems.Count == 0)
                 {
                     mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     mask.gameObject.SetActive(false);
                 }
 
@@ -639,20 +639,20 @@ public class Page_WorkEvent : BasePage
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                 wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 wobj.GetComponent<List_PureWordsItem>().Init("", "你对自己很有信心");
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f * 2), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval * 2), false, PlayerLoopTiming.Update);
             }
             else if (GameData.GameCalendar > kpiDate3)
             {
                 if (ListItems.Count == 0)
                 {
                     mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     mask.gameObject.SetActive(false);
                 }
 
@@ -661,20 +661,20 @@ public class Page_WorkEvent : BasePage
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                 wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 wobj.GetComponent<List_PureWordsItem>().Init("", "要继续保持状态");
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f * 2), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval * 2), false, PlayerLoopTiming.Update);
             }
             else if (GameData.GameCalendar > kpiDate4)
             {
                 if (ListItems.Count == 0)
                 {
                     mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-                    await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                    await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                     mask.gameObject.SetActive(false);
                 }
 
@@ -683,13 +683,13 @@ public class Page_WorkEvent : BasePage
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
                 wobj = Instantiate(ListPureWordsItemPrefab, Content.transform);
                 wobj.GetComponent<List_PureWordsItem>().Init("", "能不能转正就靠接下来的表现了");
                 wobj.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 wobj.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
                 ListItems.Add(wobj);
-                await UniTask.Delay(TimeSpan.FromSeconds(0.7f * 2), false, PlayerLoopTiming.Update);
+                await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval * 2), false, PlayerLoopTiming.Update);
             }
 
             // The reminder branches fall through to here, so a reminder week still advances the
@@ -730,7 +730,7 @@ public class Page_WorkEvent : BasePage
             }
 
             mask.DOFade(0, 0.5f).SetEase(Ease.InCubic);
-            await UniTask.Delay(TimeSpan.FromSeconds(0.7f), false, PlayerLoopTiming.Update);
+            await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval), false, PlayerLoopTiming.Update);
 
             mask.gameObject.SetActive(false);
         }
