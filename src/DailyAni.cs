@@ -25,47 +25,47 @@ public class DailyAni : MonoBehaviour
     private bool isMonthChanged;
     private bool isYearChanged;
 
-    public void Init(DateTime d)
+    public void Init(DateTime targetDate)
     {
         // Only the very first call sets the date directly; after that the date field is the start
         // point the walk counts from.
         if (isFirst)
         {
             isFirst = false;
-            TextYear.text = d.Year.ToString("D4");
-            TextMonth.text = d.Month.ToString("D2");
-            TextDay.text = d.Day.ToString("D2");
-            date = d;
+            TextYear.text = targetDate.Year.ToString("D4");
+            TextMonth.text = targetDate.Month.ToString("D2");
+            TextDay.text = targetDate.Day.ToString("D2");
+            date = targetDate;
         }
         else
         {
             // Waits one second before the first step, then steps every 0.1 s; a jump of 5 days
             // takes about 1.4 s.
-            StartCoroutine(UpdateDaily(d, 1));
+            StartCoroutine(UpdateDaily(targetDate, 1));
         }
     }
 
-    private IEnumerator UpdateDaily(DateTime d, float duration)
+    private IEnumerator UpdateDaily(DateTime targetDate, float duration)
     {
         yield return new WaitForSeconds(duration);
         // Advances the stored date before comparing, so it always moves at least one day, even
-        // when d is not after it.
+        // when targetDate is not after it.
         date = date.AddDays(1);
         TextDay.text = date.Day.ToString("D2");
         // Only the day text changes during the walk; year and month are written once, when the
-        // walk reaches d.
-        if (date < d)
+        // walk reaches targetDate.
+        if (date < targetDate)
         {
-            StartCoroutine(UpdateDaily(d, 0.1f));
+            StartCoroutine(UpdateDaily(targetDate, 0.1f));
         }
         else
         {
-            // Writes d itself rather than the stepped date, so a time-of-day part in d cannot
-            // leave the day one short, and keeps d as the start of the next walk.
-            date = d;
-            TextDay.text = d.Day.ToString("D2");
-            TextYear.text = d.Year.ToString("D4");
-            TextMonth.text = d.Month.ToString("D2");
+            // Writes targetDate itself rather than the stepped date, so a time-of-day part in
+            // targetDate cannot leave the day one short, and keeps it as the start of the next walk.
+            date = targetDate;
+            TextDay.text = targetDate.Day.ToString("D2");
+            TextYear.text = targetDate.Year.ToString("D4");
+            TextMonth.text = targetDate.Month.ToString("D2");
         }
     }
 

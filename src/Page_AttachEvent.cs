@@ -59,11 +59,11 @@ public class Page_AttachEvent : BasePage
 
     private void Success() {
         // 获得属性
-        int num = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
+        int gain = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
         // 广告翻倍
-        if(attachEventInfo.ADRate > 1)   { num *= attachEventInfo.ADRate; }
-        NotifyGetWhat(num);
-        SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.GetPropertyType, num);
+        if(attachEventInfo.ADRate > 1)   { gain *= attachEventInfo.ADRate; }
+        NotifyGetWhat(gain);
+        SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.GetPropertyType, gain);
     }
 
     private void Failed() {
@@ -78,21 +78,21 @@ public class Page_AttachEvent : BasePage
 			SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.CostPropertyType, -attachEventInfo.CostPropertyValue);
         }
         // 获得属性
-        int num = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
-        NotifyGetWhat(num);
-        SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.GetPropertyType, num);
+        int gain = UnityEngine.Random.Range(attachEventInfo.GetPropertyMinValue, attachEventInfo.GetPropertyMaxValue + 1);
+        NotifyGetWhat(gain);
+        SingletonUnity<NotificationManager>.Instance.Broadcast<int, int>("PROPERTY_CHANGED", attachEventInfo.GetPropertyType, gain);
     }
 
-    private void NotifyGetWhat(int num) {
+    private void NotifyGetWhat(int gain) {
         SingletonUnity<NotificationManager>.Instance.Broadcast<int>("ATTACHEVENT_DONE", attachEventInfo.ID);
 
         // GetPropertyType must match a PropertyType value, otherwise GetName returns null and the
-        // label shows only "+num".
+        // label shows only "+gain".
         string nameStr = Enum.GetName(typeof(PropertyType), attachEventInfo.GetPropertyType);
-        nameStr = nameStr + "+" + num.ToString();
+        nameStr = nameStr + "+" + gain.ToString();
         GetText.text = nameStr;
-        // Types 10 and 13 use the money icon, every other type the property icon.
-        if(attachEventInfo.GetPropertyType == 10 || attachEventInfo.GetPropertyType == 13) {
+        // 人气 and 金钱 use the money icon, every other type the property icon.
+        if(attachEventInfo.GetPropertyType == (int)PropertyType.人气 || attachEventInfo.GetPropertyType == (int)PropertyType.金钱) {
             GetIconMoney.SetActive(true);
             GetIconProperty.SetActive(false);
         }

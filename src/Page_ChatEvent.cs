@@ -93,9 +93,9 @@ public class Page_ChatEvent : BasePage {
 	}
 
     public void Init() {
-        foreach(var objX in ObjList) {
+        foreach(var messageObj in ObjList) {
             // DestroyImmediate so bubbles are gone before new ones are created in the same frame.
-            DestroyImmediate(objX);
+            DestroyImmediate(messageObj);
         }
         ObjList.Clear();
         AimNode.SetActive(false);
@@ -239,8 +239,8 @@ public class Page_ChatEvent : BasePage {
         }
     }
 
-    IEnumerator PlayOptionAni(float duratiion) {
-        yield return new WaitForSeconds(duratiion);
+    IEnumerator PlayOptionAni(float duration) {
+        yield return new WaitForSeconds(duration);
         optionNode.SetActive(true);
     }
 
@@ -284,8 +284,8 @@ public class Page_ChatEvent : BasePage {
     }
 
 
-    IEnumerator CaiDaiAni(float duratiion) {
-        yield return new WaitForSeconds(duratiion);
+    IEnumerator CaiDaiAni(float duration) {
+        yield return new WaitForSeconds(duration);
         CaidaiNode.SetActive(true);
         FlyEffectEx flyEffectEx = CaidaiNode.GetComponent<FlyEffectEx>();
         flyEffectEx.Play(null, null);
@@ -309,7 +309,7 @@ public class Page_ChatEvent : BasePage {
 		GameData.EventContentIndex += 1;
     }
 
-    IEnumerator SwitchPomotionPage(float duration) {
+    IEnumerator SwitchPromotionPage(float duration) {
         yield return new WaitForSeconds(duration);
         SingletonUnity<UIManager>.Instance.SwitchPage("Page_PromotionSuccess");
         Close();

@@ -95,7 +95,7 @@ public class Page_Loading : MonoBehaviour
         }
         else
         {
-            tempProgress = (int) (100);
+            tempProgress = 100;
         }
 
         // The shown value climbs at most one percent per frame toward the real progress, so it
@@ -122,8 +122,8 @@ public class Page_Loading : MonoBehaviour
             //进入游戏
             NotificationManager.Instance.Broadcast("SCENE_CHANGE");
 
-            System.TimeSpan rtime = System.DateTime.Now - beginLoadTime;
-            beginNetTime += rtime;
+            System.TimeSpan loadDuration = System.DateTime.Now - beginLoadTime;
+            beginNetTime += loadDuration;
             async = null;
         }
     }

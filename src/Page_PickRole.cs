@@ -11,9 +11,8 @@ public class Page_PickRole : BasePage
 
     public void RadomName()
     {
-        // The int Range is exclusive of num, so n stays a valid index into the table.
-        float num = TPlayerName.Instance.output.Length;
-        int n = UnityEngine.Random.Range(0, (int)num);
+        // The int Range is exclusive of the table length, so n stays a valid index into the table.
+        int n = UnityEngine.Random.Range(0, TPlayerName.Instance.output.Length);
         nameInput.text = TPlayerName.Instance.output[n].Name;
     }
 

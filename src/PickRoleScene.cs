@@ -77,8 +77,8 @@ public class PickRoleScene : MonoBehaviour
         {
             // One item per table entry, in the dictionary's enumeration order; Item_prefab must
             // carry a CollegeItem.
-            GameObject obj = Instantiate(Item_prefab, CollegeContentNode.transform);
-            obj.GetComponent<CollegeItem>().SetCollegeInfo(TCollege.Instance.DicCache[id]);
+            GameObject item = Instantiate(Item_prefab, CollegeContentNode.transform);
+            item.GetComponent<CollegeItem>().SetCollegeInfo(TCollege.Instance.DicCache[id]);
         }
     }
     void InitSpeciality()
@@ -86,8 +86,8 @@ public class PickRoleScene : MonoBehaviour
         foreach (int id in TSpeciality.Instance.DicCache.Keys)
         {
             // The same Item_prefab serves specialities, filled through SetSpecialityInfo instead.
-            GameObject obj = Instantiate(Item_prefab, SpecialityContentNode.transform);
-            obj.GetComponent<CollegeItem>().SetSpecialityInfo(TSpeciality.Instance.DicCache[id]);
+            GameObject item = Instantiate(Item_prefab, SpecialityContentNode.transform);
+            item.GetComponent<CollegeItem>().SetSpecialityInfo(TSpeciality.Instance.DicCache[id]);
         }
     }
     public void LogWhat()

@@ -23,9 +23,9 @@ public class PickRoleScene2 : MonoBehaviour
         // to this scene does not make a second copy.
         if (!GameGlobal.IsLoadGlobal)
         {
-            var global_player = GameObject.Instantiate(Global_prefab, transform.position, transform.rotation);
+            var GlobalObject = GameObject.Instantiate(Global_prefab, transform.position, transform.rotation);
             GameGlobal.IsLoadGlobal = true;
-            GameObject.DontDestroyOnLoad(global_player.transform.gameObject);
+            GameObject.DontDestroyOnLoad(GlobalObject.transform.gameObject);
         }
 
         // isInit belongs to this scene's instance, so each load fills its own dropdowns;
@@ -40,8 +40,8 @@ public class PickRoleScene2 : MonoBehaviour
     public void RadomName()
     {
         // The int Random.Range excludes its max, so i stays below the length.
-        float length = TPlayerName.Instance.output.Length;
-        int i = UnityEngine.Random.Range(0, (int)length);
+        int length = TPlayerName.Instance.output.Length;
+        int i = UnityEngine.Random.Range(0, length);
         nameInput.text = TPlayerName.Instance.output[i].Name;
     }
 
