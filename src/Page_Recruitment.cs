@@ -172,13 +172,13 @@ public class Page_Recruitment : BasePage
                     // Picks distinct random indices until four are held. It needs at least four
                     // entries (cnt > 3) to finish. The int range excludes cnt, so indices fall
                     // in 0..cnt-1.
-                    int rc = Random.Range(0, cnt);
+                    int randomIndex = Random.Range(0, cnt);
                     while (dicRan.Keys.Count <= 3)
                     {
-                        rc = Random.Range(0, cnt);
-                        if (!dicRan.ContainsKey(rc))
+                        randomIndex = Random.Range(0, cnt);
+                        if (!dicRan.ContainsKey(randomIndex))
                         {
-                            dicRan.Add(rc, rc);
+                            dicRan.Add(randomIndex, randomIndex);
                             if (dicRan.Keys.Count > 3)
                             {
                                 break;
@@ -283,7 +283,7 @@ public class Page_Recruitment : BasePage
         // its own pass over DicCompanyOperation.
         for (int i = 3; i > 1; i--)
         {
-            await ShowCompayOperation(i);
+            await ShowCompanyOperation(i);
         }
         // Company actions are shown once and then dropped, so the next week starts empty.
         GameData.DicCompanyOperation.Clear();
@@ -293,7 +293,7 @@ public class Page_Recruitment : BasePage
     {
         // Offers are listed before the other company actions, each with the hired icon and yellow
         // frame.
-        foreach (EventContentOptionInfo a in GameData.ListOffers)
+        foreach (EventContentOptionInfo offer in GameData.ListOffers)
         {
             GameObject item_ = Instantiate(ListItemPrefab, Content.transform);
             item_.SetActive(false);
@@ -302,12 +302,12 @@ public class Page_Recruitment : BasePage
             // giving a staggered slide-in 0.7 s apart.
             item_.transform.localPosition = new Vector3(p.x + 1000, p.y, p.z);
             // Var type 9 marks an option whose text takes the company name as {0}.
-            if (a.VarPropertyType == 9)
+            if (offer.VarPropertyType == (int)PropertyType.公司)
             {
                 // The formatted string is written back into the stored offer object in ListOffers.
-                a.OptionString = string.Format(a.OptionString, TCompany.Instance.DicCache[a.VarValue].Name);
+                offer.OptionString = string.Format(offer.OptionString, TCompany.Instance.DicCache[offer.VarValue].Name);
             }
-            item_.GetComponent<ListEventOption>().Init(a.OptionIcon, a.OptionString, a, a.VarValue, true, a.ButtonString, a.ButtonBg);
+            item_.GetComponent<ListEventOption>().Init(offer.OptionIcon, offer.OptionString, offer, offer.VarValue, true, offer.ButtonString, offer.ButtonBg);
             item_.GetComponent<ListEventOption>().hiredIcon.SetActive(true);
             item_.GetComponent<ListEventOption>().yellowFrame.SetActive(true);
             item_.SetActive(true);
@@ -342,49 +342,49 @@ public class Page_Recruitment : BasePage
         return cnt;
     }
 
-    async UniTask ShowCompayOperation(int id)
+    async UniTask ShowCompanyOperation(int optionId)
     {
-        foreach (int item in GameData.DicCompanyOperation.Keys)
+        foreach (int companyId in GameData.DicCompanyOperation.Keys)
         {
-            if (GameData.DicCompanyOperation.ContainsKey(item))
+            if (GameData.DicCompanyOperation.ContainsKey(companyId))
             {
                 // Clone so that later edits to VarValue and OptionString do not alter the cached
                 // table row.
-                EventContentOptionInfo ecoInfo = TEventContentOption.Instance.DicCache[(int)GameData.DicCompanyOperation[item]].Clone();
+                EventContentOptionInfo ecoInfo = TEventContentOption.Instance.DicCache[(int)GameData.DicCompanyOperation[companyId]].Clone();
                 
                 // Option 4 is an offer. It is swapped for the stored offer of the same company so
                 // that its own deadline is kept.
                 if(ecoInfo.ID == 4)
                 {
-                    foreach (EventContentOptionInfo a in GameData.ListOffers)
+                    foreach (EventContentOptionInfo offer in GameData.ListOffers)
                     {
-                        if (a.VarValue == item )
+                        if (offer.VarValue == companyId )
                         {
-                            ecoInfo = a;
+                            ecoInfo = offer;
                             break;
                         }
                     }
                 }
 
 
-                if ( ecoInfo.ID == id)
+                if ( ecoInfo.ID == optionId)
                 {
                     GameObject item_ = Instantiate(ListItemPrefab, Content.transform);
                     item_.SetActive(false);
                     Vector3 p = item_.transform.localPosition;
                     item_.transform.localPosition = new Vector3(p.x + 1000, p.y, p.z);
-                    if (ecoInfo.VarPropertyType == 9)
+                    if (ecoInfo.VarPropertyType == (int)PropertyType.公司)
                     {
                         // VarValue is set to the company key so the button acts on that company.
-                        ecoInfo.VarValue = item;
-                        ecoInfo.OptionString = string.Format(ecoInfo.OptionString, TCompany.Instance.DicCache[item].Name);
+                        ecoInfo.VarValue = companyId;
+                        ecoInfo.OptionString = string.Format(ecoInfo.OptionString, TCompany.Instance.DicCache[companyId].Name);
                     }
                     if (ecoInfo.ID == 4)
                     {
                         // The deadline is appended in red with a yyyy年MM月dd日 date format.
                         ecoInfo.OptionString = ecoInfo.OptionString + ",截止日期<color=#8E2A28>" + ecoInfo.DeadLine.ToString("yyyy年MM月dd日") + "</color>";
                     }
-                    item_.GetComponent<ListEventOption>().Init(ecoInfo.OptionIcon, ecoInfo.OptionString, ecoInfo, item,true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
+                    item_.GetComponent<ListEventOption>().Init(ecoInfo.OptionIcon, ecoInfo.OptionString, ecoInfo, companyId,true, ecoInfo.ButtonString, ecoInfo.ButtonBg);
                     item_.SetActive(true);
                     item_.transform.DOLocalMoveX(p.x, .5f).SetEase(Ease.OutCubic);
                     ListItems.Add(item_);
@@ -519,10 +519,9 @@ public class Page_Recruitment : BasePage
                                 // days after the current game date, e.g. 2024-03-10 gives
                                 // 2024-04-17.
                                 EventContentOptionInfo ecoInfo = TEventContentOption.Instance.DicCache[4].Clone();
-                                ecoInfo.VarPropertyType = 9;
+                                ecoInfo.VarPropertyType = (int)PropertyType.公司;
                                 ecoInfo.VarValue = si;
-                                System.DateTime dateTime = GameData.GameCalendar;
-                                ecoInfo.DeadLine = dateTime.AddMonths(1).AddDays(7);
+                                ecoInfo.DeadLine = GameData.GameCalendar.AddMonths(1).AddDays(7);
                                 ecoInfo.OptionString = ecoInfo.OptionString + ",截止日期<color=#8E2A28>" + ecoInfo.DeadLine.ToString("yyyy年MM月dd日") + "</color>";
                                 GameData.AddOffer(ecoInfo);
 
@@ -606,8 +605,7 @@ public class Page_Recruitment : BasePage
                             // later, e.g. a 2024-07-01 start gives 2024-10-01. The money on hand
                             // is saved as the baseline.
                             UpdateStartCareerDate();
-                            System.DateTime dateTime  = GameData.StartCareerDate;
-                            GameData.KpiDate = dateTime.AddMonths(3);
+                            GameData.KpiDate = GameData.StartCareerDate.AddMonths(3);
                             GameData.MoneySaved = GameData.Money;
                             GameData.EventContentProgress = 0;
                             GameData.PureContentOptionProgress = 8;
@@ -693,7 +691,7 @@ public class Page_Recruitment : BasePage
             SingletonUnity<NotificationManager>.Instance.Broadcast<int>("MONEY_SHOW", 5000);
         }
 
-        GameObject obj = Instantiate(ListPureWordsItemPrefab, SummaryContent.transform);
+        GameObject wordsItem = Instantiate(ListPureWordsItemPrefab, SummaryContent.transform);
 
         string str = pcoInfo.OptionString;
         // Var type > 0 fills {0} with the company or college name. Other types leave the text as
@@ -713,13 +711,13 @@ public class Page_Recruitment : BasePage
                     break;
             }
         }
-        obj.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, str, true);
-        obj.transform.localScale = new Vector3(.1f, .1f, .1f);
-        obj.transform.DOScale(new Vector3(1f,1f,1f), .5f);
+        wordsItem.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, str, true);
+        wordsItem.transform.localScale = new Vector3(.1f, .1f, .1f);
+        wordsItem.transform.DOScale(new Vector3(1f,1f,1f), .5f);
 
         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
 
-        ListItems.Add(obj);
+        ListItems.Add(wordsItem);
         // Follows the NextOptionID chain one item per interval. The loop exits only on an item
         // whose NextOptionType is 2, which hands off to that event option, or 3, which hands off
         // to that event content.
@@ -730,7 +728,7 @@ public class Page_Recruitment : BasePage
                 if (TPureContentOption.Instance.DicCache.ContainsKey(pcoInfo.NextOptionID))
                 {
                     pcoInfo = TPureContentOption.Instance.DicCache[pcoInfo.NextOptionID].Clone();
-                    obj = Instantiate(ListPureWordsItemPrefab, SummaryContent.transform);
+                    wordsItem = Instantiate(ListPureWordsItemPrefab, SummaryContent.transform);
                     str = pcoInfo.OptionString;
                     if (pcoInfo.VarPropertyType > 0)
                     {
@@ -747,16 +745,16 @@ public class Page_Recruitment : BasePage
                                 break;
                         }
                     }
-                    obj.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, str, true);
-                    obj.transform.localScale = new Vector3(.1f, .1f, .1f);
-                    obj.transform.DOScale(new Vector3(1f, 1f, 1f), .5f);
-                    ListItems.Add(obj);
-                    if (pcoInfo.NextOptionType == 2)
+                    wordsItem.GetComponent<List_PureWordsItem>().Init(pcoInfo.OptionIcon, str, true);
+                    wordsItem.transform.localScale = new Vector3(.1f, .1f, .1f);
+                    wordsItem.transform.DOScale(new Vector3(1f, 1f, 1f), .5f);
+                    ListItems.Add(wordsItem);
+                    if (pcoInfo.NextOptionType == (int)NextOptionType.EventOption)
                     {
                         GameData.EventContentOptionProgress = pcoInfo.NextOptionID;
                         break;
                     }
-                    else if (pcoInfo.NextOptionType == 3)
+                    else if (pcoInfo.NextOptionType == (int)NextOptionType.EventContent)
                     {
                         
                         GameData.EventContentProgress = pcoInfo.NextOptionID;
@@ -786,7 +784,7 @@ public class Page_Recruitment : BasePage
                     // The random option count is capped so the list never holds more than 5 items.
                     // With no room left, the method returns before highlighting or clearing
                     // company actions.
-                    int randomCount = (int)UnityEngine.Random.Range(eventContentInfo.OptionsMin, eventContentInfo.OptionsMax);
+                    int randomCount = UnityEngine.Random.Range(eventContentInfo.OptionsMin, eventContentInfo.OptionsMax);
                     //如果剩余空位小于随机出来的选项数
                     if (ListItems.Count + randomCount > 5)
                     {
@@ -798,18 +796,18 @@ public class Page_Recruitment : BasePage
                     }
                         for (int i = 0; i < randomCount; i++)
                     {
-                        GameObject obj = Instantiate(ListItemPrefab, Content.transform);
-                        obj.SetActive(false);
-                        Vector3 p = obj.transform.localPosition;
-                        obj.transform.localPosition = new Vector3(p.x + 1000, p.y, p.z);
+                        GameObject optionItem = Instantiate(ListItemPrefab, Content.transform);
+                        optionItem.SetActive(false);
+                        Vector3 p = optionItem.transform.localPosition;
+                        optionItem.transform.localPosition = new Vector3(p.x + 1000, p.y, p.z);
                         EventContentOptionInfo eTemp = ecoInfo.Clone();
                         string strTemp = eTemp.OptionString;
 
                         int varValue = 0;
                         int count = TCompany.Instance.output.Length;
-                        // The int overload excludes the upper bound, so r falls in 1..count. It is
-                        // re-rolled until it differs from every company already listed.
-                        int r = (int)Random.Range(1, count + 1);
+                        // The int overload excludes the upper bound, so companyKey falls in 1..count.
+                        // It is re-rolled until it differs from every company already listed.
+                        int companyKey = Random.Range(1, count + 1);
 
                         List<int> valueCheck = new List<int>();
                         foreach(GameObject item in ListItems)
@@ -817,21 +815,21 @@ public class Page_Recruitment : BasePage
                             valueCheck.Add(item.GetComponent<ListEventOption>().GetComId());
                         }
 
-                        while(valueCheck.Contains(r))
+                        while(valueCheck.Contains(companyKey))
                         {
-                            r = (int)Random.Range(1, count + 1);
+                            companyKey = Random.Range(1, count + 1);
                         }
 
-                        dicRandom.Add(r, r);
-                        varValue = TCompany.Instance.DicCache[r].ID;
+                        dicRandom.Add(companyKey, companyKey);
+                        varValue = TCompany.Instance.DicCache[companyKey].ID;
                         eTemp.VarValue = varValue;
-                        strTemp = string.Format(strTemp, TCompany.Instance.DicCache[r].Name);
+                        strTemp = string.Format(strTemp, TCompany.Instance.DicCache[companyKey].Name);
                         eTemp.OptionString = strTemp;
-                        obj.GetComponent<ListEventOption>().Init(eTemp.OptionIcon, strTemp, eTemp, varValue, true, ecoInfo.ButtonString, eTemp.ButtonBg);
-                        obj.SetActive(true);
+                        optionItem.GetComponent<ListEventOption>().Init(eTemp.OptionIcon, strTemp, eTemp, varValue, true, ecoInfo.ButtonString, eTemp.ButtonBg);
+                        optionItem.SetActive(true);
 
-                        obj.transform.DOLocalMoveX(p.x, .5f);
-                        ListItems.Add(obj);
+                        optionItem.transform.DOLocalMoveX(p.x, .5f);
+                        ListItems.Add(optionItem);
                         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
                     }
                 }
@@ -891,13 +889,13 @@ public class Page_Recruitment : BasePage
         // CloseAlertNode returns to the list, and ConfirmAlertNode goes on through Fresh.
         if(!isAcceptOffer)
         {
-            int iterate = HowManyInterviewNotFinished();
-            if (iterate > 0)
+            int unfinishedInterviews = HowManyInterviewNotFinished();
+            if (unfinishedInterviews > 0)
             {
                 AlertNode.SetActive(true);
                 AlertNode.transform.localScale = new Vector3(.1f, .1f, .1f);
                 AlertNode.transform.DOScale(new Vector3(1f, 1f, 1f), .1f);
-                ShowAlertMsg(iterate);
+                ShowAlertMsg(unfinishedInterviews);
                 return;
             }
         }
@@ -1020,9 +1018,9 @@ public class Page_Recruitment : BasePage
         }
         // Age is whole days divided by 365, rounded down, e.g. 8030 days gives 22. Leap days are
         // ignored.
-        int d = (GameData.GameCalendar - GameData.PlayerBorn).Days / 365;
-        GameData.PlayerAge = d;
-        TextAge.text = d.ToString();
+        int age = (GameData.GameCalendar - GameData.PlayerBorn).Days / 365;
+        GameData.PlayerAge = age;
+        TextAge.text = age.ToString();
 
         mask.DOFade(0f, 0.5f).SetEase(Ease.InCubic);
         await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
