@@ -148,14 +148,14 @@ public class GameManager : SingletonUnity<GameManager>
     /// </summary>
     void InitLoginDayIndex()
     {
-        string lastDateString = SaveDataLocal.LoadData_string("OfficeSmater_registDate", "");
-        if(string.IsNullOrEmpty(lastDateString))
+        string registDateString = SaveDataLocal.LoadData_string("OfficeSmater_registDate", "");
+        if(string.IsNullOrEmpty(registDateString))
         {
             DayIndex = 0;
             return;
         }
         DateTime registDate = DateTime.Now; 
-        if(DateTime.TryParse(lastDateString, out registDate)){
+        if(DateTime.TryParse(registDateString, out registDate)){
             DateTime now = DateTime.Now;
             now=now.Date;    //获取时间的日期部分（去掉具体到时分秒）
             DayIndex = now.Subtract(registDate.Date).Days;

@@ -22,7 +22,7 @@ public class ListEventOption : MonoBehaviour
 
 
     /// <summary>
-    /// The company ID is the value passed in as rValue.
+    /// The company ID is the value passed in as comId.
     /// </summary>
     public int GetComId()
     {
@@ -31,9 +31,9 @@ public class ListEventOption : MonoBehaviour
 
     /// <summary>
     /// An empty buttonName hides the button; an empty iconName takes the company icon keyed by
-    /// rValue.
+    /// comId.
     /// </summary>
-    public void Init(string iconName, string info, EventContentOptionInfo opInfo, int rValue,
+    public void Init(string iconName, string info, EventContentOptionInfo opInfo, int comId,
         bool isFocus = false, string buttonName = "", string buttonBgName = "")
     {
         // Listeners are added before any field is set; a second Init on the same row adds them
@@ -51,7 +51,7 @@ public class ListEventOption : MonoBehaviour
             .AddListener<int>("REJECTOFFER", RejectOffer);
 
         optionInfo = opInfo;
-        randomValue = rValue;
+        randomValue = comId;
         
 
         if (buttonName == "")
@@ -70,7 +70,7 @@ public class ListEventOption : MonoBehaviour
 
         if (iconName == "")
         {
-            // Throws when rValue is not a company ID in the cache.
+            // Throws when comId is not a company ID in the cache.
             iconName = TCompany.Instance.DicCache[randomValue].Icon;
             Icon.GetComponent<Image>().sprite = SingletonUnity<SpriteManager>.Instance.GetSprite_ui(iconName);
         }

@@ -13,10 +13,10 @@ public class MoneyItem : MonoBehaviour
     void Start()
     {
         // With no property 13 yet, shows 0 and leaves money at 0.
-        if (GameData.DicProperty.ContainsKey(13))
+        if (GameData.DicProperty.ContainsKey((int)PropertyType.金钱))
         {
-            MoneyText.text = GameData.DicProperty[13].ToString();
-            money = GameData.DicProperty[13];
+            MoneyText.text = GameData.DicProperty[(int)PropertyType.金钱].ToString();
+            money = GameData.DicProperty[(int)PropertyType.金钱];
             Debug.Log("===MoneyItem==Start==" + money);
         }
         else
@@ -30,11 +30,11 @@ public class MoneyItem : MonoBehaviour
 
     private void PropertyChanged(int propertyType, int propertyValue)
     {
-        if (propertyType == 13)
+        if (propertyType == (int)PropertyType.金钱)
         {
             // propertyValue is the change, so the old amount is new minus change; with 500 now and
             // a change of +200 it counts from 300 to 500.
-            var newMoney = GameData.DicProperty[13];
+            var newMoney = GameData.DicProperty[(int)PropertyType.金钱];
             money = newMoney - propertyValue;
             Debug.Log("====MoneyItem===PropertyChanged==" + newMoney);
             // Floor keeps the shown value whole while the tween passes through fractions. The
@@ -46,10 +46,10 @@ public class MoneyItem : MonoBehaviour
     /// <summary>
     /// Sets the value at once with no tween, for showing an amount directly.
     /// </summary>
-    void MoneyShow(int m)
+    void MoneyShow(int amount)
     {
-        money = m;
-        MoneyText.text = m.ToString();
+        money = amount;
+        MoneyText.text = amount.ToString();
     }
 
 

@@ -102,10 +102,10 @@ public class Page_Chat : BasePage
     {
         storyBg.gameObject.SetActive(true);
         // Typing speed is 1.5s per 20 characters. For example, 60 characters take 4.5s.
-        float a = (eventContentConfig.Content.Length / 20f) * 1.5f;
+        float typingDuration = (eventContentConfig.Content.Length / 20f) * 1.5f;
         var sequence = DOTween.Sequence();
         sequence.Append(storyBg.DOFade(1, 0.1f));
-        sequence.Append(storyBg.DOText(eventContentConfig.Content, a)).SetEase(Ease.Linear);
+        sequence.Append(storyBg.DOText(eventContentConfig.Content, typingDuration)).SetEase(Ease.Linear);
         sequence.Append(storyBg.DOFade(0, 1f));
         sequence.OnComplete(() =>
         {
@@ -115,9 +115,9 @@ public class Page_Chat : BasePage
         sequence.Play();
     }
 
-    IEnumerator PlayConversationAni(float duratiion)
+    IEnumerator PlayConversationAni(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         GameObject go;
         if (interactiveContentConfig.SpeakerID == 1)
         {
@@ -174,9 +174,9 @@ public class Page_Chat : BasePage
         }
     }
 
-    IEnumerator PlayOptionAni(float duratiion)
+    IEnumerator PlayOptionAni(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         optionNode.SetActive(true);
     }
 
@@ -207,16 +207,16 @@ public class Page_Chat : BasePage
         StartCoroutine(CaiDaiAni(1f));
     }
 
-    IEnumerator CaiDaiAni(float duratiion)
+    IEnumerator CaiDaiAni(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         CaidaiNode.SetActive(true);
         CaidaiNode.GetComponent<FlyEffectEx>().Play(null, null);
     }
 
-    IEnumerator Finish(float duratiion)
+    IEnumerator Finish(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         // The result is recorded before the success animation plays. Interview lists are filled
         // according to the operation type.
         GameData.AddOperation((PlayerOperationType)playerOperationType);
@@ -236,9 +236,9 @@ public class Page_Chat : BasePage
         GameManager.TrackEvent("Page_Chat_Finish");
     }
 
-    IEnumerator SwitchPage(float duratiion)
+    IEnumerator SwitchPage(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         SingletonUnity<UIManager>.Instance.SwitchPage(typeof(Page_Recruitment).Name);
         Debug.Log("===notify====" + notify + "===comid==" + comId);
         if (!string.IsNullOrEmpty(notify))

@@ -93,15 +93,15 @@ public class Page_ChatInterview : BasePage
             {
                 // The int Range has an exclusive upper bound, so the index runs from 0 to
                 // Count - 1. With 10 entries it is 0..9.
-                int r1 = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
-                var startOption = firstInterviewsStartOptions[r1];
+                int startIndex = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
+                var startOption = firstInterviewsStartOptions[startIndex];
                 InteractiveInterviewInfo interviewConfig = TInteractiveInterview.Instance.DicCache[startOption];
                 interactiveContentConfig = CloneFromInterview(interviewConfig);
             }
             else
             {
-                var t = TInteractiveContent.Instance.DicId[eventContentId];
-                interactiveContentConfig = TInteractiveContent.Instance.DicCache[t];
+                var firstContentId = TInteractiveContent.Instance.DicId[eventContentId];
+                interactiveContentConfig = TInteractiveContent.Instance.DicCache[firstContentId];
             }
 
 
@@ -131,7 +131,7 @@ public class Page_ChatInterview : BasePage
     /// </summary>
     public InteractiveContentInfo CloneFromInterview(InteractiveInterviewInfo info)
     {
-        InteractiveContentInfo r = new InteractiveContentInfo()
+        return new InteractiveContentInfo()
         {
             ID = info.ID,
             SpeakerID = info.SpeakerID,
@@ -144,8 +144,6 @@ public class Page_ChatInterview : BasePage
             PropertyType = info.PropertyType,
             PropertyValue = info.PropertyValue,
         };
-
-        return r;
     }
 
     //初始化
@@ -303,15 +301,15 @@ public class Page_ChatInterview : BasePage
             }
             else
             {
-                var t = interactiveContentConfig.NextContentID;
+                var nextContentId = interactiveContentConfig.NextContentID;
 
                 if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
                 {
-                    interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[t]);
+                    interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[nextContentId]);
                 }
                 else
                 {
-                    interactiveContentConfig =  TInteractiveContent.Instance.DicCache[t];
+                    interactiveContentConfig =  TInteractiveContent.Instance.DicCache[nextContentId];
                 }
 
                 StartCoroutine(PlayConversationAni(1f));
@@ -345,9 +343,9 @@ public class Page_ChatInterview : BasePage
     }
 
 
-    IEnumerator PlayOptionAni(float duratiion)
+    IEnumerator PlayOptionAni(float duration)
     {
-        yield return new WaitForSeconds(duratiion);
+        yield return new WaitForSeconds(duration);
         optionNode.SetActive(true);
     }
 
@@ -360,26 +358,26 @@ public class Page_ChatInterview : BasePage
         optionNode.SetActive(false);
         if (leftOrRight == 0)
         {
-            var t = interactiveContentConfig.Option1NextContentID;
+            var nextContentId = interactiveContentConfig.Option1NextContentID;
             if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
             {
-                interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[t]);
+                interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[nextContentId]);
             }
             else
             {
-                interactiveContentConfig = TInteractiveContent.Instance.DicCache[t];
+                interactiveContentConfig = TInteractiveContent.Instance.DicCache[nextContentId];
             }
         }
         else
         {
-            var t = interactiveContentConfig.Option2NextContentID;
+            var nextContentId = interactiveContentConfig.Option2NextContentID;
             if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
             {
-                interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[t]);
+                interactiveContentConfig = CloneFromInterview(TInteractiveInterview.Instance.DicCache[nextContentId]);
             }
             else
             {
-                interactiveContentConfig = TInteractiveContent.Instance.DicCache[t];
+                interactiveContentConfig = TInteractiveContent.Instance.DicCache[nextContentId];
             }
         }
 
@@ -546,7 +544,7 @@ public class Page_ChatInterview : BasePage
         }
     }
 
-    IEnumerator SwitchPomotionPage(float duration)
+    IEnumerator SwitchPromotionPage(float duration)
     {
         yield return new WaitForSeconds(duration);
         SingletonUnity<UIManager>.Instance.SwitchPage("Page_PromotionSuccess");
@@ -586,15 +584,15 @@ public class Page_ChatInterview : BasePage
         //加载章节剧情
         if (eventContentId == (int)EventContent.firstInterview || eventContentId == (int)EventContent.secondInterview)
         {
-            int r1 = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
-            var startOption = firstInterviewsStartOptions[r1];
+            int startIndex = UnityEngine.Random.Range(0, firstInterviewsStartOptions.Count);
+            var startOption = firstInterviewsStartOptions[startIndex];
             InteractiveInterviewInfo interviewConfig = TInteractiveInterview.Instance.DicCache[startOption];
             interactiveContentConfig = CloneFromInterview(interviewConfig);
         }
         else
         {
-            var t = TInteractiveContent.Instance.DicId[eventContentId];
-            interactiveContentConfig = TInteractiveContent.Instance.DicCache[t];
+            var firstContentId = TInteractiveContent.Instance.DicId[eventContentId];
+            interactiveContentConfig = TInteractiveContent.Instance.DicCache[firstContentId];
         }
 
         ShowContent();

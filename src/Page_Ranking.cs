@@ -47,23 +47,23 @@ public class Page_Ranking : BasePage
 		}
 		else
 		{
-			var index1 = 0;
+			var playerIndex = 0;
 			for (var i = 0; i < count; i++)
 			{
 				if (rank[i].Name == "我")
 				{
-					index1 = i;
+					playerIndex = i;
 				}
 			}
 			// The list is drawn with the player still at the old index, then the coroutine swaps
 			// the two rows on screen, so the final layout matches the ranking returned by GetRank.
-			if (index1 != GameData.LastRankIndex)
+			if (playerIndex != GameData.LastRankIndex)
 			{
-				var temp = rank[index1].Clone();
-				rank[index1] = rank[GameData.LastRankIndex].Clone();
+				var temp = rank[playerIndex].Clone();
+				rank[playerIndex] = rank[GameData.LastRankIndex].Clone();
 				rank[GameData.LastRankIndex] = temp;
 				ShowRank(rank, false);
-				StartCoroutine(ChangeIndex(index1, GameData.LastRankIndex));
+				StartCoroutine(ChangeIndex(playerIndex, GameData.LastRankIndex));
 			}
 			else
 			{
@@ -106,7 +106,7 @@ public class Page_Ranking : BasePage
 	}
 
 	List<GameObject> listObj = new List<GameObject>();
-	IEnumerator ChangeIndex(int index1, int index2)
+	IEnumerator ChangeIndex(int newIndex, int oldIndex)
 	{
 		yield return new WaitForSeconds(1);
 		SingletonUnity<SoundManager>.Instance.PlayEx(EnFx.increase);
@@ -116,25 +116,25 @@ public class Page_Ranking : BasePage
 
 		int count = listGo.Count;
 		// Position pair here is read but never used by the sequence below.
-		var leftTopPos = listGo[index2].transform.localPosition;
-		var leftBottonPos = listGo[index1].transform.localPosition;
+		var leftTopPos = listGo[oldIndex].transform.localPosition;
+		var leftBottomPos = listGo[newIndex].transform.localPosition;
 
 		// The layout group must be off, or it would snap the rows back into place while they are
 		// being tweened.
 		Container.GetComponent<VerticalLayoutGroup>().enabled = false;
 
-		var topY = listGo[index1].transform.localPosition.y;
-		var bottomY = listGo[index2].transform.localPosition.y;
+		var topY = listGo[newIndex].transform.localPosition.y;
+		var bottomY = listGo[oldIndex].transform.localPosition.y;
 		var sequence = DOTween.Sequence();
-		sequence.Append(listGo[index2].transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.5f));
-		sequence.Join(listGo[index2].transform.DOLocalMoveY(topY, 0.5f, false));
-		sequence.Join(listGo[index1].transform.DOLocalMoveY(bottomY, 0.5f, false));
-		sequence.Append(listGo[index2].transform.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 0.1f));
-		sequence.Append(listGo[index2].transform.DOScale(new Vector3(1f, 1f, 1f), 0.2f));
+		sequence.Append(listGo[oldIndex].transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.5f));
+		sequence.Join(listGo[oldIndex].transform.DOLocalMoveY(topY, 0.5f, false));
+		sequence.Join(listGo[newIndex].transform.DOLocalMoveY(bottomY, 0.5f, false));
+		sequence.Append(listGo[oldIndex].transform.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 0.1f));
+		sequence.Append(listGo[oldIndex].transform.DOScale(new Vector3(1f, 1f, 1f), 0.2f));
 
-		listGo[index2].GetComponent<RankItem>().UpdateIndex(index1);
-		listGo[index1].GetComponent<RankItem>().UpdateIndex(index2);
-		GameData.LastRankIndex = index1;
+		listGo[oldIndex].GetComponent<RankItem>().UpdateIndex(newIndex);
+		listGo[newIndex].GetComponent<RankItem>().UpdateIndex(oldIndex);
+		GameData.LastRankIndex = newIndex;
 		
 	}
 	

@@ -46,8 +46,8 @@ public class RankItem : MonoBehaviour
         }
 
         // The shown rank is one-based, so index 0 shows 1.
-        var myIndex = index + 1;
-        TextNum.text = myIndex.ToString();
+        var rankNumber = index + 1;
+        TextNum.text = rankNumber.ToString();
         TextName.text = name;
         TextPoint.text = point.ToString();
         //我的
@@ -56,7 +56,7 @@ public class RankItem : MonoBehaviour
             bg.GetComponent<Image>().sprite =
                 SingletonUnity<SpriteManager>.Instance.GetSprite_ui("my");
             // Rich-text colour tags replace the plain text set above, so this must run after it.
-            TextNum.text = "<color=#F8D5A9>" + myIndex + "</color>";
+            TextNum.text = "<color=#F8D5A9>" + rankNumber + "</color>";
             TextName.text = "<color=#F8D5A9>" + name + "</color>";
             TextPoint.text = "<color=#F8D5A9>" + point + "</color>";
         }

@@ -3,15 +3,15 @@ using UnityEngine;
 public class SaveDataLocal {
     #region  本地存储
 
-    public static void SaveData_object(string key, object jsonData) {
+    public static void SaveData_object(string key, object data) {
         // Passing null deletes the key, so a later load returns default(T).
-        if (jsonData == null) {
+        if (data == null) {
             PlayerPrefs.DeleteKey(key);
             return;
         }
 
         // JsonUtility writes only fields it can serialize, and FromJson rebuilds only those.
-        string strJsonData = JsonUtility.ToJson(jsonData);
+        string strJsonData = JsonUtility.ToJson(data);
         PlayerPrefs.SetString(key, strJsonData);
         // Each setter calls Save, writing to disk immediately instead of waiting for app exit.
         PlayerPrefs.Save();
@@ -38,11 +38,11 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static bool LoadData_bool(string key, bool defult) {
+    public static bool LoadData_bool(string key, bool defaultValue) {
         if (PlayerPrefs.HasKey(key)) {
             return PlayerPrefs.GetInt(key) == 1 ? true : false;
         } else {
-            return defult;
+            return defaultValue;
         }
     }
 
@@ -52,12 +52,12 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static long LoadData_long(string key, long defult = 0) {
+    public static long LoadData_long(string key, long defaultValue = 0) {
         if (PlayerPrefs.HasKey(key)) {
             // A stored value that is not a valid integer throws FormatException.
             return System.Convert.ToInt64(PlayerPrefs.GetString(key));
         } else {
-            return defult;
+            return defaultValue;
         }
     }
 
@@ -66,11 +66,11 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static int LoadData_int(string key, int defult = 0) {
+    public static int LoadData_int(string key, int defaultValue = 0) {
         if (PlayerPrefs.HasKey(key)) {
             return PlayerPrefs.GetInt(key, 0);
         } else {
-            return defult;
+            return defaultValue;
         }
     }
 
@@ -79,11 +79,11 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static float LoadData_float(string key, float defult = 0) {
+    public static float LoadData_float(string key, float defaultValue = 0) {
         if (PlayerPrefs.HasKey(key)) {
             return PlayerPrefs.GetFloat(key, 0);
         } else {
-            return defult;
+            return defaultValue;
         }
     }
 
@@ -94,11 +94,11 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static double LoadData_double(string key, double defult = 0) {
+    public static double LoadData_double(string key, double defaultValue = 0) {
         if (PlayerPrefs.HasKey(key)) {
             return System.Convert.ToDouble(PlayerPrefs.GetString(key));
         } else {
-            return defult;
+            return defaultValue;
         }
     }
 
@@ -107,11 +107,11 @@ public class SaveDataLocal {
         PlayerPrefs.Save();
     }
 
-    public static string LoadData_string(string key, string defult = "") {
+    public static string LoadData_string(string key, string defaultValue = "") {
         if (PlayerPrefs.HasKey(key)) {
-            return PlayerPrefs.GetString(key, defult);
+            return PlayerPrefs.GetString(key, defaultValue);
         } else {
-            return defult;
+            return defaultValue;
         }
     }
     #endregion
