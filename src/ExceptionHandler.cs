@@ -61,10 +61,10 @@ public class ExceptionHandler : MonoBehaviour  {
         }
     }
 
-    private void SendLogin(string log, string stackTrace) {
+    private void SendLog(string log, string stackTrace) {
         try {
-            string content = "http://crashlog.example/sendlog/" + log + "|trace:" + stackTrace;
-            UnityWebRequest webR = UnityWebRequest.Get(content);
+            string url = "http://crashlog.example/sendlog/" + log + "|trace:" + stackTrace;
+            UnityWebRequest webR = UnityWebRequest.Get(url);
             webR.SendWebRequest();
         } catch (System.Exception ex) {
             Debug.Log(ex.Message);

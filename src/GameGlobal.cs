@@ -31,7 +31,7 @@ public class GameGlobal {
         return true;
     }
 
-    public static string GetNeteworkType() {
+    public static string GetNetworkType() {
         if (Application.internetReachability == NetworkReachability.NotReachable) {
             return "none";
         }
@@ -230,7 +230,7 @@ public class GameGlobal {
         return output;
     }
 
-    public static string GetExtenalIpAddress(string pageHtml) {
+    public static string GetExternalIpAddress(string pageHtml) {
         // Matches the first dotted quad whose octets are each 0-255. The result is empty when
         // there is none.
         string regexIpv4 = @"(?:(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))\.){3}(?:(25[0-5])|(2[0-4]\d)|((1\d{2})|([1-9]?\d)))";
@@ -291,7 +291,7 @@ public class GameGlobal {
         // The fallback page runs only when the first lookup returns empty. An exception from the
         // first lookup is not caught here.
         if (string.IsNullOrEmpty(outIp)) {
-            outIp = GetExtenalIpAddress(HttpGetPageHtml(@"http://www.net.cn/static/customercare/yourip.asp", "gbk"));
+            outIp = GetExternalIpAddress(HttpGetPageHtml(@"http://www.net.cn/static/customercare/yourip.asp", "gbk"));
         }
 
         return outIp;

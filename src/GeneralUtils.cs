@@ -7,20 +7,20 @@ public static class GeneralUtils {
     }
 
     public static GameObject CloneObjectFromPool(this GameObject prefab, Vector3 pos) {
-        GameObject obj;
+        GameObject clone;
         // The pool is requested by prefab name on every call, and then one object is taken from it
         // at pos.
         EZObjectPool pool = EZObjectPool.CreateObjectPool(prefab, prefab.name, 1, true, true, true);
-        pool.TryGetNextObject(pos, Quaternion.identity, out obj);
+        pool.TryGetNextObject(pos, Quaternion.identity, out clone);
         // Gives the clone the prefab's name.
-        obj.name = prefab.name;
-        return obj;
+        clone.name = prefab.name;
+        return clone;
     }
 
-    public static void RecylseToPool(this GameObject target, bool isRestParent = true) {
+    public static void RecycleToPool(this GameObject target, bool isResetParent = true) {
         // Only objects carrying PooledObject are moved back under their pool. Any other object is
         // just deactivated.
-        if (isRestParent) {
+        if (isResetParent) {
             PooledObject script = target.GetComponent<PooledObject>();
             if (script != null) {
                 target.transform.SetParent(script.ParentPool.transform);

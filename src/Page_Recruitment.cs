@@ -673,7 +673,7 @@ public class Page_Recruitment : BasePage
         }
     }
 
-    public void UpdateCalender()
+    public void UpdateCalendar()
     {
     }
 

@@ -22,7 +22,7 @@ public class SceneData
 
 	private int offlineDoubleTime;
 
-	private bool isFristEnterScene;
+	private bool isFirstEnterScene;
 
 	private int touchAttack;
     //游戏内天数
@@ -128,16 +128,16 @@ public class SceneData
 		}
 	}
 
-	public bool IsFristEnterScene
+	public bool IsFirstEnterScene
 	{
 		get
 		{
-			return isFristEnterScene;
+			return isFirstEnterScene;
 		}
 		set
 		{
-			isFristEnterScene = value;
-			SaveDataLocal.SaveData_bool("GAME_isFristEnterScene" + SceneID, isFristEnterScene);
+			isFirstEnterScene = value;
+			SaveDataLocal.SaveData_bool("GAME_isFristEnterScene" + SceneID, isFirstEnterScene);
 		}
 	}
 
@@ -347,7 +347,7 @@ public class SceneData
 		targetNum = SaveDataLocal.LoadData_int("GAME_targetNum_" + SceneID, 0);
 		viewAdNum = SaveDataLocal.LoadData_int("GAME_viewAdNum_" + SceneID, 0);
 		leaveGameTime = SaveDataLocal.LoadData_string("GAME_leaveGameTime_" + SceneID, "");
-		isFristEnterScene = SaveDataLocal.LoadData_bool("GAME_isFristEnterScene" + SceneID, false);
+		isFirstEnterScene = SaveDataLocal.LoadData_bool("GAME_isFristEnterScene" + SceneID, false);
 		inGameDays = SaveDataLocal.LoadData_int("GAME_inGameDays_" + SceneID, 0);
 		inGameNowTime = SaveDataLocal.LoadData_int("GAME_inGameNowTime_" + SceneID, 0);
 		// The load default is 1, and a saved 0 is also raised to 1, matching the setter.

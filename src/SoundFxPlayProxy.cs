@@ -37,7 +37,7 @@ public class SoundFxPlayProxy : MonoBehaviour
         }
         else
         {
-            GeneralUtils.RecylseToPool(gameObject, true);
+            GeneralUtils.RecycleToPool(gameObject, true);
         }
     }
 
@@ -52,6 +52,6 @@ public class SoundFxPlayProxy : MonoBehaviour
     void OnFxPlayFinish()
     {
         audioPlayer.Stop();
-        GeneralUtils.RecylseToPool(gameObject, true);
+        GeneralUtils.RecycleToPool(gameObject, true);
     }
 }

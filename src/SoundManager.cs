@@ -123,7 +123,7 @@ public class SoundManager : SingletonUnity<SoundManager>
     /// <summary>
     /// 切换背景音乐
     /// </summary>
-    public void SwitchBgNusic(EnBg bgType)
+    public void SwitchBgMusic(EnBg bgType)
     {
         // Switching to the track that is already current does nothing, so the fade is not
         // replayed.

@@ -1,5 +1,5 @@
 // Stand-in for EZObjectPools: a pool of copies of a template object. An object taken from the pool
-// is made active where asked; one handed back (deactivated, as GeneralUtils.RecylseToPool does) is
+// is made active where asked; one handed back (deactivated, as GeneralUtils.RecycleToPool does) is
 // taken again next time, so copies are made only when every one is in use. Shared pools are found
 // again by name.
 using System;
