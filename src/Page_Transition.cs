@@ -625,7 +625,7 @@ public class Page_Transition : BasePage
         mask.DOFade(0.0f, 0.5f).SetEase(Ease.InCubic);
         // The 0.7s wait covers the 0.5s fade-out before the mask is hidden, so it is never
         // switched off while still visible.
-        await UniTask.Delay(TimeSpan.FromSeconds(0.7f));
+        await UniTask.Delay(TimeSpan.FromSeconds(ShowInterval));
         mask.gameObject.SetActive(false);
 
         DailyDoTween();
