@@ -455,10 +455,16 @@ public class Page_ChatInterview : BasePage
             case PlayerOperationType.none:
                 break;
             case PlayerOperationType.FirstInterview:
-                GameData.ListFirstInterview.Add(comId);
+                if (!GameData.ListFirstInterview.Contains(comId))
+                {
+                    GameData.ListFirstInterview.Add(comId);
+                }
                 break;
             case PlayerOperationType.SecondInterview:
-                GameData.ListFinalInterview.Add(comId);
+                if (!GameData.ListFinalInterview.Contains(comId))
+                {
+                    GameData.ListFinalInterview.Add(comId);
+                }
                 break;
             default:
                 break;

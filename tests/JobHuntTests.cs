@@ -134,6 +134,14 @@ public class JobHuntTests
         Assert.Contains("FailedTitle: 失  败", failed[0]);
         Assert.Contains("邀请你参加首轮面试\n    ButtonObj: (button off)\n    ButtonName: 未通过", failed[0]);
         Assert.Matches(@"上周参加1次首轮面试\n.*\n    Info: 没有得到\S+公司面试官的通知", failed[1]);
+
+        // A final round failed on the poor reply, retaken through the page's ViewAD and passed, stands once: one offer.
+        (string[] retaken, JObject save) = Run(Create + Next + Resume + Next + Next + Interview + Next + Next + "call ListEventOption#1 ButtonClick; wait 8; "
+            + "call Page_ChatInterview ChooseOption 1; wait 8; show; call Page_ChatInterview ViewAD; wait 10; call Page_ChatInterview ChooseOption 0; wait 8; show; "
+            + "call Page_ChatInterview ButtonClick; wait 1; " + Next + Next);
+        Assert.Contains("FailedTitle: 失  败", retaken[0]);
+        Assert.Contains("SuccessTitle: 面  试  通  过", retaken[1]);
+        Assert.Single(JArray.Parse((string)save["GAME_listOffers"]));
     }
 
     [Fact]
